@@ -1,0 +1,24 @@
+using System;
+using TORTARIX.Models;
+
+namespace TORTARIX.Helpers
+{
+    public class RFViewHelper
+    {
+        public static void SetRFDistance(RadioModel radioModel)
+        {
+            double XGood = radioModel.TransmissionPower+radioModel.TotalAccessoriesGain - radioModel.ReceiverSensitivity.ReceiverSensitivity - 22;
+            double XMedium = radioModel.TransmissionPower+radioModel.TotalAccessoriesGain - radioModel.ReceiverSensitivity.ReceiverSensitivity - 16;
+            double XPoor = radioModel.TransmissionPower+radioModel.TotalAccessoriesGain - radioModel.ReceiverSensitivity.ReceiverSensitivity - 14;
+                       
+            double goodRange = Math.Pow(10, (XGood-20*(Math.Log10(radioModel.OperatingFrequencyValue)) -32.44)/20);
+            double mediumRange = Math.Pow(10, (XMedium - 20 * (Math.Log10(radioModel.OperatingFrequencyValue)) - 32.44) / 20);
+            double poorRange = Math.Pow(10, (XPoor - 20 * (Math.Log10(radioModel.OperatingFrequencyValue)) - 32.44) / 20);
+
+
+            radioModel.RadioRFView.GoodRangeDistance = goodRange;
+            radioModel.RadioRFView.MediumRangeDistance = mediumRange;
+            radioModel.RadioRFView.PoorRangeDistance = poorRange;
+        }
+    }
+}

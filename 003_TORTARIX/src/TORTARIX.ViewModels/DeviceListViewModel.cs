@@ -1,0 +1,60 @@
+#region Namespaces
+
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using TORTARIX.Models;
+using TORTARIX.Repository;
+
+#endregion
+
+namespace TORTARIX.ViewModels
+{
+    /// <summary>
+    /// The Device List view modal
+    /// </summary>
+    public class DeviceListViewModel : ViewModelBase
+    {
+        #region PrivateMethods
+        #region FIELDS
+
+        private List<ModelMetadataModel> _deviceList;
+        private List<ModelMetadataModel> _itemSource;
+        private Image _draggingImage;
+        private OperatingModeMetadataModel _selectedOpMode;
+
+        public List<ModelMetadataModel> ItemSource
+        {
+            get
+            {
+                return _itemSource;
+            }
+            set
+            {
+                _itemSource = value;
+            }
+        }
+        #endregion
+
+        public DeviceListViewModel()
+        {
+
+
+        }
+
+        private void ToggleGpsSupport()
+        {
+            bool gpsSetting = AppRepository.Instance.CurrentFloorPlanModel.UseGpsCoordinate;
+        }
+
+        public void ChangeSource()
+        {
+            ItemSource = AppRepository.Instance.SelectedModels.Values.ToList();
+        }
+        #endregion
+
+
+
+
+    }
+}

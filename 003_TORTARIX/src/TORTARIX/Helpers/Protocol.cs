@@ -1,0 +1,10 @@
+namespace TORTARIX.Helpers
+{
+    public abstract class Protocol
+    {
+        public abstract string ProtocolName
+        {
+            get;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace TORTARIX.Views
+{
+    public delegate void StartupOpenStatus();
+}

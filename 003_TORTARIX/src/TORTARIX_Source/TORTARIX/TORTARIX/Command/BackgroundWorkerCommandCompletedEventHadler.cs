@@ -1,0 +1,7 @@
+using TORTARIX.Repository;
+using TORTARIX.Resources;
+
+namespace TORTARIX.Command
+{
+    public delegate void BackgroundWorkerCommandCompletedEventHandler(object result,bool isSuccess);
+}

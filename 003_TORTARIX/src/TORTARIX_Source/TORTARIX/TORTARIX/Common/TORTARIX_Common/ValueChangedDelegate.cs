@@ -1,0 +1,4 @@
+namespace TORTARIX.Views.Common
+{
+    public delegate void ValueChangedDelegate();
+}

@@ -1,0 +1,6 @@
+using TORTARIX.Models;
+
+namespace TORTARIX.Models
+{
+    public delegate void DeviceTagCheckboxEnabledHandler(bool IsEnabled);
+}

@@ -1,0 +1,6 @@
+using TORTARIX.Models;
+
+namespace TORTARIX.ViewModels
+{
+    public delegate void SetInternalAntennaGain(RadioModel radioModel);
+}

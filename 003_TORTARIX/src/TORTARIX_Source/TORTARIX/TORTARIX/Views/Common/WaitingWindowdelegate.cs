@@ -1,0 +1,5 @@
+namespace TORTARIX.Views.Common
+{
+    
+    public delegate void WaitingWindowdelegate();
+}

@@ -1,0 +1,4 @@
+namespace TORTARIX.Views.Device
+{
+    public delegate void QuantityChangedDelegate();
+}

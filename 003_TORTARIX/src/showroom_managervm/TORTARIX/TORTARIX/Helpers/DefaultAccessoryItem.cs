@@ -1,0 +1,16 @@
+using TORTARIX.Resources;
+
+namespace TORTARIX.Helpers
+{
+    public class DefaultAccessoryItem
+    {
+        public const string DescriptionPropName = "Description";
+
+        public string Description { get; private set; }
+
+        public DefaultAccessoryItem()
+        {
+            this.Description = AppResource.DevicePropertiesAccessoriesComboBoxDefaultSelection;
+        }
+    }
+}

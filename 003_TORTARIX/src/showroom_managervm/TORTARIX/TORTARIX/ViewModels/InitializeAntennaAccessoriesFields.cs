@@ -1,0 +1,5 @@
+namespace TORTARIX.ViewModels
+{
+ 
+    public delegate void InitializeAntennaAccessoriesFields();
+}
