@@ -2,7 +2,6 @@ using TORTARIX.Properties;
 using TORTARIX.LogManager;
 using System.Windows;
 using TORTARIX.Repository;
-using TORTARIX.Menu;
 
 namespace TORTARIX.Helpers
 {

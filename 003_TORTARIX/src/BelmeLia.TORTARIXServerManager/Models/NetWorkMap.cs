@@ -10,7 +10,6 @@ using BelmeLia.Wpf.Controls;
 using TORTARIX.Repository;
 using TORTARIX.Core.Collections;
 using System.Windows.Media.Animation;
-using TORTARIX.Core.ExceptionManagement;
 using System.Xml.Serialization;
 using Microsoft.Win32;
 

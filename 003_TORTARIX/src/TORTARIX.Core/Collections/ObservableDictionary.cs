@@ -9,7 +9,7 @@ using TORTARIX.Core.LogManagement;
 
 namespace TORTARIX.Core.Collections
 {
-    public class ObservableDictionary<TKey, TValue> : IEnumerable, INotifyCollectionChanged, INotifyPropertyChanged
+    public class ObservableDictionary<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>>, INotifyCollectionChanged, INotifyPropertyChanged
     {
         #region private members
 
@@ -182,7 +182,12 @@ namespace TORTARIX.Core.Collections
             }
         }
 
-        public IEnumerator GetEnumerator()
+        public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
+        {
+            return _internalDictionary.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
         {
             return _internalDictionary.GetEnumerator();
         }

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Controls;
-using TORTARIX.Localization;
 
 
 namespace TORTARIX.Validators

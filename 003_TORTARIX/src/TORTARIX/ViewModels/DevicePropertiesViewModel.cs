@@ -11,7 +11,7 @@ using TORTARIX.Repository;
 using TORTARIX.Resources;
 using TORTARIX.Validators;
 using System.Collections.ObjectModel;
-using BelmeLia.BACtest.LogManager;
+using TORTARIX.LogManager;
 
 
 namespace TORTARIX.ViewModels

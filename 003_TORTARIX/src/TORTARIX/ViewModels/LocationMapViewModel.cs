@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel;
 using TORTARIX.Models;
-using TORTARIX.Controller;
 using TORTARIX.Repository;
 using System.Windows;
-using TORTARIX.Manager;
 
 namespace TORTARIX.ViewModels
 {

@@ -6,8 +6,6 @@ using TORTARIX.Repository;
 
 namespace TORTARIX.Views
 {
-    public delegate void StartupOpenStatus();
-
     public partial class StartupScreen : UserControl
     {
         public event StartupOpenStatus startupOpenStatus;

@@ -14,7 +14,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using BelmeLia.Wpf.Controls;
 using TORTARIX.Command;
-using TORTARIX.Core.Common;
 using TORTARIX.Core.LogManagement;
 using TORTARIX.Core.ResourceManagement;
 using TORTARIX.Helpers;
@@ -3981,7 +3980,7 @@ namespace TORTARIX.Views.Map
 
         public void Dispose()
         {
-            CustomCursor.Clear();
+            customCursor.Clear();
             DeregisterEventHandlers();
             this.LayoutRoot.Children.Clear();
             this.LayoutRoot = null;

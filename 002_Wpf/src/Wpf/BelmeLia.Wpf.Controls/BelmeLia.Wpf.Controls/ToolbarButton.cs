@@ -13,7 +13,7 @@ namespace BelmeLia.Wpf.Controls
             DependencyProperty.Register("NormalImage", typeof(ImageSource), typeof(ToolbarButton), null);
         
         public static readonly DependencyProperty MouseOverImageProperty =
-            DependencyProperty.Register(" MouseOverImage", typeof(ImageSource), typeof(ToolbarButton), null);
+            DependencyProperty.Register("MouseOverImage", typeof(ImageSource), typeof(ToolbarButton), null);
 
         public static readonly DependencyProperty PressedProperty =
             DependencyProperty.Register("Pressed", typeof(bool), typeof(ToolbarButton), new PropertyMetadata(false));

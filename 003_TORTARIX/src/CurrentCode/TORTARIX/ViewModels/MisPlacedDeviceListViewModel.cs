@@ -4,7 +4,6 @@ using System.Windows.Input;
 using TORTARIX.Command;
 using System.Windows;
 using TORTARIX.Models;
-using TORTARIX.Controller;
 
 namespace TORTARIX.ViewModels
 {

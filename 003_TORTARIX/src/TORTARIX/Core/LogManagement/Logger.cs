@@ -91,6 +91,7 @@ namespace TORTARIX.Core.LogManagement
         /// <param name="message">The message to display in log.</param>
         public void AddLog(int logLevel, string moduleName, string subModuleName, string methodName, string message)
         {
+            AddLog(logLevel, moduleName, subModuleName, methodName, message, null);
         }
 
         /// <summary>
@@ -102,6 +103,15 @@ namespace TORTARIX.Core.LogManagement
         /// <param name="ex">The message to display in log.</param>
         public void AddLog(int logLevel, string moduleName, string subModuleName, string methodName, string message, Exception ex)
         {
+            string text = string.Format("{0}.{1}.{2}: {3}", moduleName, subModuleName, methodName, message);
+            if (logLevel <= Debug)
+            {
+                TORTARIX.LogManager.Logger.Instance.LogDebug(ex == null ? text : text + Environment.NewLine + ex);
+            }
+            else
+            {
+                TORTARIX.LogManager.Logger.Instance.Log(ex, text);
+            }
         }
 
         public void Dispose()

@@ -1,19 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
-using BelmeLia.BACtest.LogManager;
+using TORTARIX.LogManager;
 using TORTARIX.Repository;
 using TORTARIX.Models;
-using AttributeUtil = BelmeLia.BACtest.LogManager.AttributeUtil;
-using TORTARIX.Localization;
-using TORTARIX.Messages;
-using TORTARIX.Core.ProjectManagement;
-using TORTARIX.Project;
-using TORTARIX.Common;
 using TORTARIX.Core;
-using TORTARIX.Core.MapView;
 using Xceed.Wpf.Toolkit;
-using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
-using Xceed.Wpf.Toolkit.PropertyGrid;
 
 namespace TORTARIX.Views.Map
 {

@@ -1,13 +1,11 @@
 using System;
 using TORTARIX.Models;
 using TORTARIX.Core.Collections;
-using TORTARIX.Core.Logger;
 using System.Xml.Linq;
 using System.Linq;
 using System.Globalization;
 using System.Threading;
 using TORTARIX.Core.ResourceManagement;
-using TORTARIX.Core.Extensions;
 using System.IO;
 using System.Windows.Media.Imaging;
 using TORTARIX.Resources;

@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
-using Microsoft.Windows.Controls;
 
 
 namespace BelmeLia.Wpf.Controls

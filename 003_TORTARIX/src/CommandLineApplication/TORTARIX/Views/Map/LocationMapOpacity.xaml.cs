@@ -43,9 +43,4 @@ namespace TORTARIX.Views.Map
 
         #endregion
     }
-
-    public class OpacityChangedEventArgs : EventArgs
-    {
-        public Double Opacity { get; set; }
-    }
 }

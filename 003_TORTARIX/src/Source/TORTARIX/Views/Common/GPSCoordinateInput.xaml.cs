@@ -596,8 +596,8 @@ namespace TORTARIX.Views.Common
             ApplyDegreeSelectedBrush();
 
             //Degree
-            LatitudeGPSDMS.Render(BelmeLia.Wpf.Controls.GPSDMS.InputType.Deg, isRaiseEvent);
-            LongitudeGPSDMS.Render(BelmeLia.Wpf.Controls.GPSDMS.InputType.Deg, isRaiseEvent);
+            LatitudeGPSDMS.Render(BelmeLia.Wpf.Controls.GPSDMS.InputType.DegreeDecimal, isRaiseEvent);
+            LongitudeGPSDMS.Render(BelmeLia.Wpf.Controls.GPSDMS.InputType.DegreeDecimal, isRaiseEvent);
         }
 
         /// <summary>
@@ -608,8 +608,8 @@ namespace TORTARIX.Views.Common
             this._renderMode = RenderMode.DegreeMinute;
             ApplyMinuteSelectedBrush();
 
-            LatitudeGPSDMS.Render(BelmeLia.Wpf.Controls.GPSDMS.InputType.DegMin, isRaiseEvent);
-            LongitudeGPSDMS.Render(BelmeLia.Wpf.Controls.GPSDMS.InputType.DegMin, isRaiseEvent);
+            LatitudeGPSDMS.Render(BelmeLia.Wpf.Controls.GPSDMS.InputType.DegreeMinuteDecimal, isRaiseEvent);
+            LongitudeGPSDMS.Render(BelmeLia.Wpf.Controls.GPSDMS.InputType.DegreeMinuteDecimal, isRaiseEvent);
         }
 
         /// <summary>
@@ -621,8 +621,8 @@ namespace TORTARIX.Views.Common
 
             ApplySecondSelectedBrush();
 
-            LatitudeGPSDMS.Render(BelmeLia.Wpf.Controls.GPSDMS.InputType.DegMinSec, isRaiseEvent);
-            LongitudeGPSDMS.Render(BelmeLia.Wpf.Controls.GPSDMS.InputType.DegMinSec, isRaiseEvent);
+            LatitudeGPSDMS.Render(BelmeLia.Wpf.Controls.GPSDMS.InputType.DegreeMinuteSecondDecimal, isRaiseEvent);
+            LongitudeGPSDMS.Render(BelmeLia.Wpf.Controls.GPSDMS.InputType.DegreeMinuteSecondDecimal, isRaiseEvent);
         }
 
         #region APPLYING PROPERTY

@@ -5,7 +5,7 @@ namespace TORTARIX.Validators
     /// <summary>
     /// Abstract class for all validator
     /// </summary>
-    public abstract class ValidatorBase
+    public abstract class ValidatorBase : IValidator
     {
         /// <summary>
         /// abstract validate function

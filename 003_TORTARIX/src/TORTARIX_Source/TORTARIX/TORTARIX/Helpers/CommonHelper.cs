@@ -1,15 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Windows.Media;
+using System.Xml.Linq;
 using System.Drawing.Imaging;
 using System.Windows;
 using System.Windows.Controls;
 using TORTARIX.Repository;
 using TORTARIX.Views.Map;
 using System.Windows.Controls.Primitives;
-using BelmeLia.BACtest.LogManager;
+using TORTARIX.LogManager;
 using TORTARIX.Resources;
 using TORTARIX.Models;
 using TORTARIX.Views.Device;
-using TORTARIX.Services;
-using TORTARIX.Services.Simulation;
 using TORTARIX.Command;
 using TORTARIX.Views;
 
@@ -27,5 +31,358 @@ namespace TORTARIX.Helpers
     public enum ReportType
     {
         Network = 1, BOM = 2
+    }
+
+    /// <summary>
+    /// Helpers shared by the whole program.
+    /// </summary>
+    public static class CommonHelper
+    {
+        #region Fields
+
+        private static readonly byte[] _keyValues =
+        {
+            0x54, 0x4F, 0x52, 0x54, 0x41, 0x52, 0x49, 0x58, 0x2D, 0x57, 0x4E, 0x50, 0x2D, 0x4B, 0x45, 0x59,
+            0x3A, 0x91, 0x2C, 0x7E, 0x05, 0xB3, 0x68, 0xD4, 0x1F, 0xA7, 0x39, 0xC2, 0x8B, 0x60, 0xE5, 0x17
+        };
+
+        private static readonly byte[] _ivValues =
+        {
+            0x49, 0x56, 0x2D, 0x54, 0x4F, 0x52, 0x54, 0x41, 0x52, 0x49, 0x58, 0x3A, 0x6D, 0x0B, 0xC9, 0x44
+        };
+
+        private static readonly string[] _imageFileExtensions = { ".png", ".jpg", ".jpeg", ".bmp", ".gif" };
+
+        #endregion
+
+        #region General
+
+        /// <summary>
+        /// Shows a message to the user over the main window and returns the button chosen.
+        /// </summary>
+        public static MessageBoxResult ShowMessage(string message, MessageBoxButton button = MessageBoxButton.OK)
+        {
+            Window owner = Application.Current != null ? Application.Current.MainWindow : null;
+            if (owner != null && owner.IsLoaded)
+            {
+                return MessageBox.Show(owner, message, AppResource.ApplicationTitle, button);
+            }
+
+            return MessageBox.Show(message, AppResource.ApplicationTitle, button);
+        }
+
+        /// <summary>
+        /// Shows a message box and returns the button chosen.
+        /// </summary>
+        public static MessageBoxResult ShowMessageBox(string message, MessageBoxButton button = MessageBoxButton.OK)
+        {
+            return ShowMessage(message, button);
+        }
+
+        /// <summary>
+        /// Runs the action on the UI thread and waits for it.
+        /// </summary>
+        public static void ExecuteOnUIThread(Action action)
+        {
+            if (Application.Current == null || Application.Current.Dispatcher.CheckAccess())
+            {
+                action();
+            }
+            else
+            {
+                Application.Current.Dispatcher.Invoke(action);
+            }
+        }
+
+        /// <summary>
+        /// Gets a brush of the colour written as #AARRGGBB.
+        /// </summary>
+        public static SolidColorBrush GetColorFromHex(string hexColor)
+        {
+            return new SolidColorBrush((Color)ColorConverter.ConvertFromString(hexColor));
+        }
+
+        /// <summary>
+        /// Tells whether a floor plan image may have the extension.
+        /// </summary>
+        public static bool IsImageFileExtensionValid(string extension)
+        {
+            return extension != null && _imageFileExtensions.Contains(extension.ToLowerInvariant());
+        }
+
+        #endregion
+
+        #region Catalogue and files
+
+        /// <summary>
+        /// Reads a required attribute: a missing one fails the read.
+        /// </summary>
+        public static string ReadAttribute(XElement element, string attributeName)
+        {
+            return ReadAttribute(element, attributeName, false);
+        }
+
+        /// <summary>
+        /// Reads an attribute; a missing required one fails the read, a missing optional one reads as null.
+        /// </summary>
+        public static string ReadAttribute(XElement element, string attributeName, bool isOptional)
+        {
+            XAttribute attribute = element.Attribute(attributeName);
+            if (attribute == null)
+            {
+                if (isOptional)
+                {
+                    return null;
+                }
+
+                throw new InvalidFileException("Missing attribute " + attributeName + " in element " + element.Name);
+            }
+
+            return attribute.Value;
+        }
+
+        /// <summary>
+        /// Tells whether the element has the attribute.
+        /// </summary>
+        public static bool CheckAttributeExist(XElement element, string attributeName)
+        {
+            return element.Attribute(attributeName) != null;
+        }
+
+        /// <summary>
+        /// Tells whether the key names an operating frequency the program knows.
+        /// </summary>
+        public static bool IsFreqValid(string frequency)
+        {
+            return frequency == ConsoleConstants.OPERATING_FREQUENCY_900_MHZ
+                || frequency == ConsoleConstants.OPERATING_FREQUENCY_2_4_GHZ
+                || frequency == ConsoleConstants.OPERATING_FREQUENCY_5_GHZ;
+        }
+
+        /// <summary>
+        /// Gets the text shown for a data rate given in kbps.
+        /// </summary>
+        public static string GetDataRate(double dataRate)
+        {
+            if (dataRate >= 1000)
+            {
+                return (dataRate / 1000) + " " + AppResource.DataRateMbps;
+            }
+
+            return dataRate + " " + AppResource.DataRateKbps;
+        }
+
+        /// <summary>
+        /// Gets the text shown for a protocol.
+        /// </summary>
+        public static string GetProtocolDisplayText(string protocolName)
+        {
+            switch (protocolName)
+            {
+                case ConsoleConstants.PROTOCOL_WIHART: return AppResource.ProtocolDisplayName_WIHART;
+                case ConsoleConstants.PROTOCOL_802_11_A: return AppResource.ProtocolDisplayName_802_11_A;
+                case ConsoleConstants.PROTOCOL_802_11_B: return AppResource.ProtocolDisplayName_802_11_B;
+                case ConsoleConstants.PROTOCOL_802_11_G: return AppResource.ProtocolDisplayName_802_11_G;
+                case ConsoleConstants.PROTOCOL_802_11_N: return AppResource.ProtocolDisplayName_802_11_N;
+                case ConsoleConstants.PROTOCOL_TWE_900: return AppResource.ProtocolDisplayName_TWE_900;
+                case ConsoleConstants.PROTOCOL_TWE_2400: return AppResource.ProtocolDisplayName_TWE_2400;
+                case ConsoleConstants.PROTOCOL_BLUETOOTH: return AppResource.ProtocolDisplayName_BLUETOOTH;
+                case ConsoleConstants.PROTOCOL_BLUETOOTH_IO: return AppResource.ProtocolDisplayName_BLUETOOTH_IO;
+                case ConsoleConstants.PROTOCOL_BLUETOOTH_IO_POINT_TO_POINT: return AppResource.ProtocolDisplayName_BLUETOOTH_IO_POINT_TO_POINT;
+                case ConsoleConstants.PROTOCOL_BLUETOOTH_2_1_DER: return AppResource.ProtocolDisplayName_BLUETOOTH_2_1_DER;
+                case ConsoleConstants.PROTOCOL_TWU_900: return AppResource.ProtocolDisplayName_TWU_900;
+                case ConsoleConstants.PROTOCOL_TWB_900: return AppResource.ProtocolDisplayName_TWB_900;
+                case ConsoleConstants.PROTOCOL_TWBPM_900: return AppResource.ProtocolDisplayName_TWBPM_900;
+                case ConsoleConstants.PROTOCOL_TWS_900: return AppResource.ProtocolDisplayName_TWS_900;
+                default: return protocolName;
+            }
+        }
+
+        /// <summary>
+        /// Gets the text shown for an operating frequency key.
+        /// </summary>
+        public static string GetOperatingFrequencyText(string frequency)
+        {
+            switch (frequency)
+            {
+                case ConsoleConstants.OPERATING_FREQUENCY_900_MHZ: return AppResource.OperatingFrequency900MHZ;
+                case ConsoleConstants.OPERATING_FREQUENCY_2_4_GHZ: return AppResource.OperatingFrequency2_4GHZ;
+                case ConsoleConstants.OPERATING_FREQUENCY_5_GHZ: return AppResource.OperatingFrequency5GHZ;
+                default: return frequency;
+            }
+        }
+
+        /// <summary>
+        /// Gets the 20-byte checksum of the bytes.
+        /// </summary>
+        public static byte[] GetChecksum(byte[] bytes)
+        {
+            using (SHA1 sha1 = SHA1.Create())
+            {
+                return sha1.ComputeHash(bytes);
+            }
+        }
+
+        /// <summary>
+        /// Gets the AES key of the bundle and project files.
+        /// </summary>
+        public static byte[] GetByteCollectionOfKeyValues()
+        {
+            return (byte[])_keyValues.Clone();
+        }
+
+        /// <summary>
+        /// Gets the AES initialization vector of the bundle and project files.
+        /// </summary>
+        public static byte[] GetByteCollectionOfIVValues()
+        {
+            return (byte[])_ivValues.Clone();
+        }
+
+        #endregion
+
+        #region Map
+
+        /// <summary>
+        /// Converts a length in the unit code to meters.
+        /// </summary>
+        public static double ConvertToMeter(double value, int unit)
+        {
+            return value * GetMetersPerUnit(unit);
+        }
+
+        /// <summary>
+        /// Converts a length in meters to the unit code.
+        /// </summary>
+        public static double ConvertFromMeter(double value, int unit)
+        {
+            return value / GetMetersPerUnit(unit);
+        }
+
+        private static double GetMetersPerUnit(int unit)
+        {
+            switch (unit)
+            {
+                case ConsoleConstants.UNIT_FEET: return 0.3048;
+                case ConsoleConstants.UNIT_YARD: return 0.9144;
+                case ConsoleConstants.UNIT_KILOMETER: return 1000;
+                case ConsoleConstants.UNIT_MILE: return 1609.344;
+                default: return 1;
+            }
+        }
+
+        /// <summary>
+        /// Gets the size of a latitude and its direction (north or south).
+        /// </summary>
+        public static double GetLatitudeDirectionString(double latitude, out string direction)
+        {
+            direction = latitude < 0 ? AppResource.GpsCoordinateDirectionSouth : AppResource.GpsCoordinateDirectionNorth;
+            return Math.Abs(latitude);
+        }
+
+        /// <summary>
+        /// Gets the size of a longitude and its direction (east or west).
+        /// </summary>
+        public static double GetLongitudeDirectionString(double longitude, out string direction)
+        {
+            direction = longitude < 0 ? AppResource.GpsCoordinateDirectionWest : AppResource.GpsCoordinateDirectionEast;
+            return Math.Abs(longitude);
+        }
+
+        #endregion
+
+        #region Devices and radios
+
+        /// <summary>
+        /// Gets the key of a device's radio in the repository's radio dictionary.
+        /// </summary>
+        public static string GetRadioKey(DeviceModel device, int radioId)
+        {
+            return device.DeviceKey + "_" + radioId;
+        }
+
+        /// <summary>
+        /// Gets the key of the link from one radio to another in the repository's link dictionary.
+        /// </summary>
+        public static string GetLinkKey(RadioModel radio1, RadioModel radio2)
+        {
+            return radio1.RadioKey + "-" + radio2.RadioKey;
+        }
+
+        public static bool IsAccessPoint(OperatingModeMetadataModel operatingMode)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static bool IsBridge(OperatingModeMetadataModel operatingMode)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static List<RadioMetadataModel> GetAccessPointModels(OperatingModeMetadataModel operatingMode)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static List<RadioMetadataModel> GetBridgeModels(OperatingModeMetadataModel operatingMode)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static List<RadioModel> GetPossibleBridges(OperatingModeMetadataModel operatingMode, WirelessProtocol protocol)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static List<string> GetPossibleProtocols(string protocolName)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static List<RadioModel> GetPossibleAccessPoints(RadioModel radio)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static List<RadioModel> GetPossibleAccessPoints(RadioModel radio, OperatingModeMetadataModel operatingMode, WirelessProtocol protocol, string frequency)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static RadioModel GetNetworkId(RadioModel radio)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static bool IsConnectionPossible(RadioModel accessPointRadio)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static string GetNetworkIdOfPossibleAccessPoint(string networkId, int maxNetworkSize)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static void SetIncludedAntenna(DeviceModel device)
+        {
+            throw new NotImplementedException();
+        }
+
+        #endregion
+
+        #region New plan
+
+        public static List<FilteredProductLine> FilterProductLine(NewPlanModel newPlan, bool useNetworkSize)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static Dictionary<string, ModelMetadataModel> SelectProductLine(NewPlanModel newPlan, List<FilteredProductLine> filteredProductLines)
+        {
+            throw new NotImplementedException();
+        }
+
+        #endregion
     }
 }

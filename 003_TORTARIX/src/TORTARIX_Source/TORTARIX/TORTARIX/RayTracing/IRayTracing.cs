@@ -7,12 +7,4 @@ namespace TORTARIX.RayTracing
     {
         LinkQuality CalculateLinkQuality();
     }
-
-    public enum LinkQuality
-    {
-        Good = 1,
-        Medium = 2,
-        Poor = 3,
-        NoLink = 4
-    }
 }

@@ -1,4 +1,4 @@
-using BelmeLia.BACtest.LogManager;
+using TORTARIX.LogManager;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Windows.Media.Animation;
 using TORTARIX.Resources;
-using TORTARIX.Views.BOM;
 
 namespace TORTARIX.Views.Common
 {

@@ -12,7 +12,6 @@ using System.Windows.Markup;
 using System.Windows.Media.Animation;
 using TORTARIX.Core.LogManagement;
 using TORTARIX.Resources;
-using TORTARIX.ViewModels.Main;
 
 namespace TORTARIX.Views.Common
 {

@@ -11,19 +11,8 @@ using System.Windows.Markup;
 using System.Windows.Media.Animation;
 using TORTARIX.Resources;
 
-using TORTARIX.CustomMessageBox;
-using TORTARIX.ViewModels.BOM;
-using TORTARIX.Core.Helpers.Common;
 using TORTARIX.ViewModels;
-using TORTARIX.Views.BOM;
-using TORTARIX.Auth;
-using TORTARIX.Auth.Models;
 using BelmeLia.Wpf.Controls;
-using TORTARIX.Report_Management;
-using TORTARIX.Core.ViewModels;
-using TORTARIX.Core.FileExport;
-using TORTARIX.Core.Helpers.Compatiblity;
-using TORTARIX.ViewModels.BOM.BOMPrintModel;
 
 namespace TORTARIX.Views.Map
 {

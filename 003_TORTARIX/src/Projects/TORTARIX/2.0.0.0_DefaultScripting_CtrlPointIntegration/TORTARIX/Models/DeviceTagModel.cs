@@ -2,8 +2,6 @@ using System;
 
 namespace TORTARIX.Models
 {
-    public delegate void DeviceTagCheckboxEnabledHandler(Boolean isEnable);
-
     public class DeviceTagModel : ModelBase
     {
         #region Variables

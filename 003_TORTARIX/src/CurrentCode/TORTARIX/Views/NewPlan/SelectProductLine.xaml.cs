@@ -1,0 +1,14 @@
+using System.Windows.Controls;
+using TORTARIX.ViewModels;
+
+namespace TORTARIX.Views.NewPlan
+{
+    public partial class SelectProductLine : UserControl
+    {
+        public SelectProductLine()
+        {
+            InitializeComponent();
+            DataContext = new SelectProductLineViewModel();
+        }
+    }
+}

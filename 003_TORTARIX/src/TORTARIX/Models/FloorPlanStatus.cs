@@ -1,0 +1,11 @@
+namespace TORTARIX.Models
+{
+    /// <summary>
+    /// Values of <see cref="TORTARIX.Repository.AppRepository.FloorPlanStatus"/> under the names the device code uses.
+    /// </summary>
+    public static class FloorPlanStatus
+    {
+        /// <summary>A device property changed: the plan has changes to save.</summary>
+        public const int MODEL_PROP_CHANGED = 3;
+    }
+}
