@@ -117,6 +117,7 @@ namespace Xceed.Wpf.Toolkit
         public void Show()
         {
             UpdatePosition();
+            BringToFront();
             Visibility = Visibility.Visible;
             SetSiblingsHitTestVisible(!IsModal);
             Focus();
@@ -171,6 +172,26 @@ namespace Xceed.Wpf.Toolkit
                 VerticalAlignment = VerticalAlignment.Top;
                 Margin = new Thickness(Left, Top, 0, 0);
             }
+        }
+
+        private void BringToFront()
+        {
+            Panel parent = Parent as Panel;
+            if (parent == null)
+            {
+                return;
+            }
+
+            int zIndex = 0;
+            foreach (UIElement sibling in parent.Children)
+            {
+                if (sibling != this)
+                {
+                    zIndex = Math.Max(zIndex, Panel.GetZIndex(sibling));
+                }
+            }
+
+            Panel.SetZIndex(this, zIndex + 1);
         }
 
         private void SetSiblingsHitTestVisible(bool isHitTestVisible)
