@@ -1,79 +1,46 @@
 using System;
-using System.CodeDom.Compiler;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Resources;
-using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Markup;
-using System.Windows.Media.Animation;
-using TORTARIX.Resources;
 
 namespace TORTARIX.Views.Common
 {
-    [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-    public class CustomWindowMessageBox : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector
+    /// <summary>
+    /// Interaction logic for CustomWindowMessageBox.xaml: a Yes/No/Cancel question shown inside the main window.
+    /// </summary>
+    public partial class CustomWindowMessageBox : UserControl
     {
-        internal System.Windows.Controls.Grid LayoutRoot;
-        internal System.Windows.Controls.TextBlock MessageTextBlock;
-        internal System.Windows.Controls.Button YesButton;
-        internal System.Windows.Controls.Button NoButton;
-        internal System.Windows.Controls.Button CancelButton;
-        private bool _contentLoaded;
+        #region Properties
 
-        public System.Windows.MessageBoxResult MessageDialogResult
+        /// <summary>
+        /// Gets or sets the button the user chose.
+        /// </summary>
+        public MessageBoxResult MessageDialogResult
         {
             get;
             set;
         }
 
-        public System.Action ActionFunction
+        /// <summary>
+        /// Gets or sets the action to run once the message box is closed.
+        /// </summary>
+        public Action ActionFunction
         {
             get;
             set;
         }
 
+        #endregion
+
+        #region Constructor
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="CustomWindowMessageBox"/> class.
+        /// </summary>
         public CustomWindowMessageBox()
         {
             this.InitializeComponent();
         }
 
-        [DebuggerNonUserCode]
-        public void InitializeComponent()
-        {
-            if (this._contentLoaded)
-            {
-                return;
-            }
-            this._contentLoaded = true;
-            System.Windows.Application.LoadComponent(this, new System.Uri("/TORTARIX;component/views/common/customwindowmessagebox.xaml", System.UriKind.Relative));
-        }
-
-        [DebuggerNonUserCode, GeneratedCode("PresentationBuildTasks", "4.0.0.0"), EditorBrowsable(EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-                case 1:
-                    this.LayoutRoot = (Grid)target;
-                    return;
-                case 2:
-                    this.MessageTextBlock = (TextBlock)target;
-                    return;
-                case 3:
-                    this.YesButton = (Button)target;
-                    return;
-                case 4:
-                    this.NoButton = (Button)target;
-                    return;
-                case 5:
-                    this.CancelButton = (Button)target;
-                    return;
-                default:
-                    this._contentLoaded = true;
-                    return;
-            }
-        }
+        #endregion
     }
 }
