@@ -1,0 +1,53 @@
+using System;
+using System.Globalization;
+using System.IO;
+using TORTARIX.Core.LogManagement;
+using TORTARIX.Resources;
+using Xunit;
+
+namespace TORTARIX.Tests
+{
+    public class StartTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "tortarix-start-" + Guid.NewGuid().ToString("N"));
+
+        public void Dispose()
+        {
+            AppResource.Culture = null;
+            TORTARIX.LogManager.Logger.Instance.IsDebugEnabled = false;
+            if (Directory.Exists(_folder))
+            {
+                Directory.Delete(_folder, true);
+            }
+        }
+
+        [Fact]
+        public void StringsResolveAndFormatInEveryLanguageOfTheMenu()
+        {
+            foreach (string language in new[] { "en-US", "de-DE", "zh-CN" })
+            {
+                AppResource.Culture = new CultureInfo(language);
+
+                Assert.False(string.IsNullOrEmpty(AppResource.ProductName));
+                Assert.Contains("2.7", string.Format(AppResource.StartupScreenVersionTextBlock, 2, 7));
+                Assert.Contains("3.1.4", string.Format(AppResource.AboutDBVersionTextBlock, 3, 1, 4));
+                Assert.Contains("plan.pln", string.Format(AppResource.LocationMapViewFileSavePromptMessage, "plan.pln"));
+            }
+        }
+
+        [Fact]
+        public void CoreAddLogWritesErrorsAndDebugOnlyWhenEnabled()
+        {
+            TORTARIX.LogManager.Logger.Instance.LogFolderPath = _folder;
+            TORTARIX.LogManager.Logger.Instance.IsDebugEnabled = false;
+
+            Logger.Instance.AddLog(LogCategory.Error, "TORTARIX", "MainWindow", "Save", "not saved", new IOException("disk full"));
+            Logger.Instance.AddLog(Severity.INFO, "TORTARIX", "MainWindow", "Load", "hidden detail");
+
+            string text = File.ReadAllText(Path.Combine(_folder, TORTARIX.LogManager.Logger.LOG_FILE_NAME));
+            Assert.Contains("TORTARIX.MainWindow.Save: not saved", text);
+            Assert.Contains("disk full", text);
+            Assert.DoesNotContain("hidden detail", text);
+        }
+    }
+}
