@@ -77,6 +77,10 @@ namespace TORTARIX
 
         private void ResourceProvider_DataChanged(object sender, EventArgs e)
         {
+            if (MainWindow is MainWindow)
+            {
+                ViewModels.MainWindowViewModel.Instance.SetControls();
+            }
         }
 
         private void CreateApplicationDataFolder()

@@ -344,7 +344,7 @@ namespace TORTARIX.ViewModels
             (Application.Current.MainWindow as MainWindow).LocationMapControl.DeviceContextMenuChangeNetworkId.Header = AppResource.DeviceContextMenuChangeNetworkIdText;
             (Application.Current.MainWindow as MainWindow).LocationMapControl.DeviceContextMenuProperties.Header = AppResource.DeviceContextMenuProperties;
 
-            if (AppRepository.Instance.ProjectInfo.FileName != null)
+            if (AppRepository.Instance.ProjectInfo.FileName != null && AppRepository.Instance.ProjectInfo.FilePath == null)
             {
                 (Application.Current.MainWindow as MainWindow).LocationMapControl_EventFileNameTextChanged(AppResource.CurrentProjectFileNameUntitled);
                 AppRepository.Instance.ProjectInfo.FileName = AppResource.CurrentProjectFileNameUntitled;
