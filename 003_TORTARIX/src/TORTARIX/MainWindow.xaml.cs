@@ -884,10 +884,12 @@ namespace TORTARIX
         }
         private void SaveProject(Action function = null)
         {
+            LocationMapControl.SaveProject(function);
         }
 
         private void SaveNewProject(Action function = null)
         {
+            LocationMapControl.SaveNewProject(function);
         }
 
         void fileSave_Closed(object sender, EventArgs e)
@@ -970,7 +972,7 @@ namespace TORTARIX
                 return;
             }
             LocationMapControl._bomFormat = bomFormatSelectionViewModel.SelectedItem;
-            if (LocationMapControl._bomFormat == "CSV Files (*.csv)")
+            if (LocationMapControl._bomFormat == AppResource.CSVFile)
             {
                 LocationMapControl.report_GenerateCSVFormatBOMReport();
             }
