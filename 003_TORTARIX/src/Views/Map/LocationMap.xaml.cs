@@ -2923,6 +2923,7 @@ namespace TORTARIX.Views.Map
                         {
                             Dispatcher.BeginInvoke(function);
                         }
+                        return true;
                     }
                     else
                     {
