@@ -670,11 +670,11 @@ namespace TORTARIX.Helpers
                     }
                 }
 
-                if (surgeSuppressorNotSupported)
+                if (surgeSuppressorNotSupported || surgeSuppressor == string.Empty)
                 {
-                    if (surgeSuppressorSupported)
+                    if (surgeSuppressorSupported || surgeSuppressor == string.Empty)
                     {
-                        if (accessoryGroupModel.WithSurgeProtectionFlow != null)
+                        if (surgeSuppressorNotSupported && accessoryGroupModel.WithSurgeProtectionFlow != null)
                         {
                             if (CommonHelper.ReadAttribute(radioElement, "adapter", true) != null)
                             {
