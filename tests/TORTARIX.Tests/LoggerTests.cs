@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using TORTARIX.LogManager;
 using Xunit;
 
@@ -50,9 +51,8 @@ namespace TORTARIX.Tests
 
             Assert.DoesNotContain("xxx", File.ReadAllText(logFile));
             Assert.Contains("after the backup", File.ReadAllText(logFile));
-            string[] backups = Directory.GetFiles(_folder, "log_*.txt");
-            Assert.Contains(backups, f => Path.GetFileName(f) != Logger.LOG_BACKUP_INFO_FILE);
-            Assert.Contains(Path.GetFileName(backups[0]), File.ReadAllText(Path.Combine(_folder, Logger.LOG_BACKUP_INFO_FILE)));
+            string backup = Directory.GetFiles(_folder, "log_*.txt").Select(Path.GetFileName).Single(f => f != Logger.LOG_BACKUP_INFO_FILE);
+            Assert.Contains(backup, File.ReadAllText(Path.Combine(_folder, Logger.LOG_BACKUP_INFO_FILE)));
         }
 
         [Fact]
