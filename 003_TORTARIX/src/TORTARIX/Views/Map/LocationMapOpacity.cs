@@ -48,6 +48,8 @@ namespace TORTARIX.ViewModels
                     _opacitySliderValue = value;
                 }
 
+                _sliderDisplayControlViewModel.SliderValue = value.ToString("0");
+
             }
         }
 

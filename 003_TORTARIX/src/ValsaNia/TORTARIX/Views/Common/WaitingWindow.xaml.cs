@@ -15,8 +15,10 @@ using TORTARIX.Resources;
 
 namespace TORTARIX.Views.Common
 {
-    [GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-    public sealed class WaitingWindow : System.Windows.Controls.UserControl, IComponentConnector
+    /// <summary>
+    /// Shows the wait cursor over the map while devices are moved.
+    /// </summary>
+    public sealed partial class WaitingWindow : System.Windows.Controls.UserControl
 	{
 		private static object _syncRoot = new object();
 		private const string NameSpace = "TORTARIX.Views.Common";
@@ -25,7 +27,6 @@ namespace TORTARIX.Views.Common
 		private WaitingWindowdelegate _closeWindowHandler;
 		private ShowWindowAndFocusdelegate _closeAndFocusHandler;
 		private static volatile WaitingWindow _instance;
-		private bool _contentLoaded;
 		public event WaitingWindowdelegate ShowWindowEvent
 		{
 			add
@@ -288,23 +289,6 @@ namespace TORTARIX.Views.Common
 			{
 				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", text, "", ex);
 			}
-		}
-
-		[DebuggerNonUserCode]
-		public void InitializeComponent()
-		{
-			if (this._contentLoaded)
-			{
-				return;
-			}
-			this._contentLoaded = true;
-			System.Windows.Application.LoadComponent(this, new System.Uri("/TORTARIX;component/views/common/waitingwindow.xaml", System.UriKind.Relative));
-		}
-
-		[DebuggerNonUserCode, GeneratedCode("PresentationBuildTasks", "4.0.0.0"), EditorBrowsable(EditorBrowsableState.Never)]
-		void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-		{
-			this._contentLoaded = true;
 		}
 
         public enum Opeartion
