@@ -49,6 +49,7 @@ namespace TORTARIX
             RegisterEventHandlers();
 
             locationMapViewModel = new LocationMapViewModel();
+            LocationMapControl.DeviceTagControl.DataContext = locationMapViewModel.DeviceTagViewModel;
 
             this.Loaded += new RoutedEventHandler(MainWindow_Loaded);
 
