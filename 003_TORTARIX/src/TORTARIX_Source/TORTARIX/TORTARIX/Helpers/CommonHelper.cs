@@ -309,64 +309,137 @@ namespace TORTARIX.Helpers
             return radio1.RadioKey + "-" + radio2.RadioKey;
         }
 
+        /// <summary>
+        /// Tells whether the operating mode makes a radio the access point of its network (the radio that names the network).
+        /// </summary>
         public static bool IsAccessPoint(OperatingModeMetadataModel operatingMode)
         {
-            throw new NotImplementedException();
+            return operatingMode.Mode == ConsoleConstants.OPERATINGMODE_ACCESS_POINT_I
+                || operatingMode.Mode == ConsoleConstants.OPERATINGMODE_ACCESS_POINT_A
+                || operatingMode.Mode == ConsoleConstants.OPERATINGMODE_ACCESS_POINT_PTP;
         }
 
+        /// <summary>
+        /// Tells whether the operating mode makes a radio a bridge (bridges of a network link to each other, with no access point).
+        /// </summary>
         public static bool IsBridge(OperatingModeMetadataModel operatingMode)
         {
-            throw new NotImplementedException();
+            return operatingMode.Mode == ConsoleConstants.OPERATINGMODE_BRIDGE_A;
         }
 
+        /// <summary>
+        /// Gets the radios of the operating mode's device that are access points once the device is placed in that mode
+        /// (the mode's radio takes the mode, the other radios their default modes).
+        /// </summary>
         public static List<RadioMetadataModel> GetAccessPointModels(OperatingModeMetadataModel operatingMode)
         {
-            throw new NotImplementedException();
+            return operatingMode.Radio.DeviceModel.Radios.Values.Where(r => IsAccessPoint(r == operatingMode.Radio ? operatingMode : r.DefaultOperatingMode)).ToList();
         }
 
+        /// <summary>
+        /// Gets the radios of the operating mode's device that are bridges once the device is placed in that mode
+        /// (the mode's radio takes the mode, the other radios their default modes).
+        /// </summary>
         public static List<RadioMetadataModel> GetBridgeModels(OperatingModeMetadataModel operatingMode)
         {
-            throw new NotImplementedException();
+            return operatingMode.Radio.DeviceModel.Radios.Values.Where(r => IsBridge(r == operatingMode.Radio ? operatingMode : r.DefaultOperatingMode)).ToList();
         }
 
+        /// <summary>
+        /// Gets the placed bridges, in a network, that a bridge speaking the protocol can join.
+        /// </summary>
         public static List<RadioModel> GetPossibleBridges(OperatingModeMetadataModel operatingMode, WirelessProtocol protocol)
         {
-            throw new NotImplementedException();
+            List<string> possibleProtocols = GetPossibleProtocols(protocol.ProtocolName);
+            return AppRepository.Instance.RadioDictionary.Values.Where(r => IsBridge(r.CurrentOperatingMode)
+                && !String.IsNullOrEmpty(r.NetworkId) && possibleProtocols.Contains(r.CurrentProtocol.ProtocolName)).ToList();
         }
 
+        /// <summary>
+        /// Gets the protocols that can share a network with the protocol: itself, and 802.11b with 802.11g, 802.11a with 802.11n.
+        /// </summary>
         public static List<string> GetPossibleProtocols(string protocolName)
         {
-            throw new NotImplementedException();
+            switch (protocolName)
+            {
+                case ConsoleConstants.PROTOCOL_802_11_B:
+                case ConsoleConstants.PROTOCOL_802_11_G:
+                    return new List<string> { ConsoleConstants.PROTOCOL_802_11_B, ConsoleConstants.PROTOCOL_802_11_G };
+                case ConsoleConstants.PROTOCOL_802_11_A:
+                case ConsoleConstants.PROTOCOL_802_11_N:
+                    return new List<string> { ConsoleConstants.PROTOCOL_802_11_A, ConsoleConstants.PROTOCOL_802_11_N };
+                default:
+                    return new List<string> { protocolName };
+            }
         }
 
+        /// <summary>
+        /// Gets the access points whose networks the radio can join in its current mode, protocol and frequency.
+        /// </summary>
         public static List<RadioModel> GetPossibleAccessPoints(RadioModel radio)
         {
-            throw new NotImplementedException();
+            return GetPossibleAccessPoints(radio, radio.CurrentOperatingMode, radio.CurrentProtocol, radio.OperatingFrequency);
         }
 
+        /// <summary>
+        /// Gets the access points, other than the radio, whose networks the radio can join in the given mode, protocol and frequency:
+        /// a repeater or end point joins the access point of its topology (INFRA, ADHOC, PTP); access points and bridges join none.
+        /// </summary>
         public static List<RadioModel> GetPossibleAccessPoints(RadioModel radio, OperatingModeMetadataModel operatingMode, WirelessProtocol protocol, string frequency)
         {
-            throw new NotImplementedException();
+            if (IsAccessPoint(operatingMode) || IsBridge(operatingMode))
+            {
+                return new List<RadioModel>();
+            }
+
+            string accessPointMode = "AP" + operatingMode.Mode.Substring(2);
+            List<string> possibleProtocols = GetPossibleProtocols(protocol.ProtocolName);
+            return AppRepository.Instance.RadioDictionary.Values.Where(r => r != radio && r.CurrentOperatingMode.Mode == accessPointMode
+                && !String.IsNullOrEmpty(r.NetworkId) && possibleProtocols.Contains(r.CurrentProtocol.ProtocolName)
+                && r.OperatingFrequency == frequency).ToList();
         }
 
+        /// <summary>
+        /// Gets the radio whose network a radio without one joins: the first possible access point (or, for a bridge,
+        /// the first possible bridge) whose network has room, else the first possible one; null when there is none.
+        /// </summary>
         public static RadioModel GetNetworkId(RadioModel radio)
         {
-            throw new NotImplementedException();
+            List<RadioModel> possibleRadios = IsBridge(radio.CurrentOperatingMode)
+                ? GetPossibleBridges(radio.CurrentOperatingMode, radio.CurrentProtocol)
+                : GetPossibleAccessPoints(radio);
+            return possibleRadios.FirstOrDefault(r => IsConnectionPossible(r)) ?? possibleRadios.FirstOrDefault();
         }
 
+        /// <summary>
+        /// Tells whether one more radio can join the network of the access point (or bridge), within its device's network size.
+        /// </summary>
         public static bool IsConnectionPossible(RadioModel accessPointRadio)
         {
-            throw new NotImplementedException();
+            return GetNetworkIdOfPossibleAccessPoint(accessPointRadio.NetworkId, accessPointRadio.Device.DeviceMetadata.MaxNetworkSize) != null;
         }
 
+        /// <summary>
+        /// Gets the network id when the network has fewer radios than the maximum network size, else null.
+        /// </summary>
         public static string GetNetworkIdOfPossibleAccessPoint(string networkId, int maxNetworkSize)
         {
-            throw new NotImplementedException();
+            return AppRepository.Instance.RadioDictionary.Values.Count(r => r.NetworkId == networkId) < maxNetworkSize ? networkId : null;
         }
 
+        /// <summary>
+        /// Sets the accessory gain of the device's radios that have an antenna included.
+        /// </summary>
         public static void SetIncludedAntenna(DeviceModel device)
         {
-            throw new NotImplementedException();
+            foreach (int radioId in device.DeviceMetadata.Radios.Keys)
+            {
+                RadioModel radio = AppRepository.Instance.RadioDictionary[GetRadioKey(device, radioId)];
+                if (radio.RadioMetadata.HasAntennaIncluded)
+                {
+                    AccessoriesHelper.SetTotalAccessoryGain(radio);
+                }
+            }
         }
 
         #endregion
