@@ -2335,6 +2335,7 @@ namespace TORTARIX.ViewModels
                     {
                         CurrentRadioModel.Cable = null;
                     }
+                    AccessoriesHelper.SetTotalAccessoryGain(CurrentRadioModel);
                 }
                 if (DeviceModel.DeviceMetadata.AccessoryCompatibilityModel != null && DeviceModel.DeviceMetadata.AccessoryCompatibilityModel.WallMountingKitList != null && DeviceModel.DeviceMetadata.AccessoryCompatibilityModel.WallMountingKitList.Count > 0)
                 {

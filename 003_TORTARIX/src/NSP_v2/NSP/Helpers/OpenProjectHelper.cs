@@ -437,6 +437,7 @@ namespace TORTARIX.Helpers
                     }
 
                     radioModel.OperatingFrequency = CommonHelper.ReadAttribute(radio, "operatingFrequency", false);
+                    AccessoriesHelper.SetTotalAccessoryGain(radioModel);
                 }
 
                 // Add the Device to the project's device dictionary
