@@ -762,6 +762,7 @@ namespace TORTARIX.Views.Map
                 DeviceListChildWindow.Show();
 
                 devicesGrid.DragStarted += new MouseEventHandler(devicesGrid_DragStarted);
+                devicesGrid.DragStopped += new LocationMapDevicesList.DragStoppedHandler(devicesGrid_DragStopped);
                 devicesGrid.OnAddDeviceByGPS += new AddDeviceByGPSHandler(devicesGrid_OnAddDeviceByGPS);
                 RestoreWindowLocations();
                 AppRepository.Instance.DeviceDictionary.CollectionChanged += new NotifyCollectionChangedEventHandler(DeviceDictionary_CollectionChanged);

@@ -226,7 +226,7 @@ namespace TORTARIX.ViewModels
 
                                 NetworkIds.Add(kvp.Key, kvp.Value.Text.Trim());
                             }
-                            else if (CommonHelper.IsBridge(kvp.Key.DefaultOperatingMode))
+                            else
                             {
                                 // Get the possible protocol for this bridge
                                 List<string> possibleProtocols = CommonHelper.GetPossibleProtocols(kvp.Key.DefaultProtocol.ProtocolName);
@@ -352,7 +352,7 @@ namespace TORTARIX.ViewModels
         {
             get
             {
-                if (!NeedValidate)
+                if (!NeedValidate || !_isAddDeviceByGps)
                 {
                     return null;
                 }
