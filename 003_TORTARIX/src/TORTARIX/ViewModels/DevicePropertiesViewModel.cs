@@ -1838,6 +1838,7 @@ namespace TORTARIX.ViewModels
 
         public void BindAccessoriesOnProtocolChange(string operatingFrequency)
         {
+            OperatingFrequency = operatingFrequency;
             if (PreviousFrequency != operatingFrequency)
             {
                 if (CurrentRadioModel.RadioMetadata.HasAntennaIncluded == false)
@@ -1845,8 +1846,6 @@ namespace TORTARIX.ViewModels
                     OnInitializeAntennaAccessoriesFields();
                 }
             }
-
-            OperatingFrequency = operatingFrequency;
         }
 
         private void BindMultipleFrequencies(WirelessProtocol protocol, string selectedProtocolOoperatingFrequency)
@@ -2336,6 +2335,7 @@ namespace TORTARIX.ViewModels
                         CurrentRadioModel.Cable = null;
                     }
                 }
+                AccessoriesHelper.SetTotalAccessoryGain(CurrentRadioModel);
                 if (DeviceModel.DeviceMetadata.AccessoryCompatibilityModel != null && DeviceModel.DeviceMetadata.AccessoryCompatibilityModel.WallMountingKitList != null && DeviceModel.DeviceMetadata.AccessoryCompatibilityModel.WallMountingKitList.Count > 0)
                 {
                     if (WallMountingKitPartDescriptionValueComboBoxSelectedIndex != 0)

@@ -153,7 +153,7 @@ namespace TORTARIX.Views.Device
                 if (_devicePropertiesViewModel.DeviceModel.DeviceMetadata.AccessoryCompatibilityModel.Radios.Count > 0)
                 {
                     _devicePropertiesViewModel.DevicePropertiesSelectionData = new DevicePropertiesSelectionData();
-                    _devicePropertiesViewModel.DevicePropertiesSelectionData.OperatingFrequency = _devicePropertiesViewModel.CurrentRadioModel.OperatingFrequency;
+                    _devicePropertiesViewModel.DevicePropertiesSelectionData.OperatingFrequency = _devicePropertiesViewModel.OperatingFrequency;
 
                     if (_devicePropertiesViewModel.DeviceModel.DeviceMetadata.AccessoryCompatibilityModel.Radios.ContainsKey(_devicePropertiesViewModel.CurrentRadioModel.RadioMetadata.RadioId))
                     {
