@@ -2334,7 +2334,6 @@ namespace TORTARIX.ViewModels
                     {
                         CurrentRadioModel.Cable = null;
                     }
-                    AccessoriesHelper.SetTotalAccessoryGain(CurrentRadioModel);
                 }
                 AccessoriesHelper.SetTotalAccessoryGain(CurrentRadioModel);
                 if (DeviceModel.DeviceMetadata.AccessoryCompatibilityModel != null && DeviceModel.DeviceMetadata.AccessoryCompatibilityModel.WallMountingKitList != null && DeviceModel.DeviceMetadata.AccessoryCompatibilityModel.WallMountingKitList.Count > 0)
