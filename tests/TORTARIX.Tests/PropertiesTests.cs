@@ -8,9 +8,8 @@ using Xunit;
 namespace TORTARIX.Tests
 {
     /// <summary>
-    /// The accessory choice of the device properties. A RadioModel can't be built here (its DeviceModel
-    /// registers the radios in AppRepository, whose dictionaries need the WPF application), so the flow runs
-    /// over the selection data the view builds from the radio: its frequency and its catalogue accessory groups.
+    /// The accessory choice of the device properties. The flow runs over the selection data the view builds
+    /// from the radio: its frequency and its catalogue accessory groups.
     /// </summary>
     public class PropertiesTests
     {
@@ -123,6 +122,30 @@ namespace TORTARIX.Tests
         private static List<AntennaCompactibilityModel> Antennas(params AntennaMetadataModel[] antennas)
         {
             return antennas.Select(antenna => new AntennaCompactibilityModel { AntennaMetadataModel = antenna }).ToList();
+        }
+    
+        [Fact]
+        public void TotalAccessoryGainIsAntennaGainLessTheLossesOfTheOtherAccessories()
+        {
+            ModelMetadataModel model = new ModelMetadataModel { ModelId = "MOD_X" };
+            RadioMetadataModel radioMetadata = new RadioMetadataModel(model) { RadioId = 1, DefaultProtocol = new Protocol_Twe_900() };
+            RadioModel radio = new RadioModel(new DeviceModel(model, 1), radioMetadata, null);
+            _omni900.OperatingFrequencies[Freq900] = 8;
+            _defaultAdapter.OperatingFrequencies[Freq900] = 0.5;
+            _cable.OperatingFrequencies[Freq900] = 1.5;
+            radio.Antenna = new AntennaModel(_omni900);
+            radio.Adapter = new AdapterModel(_defaultAdapter);
+            radio.Cable = new CableModel(_cable);
+
+            AccessoriesHelper.SetTotalAccessoryGain(radio);
+
+            Assert.Equal(Freq900, radio.OperatingFrequency);
+            Assert.Equal(8 - (0.5 + 1.5 + 3 * 0.1), radio.TotalAccessoriesGain, 6);
+
+            radioMetadata.HasAntennaIncluded = true;
+            radioMetadata.IncludedAntennaGain = 2;
+            AccessoriesHelper.SetTotalAccessoryGain(radio);
+            Assert.Equal(2 - (0.5 + 1.5 + 3 * 0.1), radio.TotalAccessoriesGain, 6);
         }
     }
 }
