@@ -19,14 +19,6 @@ namespace TORTARIX.ViewModels
     /// </summary>
     public class DeviceTagViewModel : ViewModelBase
     {
-        #region Delegates
-        /// <summary>
-        /// Contains the delegate function.
-        /// </summary>
-        /// <param name="sender">Object sent by the sender.</param>
-        public delegate void AppySettingsHandler(object sender);
-        #endregion
-
         #region PrivateConstants
 
 
