@@ -330,12 +330,12 @@ namespace TORTARIX.Repository
         private void ValidateXmls()
         {
             if (File.Exists(string.Format("{0}/{1}/{2}", Environment.GetFolderPath(Environment.SpecialFolder.Personal),
-                                                                                    "Example Industrial - Wireless Network Planner",
-                                                                                    "Config.wnpdb")))
+                                                                                    ConsoleConstants.DATA_FOLDER,
+                                                                                    ConsoleConstants.TORTARIX_BUNDLE_DATABASE)))
             {
                 string bundleConfigFile = string.Format("{0}/{1}/{2}", Environment.GetFolderPath(Environment.SpecialFolder.Personal),
-                                                                                    "Example Industrial - Wireless Network Planner",
-                                                                                    "Config.wnpdb");
+                                                                                    ConsoleConstants.DATA_FOLDER,
+                                                                                    ConsoleConstants.TORTARIX_BUNDLE_DATABASE);
                 ReadBundle(bundleConfigFile);
             }
             else
