@@ -373,14 +373,116 @@ namespace TORTARIX.Helpers
 
         #region New plan
 
+        /// <summary>
+        /// Gets the product lines that have models in the plan (see <see cref="IsModelInPlan"/>), each with those
+        /// models. In the device-parameter flow one of them must have the selected master interface and together
+        /// they must have the selected slave interfaces; when asked and a network size was chosen, the line's
+        /// device counts must meet the chosen range.
+        /// </summary>
+        /// <param name="newPlan">The plan the user chose.</param>
+        /// <param name="useNetworkSize">Whether the chosen network size limits the lines.</param>
+        /// <returns>The matching product lines, in catalogue order.</returns>
         public static List<FilteredProductLine> FilterProductLine(NewPlanModel newPlan, bool useNetworkSize)
         {
-            throw new NotImplementedException();
+            List<FilteredProductLine> filteredProductLines = new List<FilteredProductLine>();
+
+            foreach (ProductLineModel productLine in MetadataRepository.Instance.ProductLineDictionary.Values)
+            {
+                if (useNetworkSize && newPlan.MaxDeviceCount > 0 &&
+                    (productLine.MinDeviceCount > newPlan.MaxDeviceCount || productLine.MaxDeviceCount < newPlan.MinDeviceCount))
+                {
+                    continue;
+                }
+
+                FilteredProductLine filteredProductLine = new FilteredProductLine();
+                filteredProductLine.ProductLine = productLine;
+                foreach (ModelMetadataModel model in MetadataRepository.Instance.Models.Values)
+                {
+                    if (model.ProductLine.Id == productLine.Id && IsModelInPlan(model, newPlan))
+                    {
+                        filteredProductLine.Devices.Add(model);
+                    }
+                }
+
+                if (filteredProductLine.Devices.Count == 0)
+                {
+                    continue;
+                }
+
+                if (newPlan.FlowBasedOnRegion == false)
+                {
+                    filteredProductLine.HasMasterInterfaceSupport = filteredProductLine.Devices.Any(model =>
+                        model.MasterInterfaces != null && model.MasterInterfaces.Contains(newPlan.SelectedMasterInterface));
+                    filteredProductLine.HasSlaveInterfaceSupport = newPlan.SelectedSlaveInterfaces
+                        .Where(slaveInterface => slaveInterface.Value)
+                        .All(slaveInterface => filteredProductLine.Devices.Any(model =>
+                            model.SlaveInterfaces != null && model.SlaveInterfaces.Contains(slaveInterface.Key)));
+
+                    if (!filteredProductLine.HasMasterInterfaceSupport || !filteredProductLine.HasSlaveInterfaceSupport)
+                    {
+                        continue;
+                    }
+                }
+
+                filteredProductLines.Add(filteredProductLine);
+            }
+
+            return filteredProductLines;
         }
 
+        /// <summary>
+        /// Gets the models the plan offers, keyed by model id: the models of the chosen product line that
+        /// matched the plan, and the models of other lines that are shown with the chosen line and are sold
+        /// in the plan's region (and, in the device-parameter flow, work on a selected frequency).
+        /// </summary>
+        /// <param name="newPlan">The plan, with its chosen product line.</param>
+        /// <param name="filteredProductLines">The product lines that match the plan, as <see cref="FilterProductLine"/> gives them.</param>
+        /// <returns>The models of the plan keyed by model id; empty when the chosen line is not among the lines.</returns>
         public static Dictionary<string, ModelMetadataModel> SelectProductLine(NewPlanModel newPlan, List<FilteredProductLine> filteredProductLines)
         {
-            throw new NotImplementedException();
+            Dictionary<string, ModelMetadataModel> selectedModels = new Dictionary<string, ModelMetadataModel>();
+            string productLineId = newPlan.SelectedProductLine.Id;
+            FilteredProductLine chosenProductLine = filteredProductLines.FirstOrDefault(filtered => filtered.ProductLine.Id == productLineId);
+            if (chosenProductLine == null)
+            {
+                return selectedModels;
+            }
+
+            foreach (ModelMetadataModel model in chosenProductLine.Devices)
+            {
+                selectedModels[model.ModelId] = model;
+            }
+
+            foreach (ModelMetadataModel model in MetadataRepository.Instance.Models.Values)
+            {
+                if (model.DisplayWithProductLines != null && model.DisplayWithProductLines.ContainsKey(productLineId) &&
+                    IsModelInPlan(model, newPlan))
+                {
+                    selectedModels[model.ModelId] = model;
+                }
+            }
+
+            return selectedModels;
+        }
+
+        /// <summary>
+        /// Tells whether a model is sold in the plan's region and, in the device-parameter flow, has a radio
+        /// with a protocol that works on a selected frequency.
+        /// </summary>
+        private static bool IsModelInPlan(ModelMetadataModel model, NewPlanModel newPlan)
+        {
+            if (!model.Regions.ContainsKey(newPlan.RegionCode))
+            {
+                return false;
+            }
+
+            if (newPlan.FlowBasedOnRegion != false)
+            {
+                return true;
+            }
+
+            return model.Radios.Values.Any(radio => radio.Protocols.Values.Any(protocol =>
+                newPlan.SelectedFrequencies.Any(frequency => frequency.Value && protocol.SupportedOperatingFrequency.Contains(frequency.Key))));
         }
 
         #endregion
