@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
 using TORTARIX.Helpers;
 using TORTARIX.Models;
 using Xunit;
@@ -37,6 +40,35 @@ namespace TORTARIX.Tests
             Assert.Equal(linkBudget - 22, pathLossAtKm(radio.RadioRFView.GoodRangeDistance), 6);
             Assert.Equal(linkBudget - 16, pathLossAtKm(radio.RadioRFView.MediumRangeDistance), 6);
             Assert.Equal(linkBudget - 14, pathLossAtKm(radio.RadioRFView.PoorRangeDistance), 6);
+        }
+
+        [Fact]
+        public void LinkPassesOnItsDevicesNamesOnlyWhileListenedToSoDroppedLinksStayUnsubscribed()
+        {
+            ModelMetadataModel model = new ModelMetadataModel { ModelId = "MOD_L" };
+            RadioMetadataModel radioMetadata = new RadioMetadataModel(model) { RadioId = 1, DefaultProtocol = new Protocol_WiHart() };
+            DeviceModel device1 = new DeviceModel(model, 1);
+            DeviceModel device2 = new DeviceModel(model, 2);
+            RadioModel radio1 = new RadioModel(device1, radioMetadata, null);
+            RadioModel radio2 = new RadioModel(device2, radioMetadata, null);
+            for (int i = 0; i < 50; i++)
+            {
+                new NetworkLinkModel(radio1, radio2);
+            }
+
+            INotifyPropertyChanged link = new NetworkLinkModel(radio1, radio2);
+            List<string> heard = new List<string>();
+            PropertyChangedEventHandler listener = (sender, e) => heard.Add(e.PropertyName);
+            link.PropertyChanged += listener;
+            device1.DeviceName = "A";
+            device2.DeviceName = "B";
+            link.PropertyChanged -= listener;
+            device1.DeviceName = "C";
+
+            Assert.Equal(new[] { "DeviceName1", "DeviceName2" }, heard);
+            FieldInfo handlers = typeof(ModelBase).GetField("PropertyChanged", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.Null(handlers.GetValue(device1));
+            Assert.Null(handlers.GetValue(device2));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using TORTARIX.Helpers;
 
 namespace TORTARIX.Models
@@ -5,7 +6,7 @@ namespace TORTARIX.Models
     /// <summary>
     /// The RF link between two radios.
     /// </summary>
-    public class NetworkLinkModel : ModelBase
+    public class NetworkLinkModel : ModelBase, INotifyPropertyChanged
     {
         #region Constants
 
@@ -22,6 +23,7 @@ namespace TORTARIX.Models
         private LinkQuality _linkQuality;
         private double _rssiAtDevice1;
         private double _rssiAtDevice2;
+        private int _listenerCount;
 
         #endregion
 
@@ -37,9 +39,36 @@ namespace TORTARIX.Models
             LinkKey1 = CommonHelper.GetLinkKey(radio1, radio2);
             LinkKey2 = CommonHelper.GetLinkKey(radio2, radio1);
             _linkQuality = LinkQuality.NoLink;
+        }
 
-            radio1.Device.PropertyChanged += (sender, e) => NotifyDeviceNameChanged(e.PropertyName, DeviceName1PropName);
-            radio2.Device.PropertyChanged += (sender, e) => NotifyDeviceNameChanged(e.PropertyName, DeviceName2PropName);
+        #endregion
+
+        #region Events
+
+        /// <summary>
+        /// Occurs when a property changes. While anything listens (the link dictionary holds the link), the link
+        /// listens to its devices' names; links made only to be compared so never stay subscribed to the devices.
+        /// </summary>
+        event PropertyChangedEventHandler INotifyPropertyChanged.PropertyChanged
+        {
+            add
+            {
+                if (_listenerCount++ == 0)
+                {
+                    Radio1.Device.PropertyChanged += Device1_PropertyChanged;
+                    Radio2.Device.PropertyChanged += Device2_PropertyChanged;
+                }
+                PropertyChanged += value;
+            }
+            remove
+            {
+                PropertyChanged -= value;
+                if (--_listenerCount == 0)
+                {
+                    Radio1.Device.PropertyChanged -= Device1_PropertyChanged;
+                    Radio2.Device.PropertyChanged -= Device2_PropertyChanged;
+                }
+            }
         }
 
         #endregion
@@ -116,6 +145,16 @@ namespace TORTARIX.Models
         #endregion
 
         #region Methods
+
+        private void Device1_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            NotifyDeviceNameChanged(e.PropertyName, DeviceName1PropName);
+        }
+
+        private void Device2_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            NotifyDeviceNameChanged(e.PropertyName, DeviceName2PropName);
+        }
 
         private void NotifyDeviceNameChanged(string devicePropertyName, string linkPropertyName)
         {
