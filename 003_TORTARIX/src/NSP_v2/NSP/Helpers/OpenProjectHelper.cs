@@ -466,7 +466,8 @@ namespace TORTARIX.Helpers
                 AppRepository.Instance.CurrentFloorPlanModel.GpsCenterMapCoordinate = openProjectModel.CurrentFloorPlanModel.GpsCenterMapCoordinate;
                 foreach (KeyValuePair<string, DeviceModel> kvp in openProjectModel.DeviceDictionary)
                 {
-                    kvp.Value.DeviceGPSCoordinate = GPSHelper.GetGPSCoordinate(AppRepository.Instance.CurrentFloorPlanModel.GpsCenterMapCoordinate.Item1, AppRepository.Instance.CurrentFloorPlanModel.GpsCenterMapCoordinate.Item2, kvp.Value.DeviceCoordinate);
+                    kvp.Value.DeviceGPSCoordinate = GPSHelper.GetGPSCoordinate(AppRepository.Instance.CurrentFloorPlanModel.GpsCenterMapCoordinate.Item1, AppRepository.Instance.CurrentFloorPlanModel.GpsCenterMapCoordinate.Item2,
+                        new Point(kvp.Value.DeviceCoordinate.X - AppRepository.Instance.CurrentFloorPlanModel.DimensionX / 2f, AppRepository.Instance.CurrentFloorPlanModel.DimensionY / 2f - kvp.Value.DeviceCoordinate.Y));
                 }
             }
 
