@@ -535,7 +535,7 @@ namespace TORTARIX.Helpers
                 {
                     foreach (OperatingModeMetadataModel om in r.OperatingModes)
                     {
-                        if (CommonHelper.IsAccessPoint(om))
+                        if (CommonHelper.IsAccessPoint(om) || CommonHelper.IsBridge(om))
                         {
                             RadioModel radioModel = AppRepository.Instance.RadioDictionary[CommonHelper.GetRadioKey(kvp.Value, r.RadioId)];
                             if (radioModel != null)
