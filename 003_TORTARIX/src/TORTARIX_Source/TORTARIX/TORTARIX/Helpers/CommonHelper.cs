@@ -383,7 +383,8 @@ namespace TORTARIX.Helpers
 
         /// <summary>
         /// Gets the access points, other than the radio, whose networks the radio can join in the given mode, protocol and frequency:
-        /// a repeater or end point joins the access point of its topology (INFRA, ADHOC, PTP); access points and bridges join none.
+        /// a repeater or end point joins the access point of its topology (INFRA, ADHOC, PTP; a point-to-point network holds one
+        /// repeater and one end point); access points and bridges join none.
         /// </summary>
         public static List<RadioModel> GetPossibleAccessPoints(RadioModel radio, OperatingModeMetadataModel operatingMode, WirelessProtocol protocol, string frequency)
         {
@@ -396,7 +397,9 @@ namespace TORTARIX.Helpers
             List<string> possibleProtocols = GetPossibleProtocols(protocol.ProtocolName);
             return AppRepository.Instance.RadioDictionary.Values.Where(r => r != radio && r.CurrentOperatingMode.Mode == accessPointMode
                 && !String.IsNullOrEmpty(r.NetworkId) && possibleProtocols.Contains(r.CurrentProtocol.ProtocolName)
-                && r.OperatingFrequency == frequency).ToList();
+                && r.OperatingFrequency == frequency
+                && (accessPointMode != ConsoleConstants.OPERATINGMODE_ACCESS_POINT_PTP || !AppRepository.Instance.RadioDictionary.Values.Any(other =>
+                    other != radio && other.NetworkId == r.NetworkId && other.CurrentOperatingMode.Mode == operatingMode.Mode))).ToList();
         }
 
         /// <summary>
