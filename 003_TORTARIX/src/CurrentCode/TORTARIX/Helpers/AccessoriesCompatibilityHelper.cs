@@ -35,7 +35,6 @@ namespace TORTARIX.Helpers
         /// <param name="selectionData">The choices made so far; receives the drop-down states.</param>
         public static void Execute(FlowStep flowStep, DevicePropertiesSelectionData selectionData)
         {
-            SurgeProtectionFlowModel surgeProtectionFlow;
             switch (flowStep)
             {
                 case FlowStep.Init:
@@ -43,8 +42,7 @@ namespace TORTARIX.Helpers
                     selectionData.HasSurgeSuppressor = false;
                     SetDropDownState(selectionData, ConsoleConstants.ANTENNA_DROP_DOWN_DICT, GetAntennas(selectionData));
                     SetDropDownState(selectionData, ConsoleConstants.SURGE_SUPPRESSOR_DROP_DOWN_DICT, null);
-                    SetDropDownState(selectionData, ConsoleConstants.ADAPTER_DROP_DOWN_DICT, null);
-                    SetDropDownState(selectionData, ConsoleConstants.CABLE_DROP_DOWN_DICT, null);
+                    SetFlowDropDownStates(selectionData, null);
                     break;
                 case FlowStep.AntennaSelected:
                     selectionData.AccessoryGroupModel = GetAccessoryGroup(selectionData);
@@ -52,11 +50,9 @@ namespace TORTARIX.Helpers
                         && selectionData.AccessoryGroupModel.SurgeSuppressorList != null
                         && selectionData.AccessoryGroupModel.SurgeSuppressorList.Count > 0;
                     SetDropDownState(selectionData, ConsoleConstants.SURGE_SUPPRESSOR_DROP_DOWN_DICT, null);
-                    SetDropDownState(selectionData, ConsoleConstants.ADAPTER_DROP_DOWN_DICT, null);
-                    SetDropDownState(selectionData, ConsoleConstants.CABLE_DROP_DOWN_DICT, null);
+                    SetFlowDropDownStates(selectionData, null);
                     break;
                 case FlowStep.InOutDoorAntennaSelection:
-                    surgeProtectionFlow = GetSurgeProtectionFlow(selectionData);
                     if (selectionData.WithSurgeSuppressor == true && selectionData.AccessoryGroupModel != null)
                     {
                         SetDropDownState(selectionData, ConsoleConstants.SURGE_SUPPRESSOR_DROP_DOWN_DICT, selectionData.AccessoryGroupModel.SurgeSuppressorList);
@@ -65,11 +61,10 @@ namespace TORTARIX.Helpers
                     {
                         SetDropDownState(selectionData, ConsoleConstants.SURGE_SUPPRESSOR_DROP_DOWN_DICT, null);
                     }
-                    SetFlowDropDownStates(selectionData, surgeProtectionFlow);
+                    SetFlowDropDownStates(selectionData, GetSurgeProtectionFlow(selectionData));
                     break;
                 case FlowStep.SurgeSuppressorSelection:
-                    surgeProtectionFlow = GetSurgeProtectionFlow(selectionData);
-                    SetFlowDropDownStates(selectionData, surgeProtectionFlow);
+                    SetFlowDropDownStates(selectionData, GetSurgeProtectionFlow(selectionData));
                     break;
             }
         }

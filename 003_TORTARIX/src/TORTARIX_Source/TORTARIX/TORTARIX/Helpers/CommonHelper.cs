@@ -333,7 +333,7 @@ namespace TORTARIX.Helpers
         /// </summary>
         public static List<RadioMetadataModel> GetAccessPointModels(OperatingModeMetadataModel operatingMode)
         {
-            return operatingMode.Radio.DeviceModel.Radios.Values.Where(r => IsAccessPoint(r == operatingMode.Radio ? operatingMode : r.DefaultOperatingMode)).ToList();
+            return GetRadiosPlacedAs(operatingMode, IsAccessPoint);
         }
 
         /// <summary>
@@ -342,7 +342,12 @@ namespace TORTARIX.Helpers
         /// </summary>
         public static List<RadioMetadataModel> GetBridgeModels(OperatingModeMetadataModel operatingMode)
         {
-            return operatingMode.Radio.DeviceModel.Radios.Values.Where(r => IsBridge(r == operatingMode.Radio ? operatingMode : r.DefaultOperatingMode)).ToList();
+            return GetRadiosPlacedAs(operatingMode, IsBridge);
+        }
+
+        private static List<RadioMetadataModel> GetRadiosPlacedAs(OperatingModeMetadataModel operatingMode, Func<OperatingModeMetadataModel, bool> isRole)
+        {
+            return operatingMode.Radio.DeviceModel.Radios.Values.Where(r => isRole(r == operatingMode.Radio ? operatingMode : r.DefaultOperatingMode)).ToList();
         }
 
         /// <summary>
