@@ -25,6 +25,7 @@ namespace TORTARIX.Views.Map
             _floorPlanViewModel = floorPlanViewModel;
             DataContext = floorPlanViewModel;
             floorPlanViewModel.PropertyChanged += FloorPlanViewModel_PropertyChanged;
+            GPSCoordinateInputControl.OnValueChanged -= GPSCoordinateInputControl_OnValueChanged;
             if (AppRepository.Instance.CurrentFloorPlanModel.UseGpsCoordinate)
             {
                 GPSCoordinateInputControl.LongitudeGPSDMS.IsInitialValueEntered = true;
@@ -33,6 +34,7 @@ namespace TORTARIX.Views.Map
                 GPSCoordinateInputControl.DegreeLatitude = AppRepository.Instance.CurrentFloorPlanModel.GpsCenterMapCoordinate.Item1;
                 GPSCoordinateInputControl.DegreeLongitude = AppRepository.Instance.CurrentFloorPlanModel.GpsCenterMapCoordinate.Item2;
             }
+            GPSCoordinateInputControl.OnValueChanged += GPSCoordinateInputControl_OnValueChanged;
         }
 
         public void RemoveDataContext()

@@ -406,8 +406,8 @@ namespace BelmeLia.Wpf.Controls
                 _isDegreeMinuteSecondPropChange = true;
                 _isDegreeMinuteSecondPropSet = true;
                 Tuple<double, double, double> data = GPSDMSHelper.DegreeToDegreeMinuteSecond(value);
-                degreeMinuteSecondProps.Degree = data.Item1;
-                degreeMinuteSecondProps.Minute = data.Item2;
+                degreeMinuteSecondProps.Degree = value;
+                degreeMinuteSecondProps.Minute = GPSDMSHelper.DegreeToDegreeMinute(value).Item2;
                 degreeMinuteSecondProps.Second = data.Item3;
             }
         }

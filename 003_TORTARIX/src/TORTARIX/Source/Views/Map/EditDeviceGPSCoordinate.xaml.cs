@@ -11,7 +11,6 @@ namespace TORTARIX.Views.Map
         public EditDeviceGPSCoordinate()
         {
             InitializeComponent();
-            GPSCoordinateInputControl.OnValueChanged += new ValueChangedDelegate(GPSCoordinateInputControl_OnValueChanged);
         }
 
         public void SetDataContext(EditDeviceGPSCoordinateViewModel editDeviceGPSCoordinateViewModel)
@@ -21,6 +20,7 @@ namespace TORTARIX.Views.Map
             GPSCoordinateInputControl.LongitudeGPSDMS.IsInitialValueEntered = true;
             GPSCoordinateInputControl.DegreeLatitude = editDeviceGPSCoordinateViewModel.GPSCoordinateInputViewModel.DegreeLatitude;
             GPSCoordinateInputControl.DegreeLongitude = editDeviceGPSCoordinateViewModel.GPSCoordinateInputViewModel.DegreeLongitude;
+            GPSCoordinateInputControl.OnValueChanged += new ValueChangedDelegate(GPSCoordinateInputControl_OnValueChanged);
         }
 
         private void GPSCoordinateInputControl_OnValueChanged()
