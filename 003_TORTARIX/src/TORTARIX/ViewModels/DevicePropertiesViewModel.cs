@@ -2382,6 +2382,7 @@ namespace TORTARIX.ViewModels
                 else
                 {
                     LinkHelper.CalculateSingleLink(CurrentRadioModel, null);
+                    LinkHelper.CalculateLinks(CurrentRadioModel);
                 }
                 if (CurrentRadioModel.CurrentOperatingMode.Mode == "AP_ADHOC" || CurrentRadioModel.CurrentOperatingMode.Mode == "AP_INFRA" || CurrentRadioModel.CurrentOperatingMode.Mode == "AP_PTP")
                 {

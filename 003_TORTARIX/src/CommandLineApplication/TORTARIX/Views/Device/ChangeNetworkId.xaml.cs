@@ -70,6 +70,7 @@ namespace TORTARIX.Views.Device
 
                     System.Windows.Data.Binding networkIDTextBoxBinding = new System.Windows.Data.Binding();
                     networkIDTextBoxBinding.Path = new PropertyPath("NetworkId");
+                    networkIDTextBoxBinding.Mode = System.Windows.Data.BindingMode.OneWayToSource;
                     networkIDTextBoxBinding.UpdateSourceTrigger = System.Windows.Data.UpdateSourceTrigger.PropertyChanged;
                     networkIDTextBoxBinding.ValidatesOnDataErrors = true;
                     networkIDTextBoxBinding.NotifyOnValidationError = true;

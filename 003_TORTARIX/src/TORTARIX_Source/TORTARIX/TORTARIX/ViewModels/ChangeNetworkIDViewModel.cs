@@ -84,7 +84,7 @@ namespace TORTARIX.ViewModels
                             MaxLength = 25,
                             MinLength = 1,
                         };
-                        error = !v.Validate(_networkIDChanged) ? AppResource.AddDeviceNetworkIdCustomTextBoxValidationMessage : null;
+                        error = _networkIdTextBoxes.Count > 0 && !v.Validate(_networkIDChanged) ? AppResource.AddDeviceNetworkIdCustomTextBoxValidationMessage : null;
                         break;
                 }
 

@@ -515,6 +515,7 @@ namespace TORTARIX.Views.Device
         private void PrepareForChangeRadio()
         {
             _devicePropertiesViewModel.CurrentRadioModel = AppRepository.Instance.RadioDictionary.TryGetValue(CommonHelper.GetRadioKey(_devicePropertiesViewModel.DeviceModel, (RadioListComboBox.SelectedItem as RadioMetadataModel).RadioId));
+            _devicePropertiesViewModel.NetworkId = null;
             DeRegisterRadioPropChangeEvent();         
             InitilizeRadio();          
             _devicePropertiesViewModel.SetTabVisibility();
