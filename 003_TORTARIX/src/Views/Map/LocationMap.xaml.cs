@@ -237,12 +237,11 @@ namespace TORTARIX.Views.Map
         {
             get
             {
-                return _opacity;
+                return (System.Windows.Application.Current.MainWindow as MainWindow).FloorPlanOpacity;
             }
             set
             {
-                _opacity = value;
-                locationMapImage.Opacity = _opacity;
+                (System.Windows.Application.Current.MainWindow as MainWindow).FloorPlanOpacity = value;
             }
         }
 
