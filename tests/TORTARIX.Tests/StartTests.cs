@@ -1,6 +1,10 @@
 using System;
+using System.Collections;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Resources;
+using System.Text.RegularExpressions;
 using TORTARIX.Core.LogManagement;
 using TORTARIX.Resources;
 using Xunit;
@@ -24,15 +28,33 @@ namespace TORTARIX.Tests
         [Fact]
         public void StringsResolveAndFormatInEveryLanguageOfTheMenu()
         {
-            foreach (string language in new[] { "en-US", "de-DE", "zh-CN" })
+            ResourceSet english = AppResource.ResourceManager.GetResourceSet(CultureInfo.InvariantCulture, true, false);
+            foreach (string language in new[] { "en-US", "de-DE", "fr-FR", "es-ES", "pt-BR", "ru-RU", "tr-TR", "it-IT", "zh-CN" })
             {
                 AppResource.Culture = new CultureInfo(language);
+                ResourceSet translated = AppResource.ResourceManager.GetResourceSet(AppResource.Culture, true, language == "en-US");
+                Assert.NotNull(translated);
+                foreach (DictionaryEntry entry in english)
+                {
+                    string text = translated.GetString((string)entry.Key);
+                    Assert.False(string.IsNullOrEmpty(text), language + ": " + entry.Key);
+                    Assert.Equal(Placeholders((string)entry.Value), Placeholders(text));
+                }
 
                 Assert.False(string.IsNullOrEmpty(AppResource.ProductName));
                 Assert.Contains("2.7", string.Format(AppResource.StartupScreenVersionTextBlock, 2, 7));
                 Assert.Contains("3.1.4", string.Format(AppResource.AboutDBVersionTextBlock, 3, 1, 4));
                 Assert.Contains("plan.pln", string.Format(AppResource.LocationMapViewFileSavePromptMessage, "plan.pln"));
             }
+
+            string englishMenu = (string)english.GetObject("FileMenuItemFileNewProject");
+            AppResource.Culture = new CultureInfo("de-DE");
+            Assert.NotEqual(englishMenu, AppResource.FileMenuItemFileNewProject);
+        }
+
+        private static string Placeholders(string text)
+        {
+            return string.Join(",", Regex.Matches(text, @"\{\d+\}").Cast<Match>().Select(m => m.Value).OrderBy(p => p));
         }
 
         [Fact]
