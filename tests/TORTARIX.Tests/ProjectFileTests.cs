@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
@@ -49,6 +50,17 @@ namespace TORTARIX.Tests
             Assert.Equal(checksum, CommonHelper.GetChecksum((byte[])data.Clone()));
             data[150] ^= 1;
             Assert.NotEqual(checksum, CommonHelper.GetChecksum(data));
+        }
+
+        [Fact]
+        public void StreamCloneCopiesTheWholeStreamWhereverItStands()
+        {
+            byte[] data = Enumerable.Range(0, 300).Select(i => (byte)i).ToArray();
+            MemoryStream written = new MemoryStream();
+            written.Write(data, 0, data.Length);
+
+            Assert.Equal(data, written.CloneToMemoryStream().ToArray());
+            Assert.Equal(0, written.Position);
         }
     }
 }

@@ -142,6 +142,10 @@ namespace TORTARIX.Tests
             Assert.Equal(Freq900, radio.OperatingFrequency);
             Assert.Equal(8 - (0.5 + 1.5 + 3 * 0.1), radio.TotalAccessoriesGain, 6);
 
+            radio.Antenna = new AntennaModel(_omni24);
+            AccessoriesHelper.SetTotalAccessoryGain(radio);
+            Assert.Equal(0 - (0.5 + 1.5 + 3 * 0.1), radio.TotalAccessoriesGain, 6);
+
             radioMetadata.HasAntennaIncluded = true;
             radioMetadata.IncludedAntennaGain = 2;
             AccessoriesHelper.SetTotalAccessoryGain(radio);

@@ -26,7 +26,7 @@ namespace BelmeLia.Wpf.Controls {
         private TextBlock _labelText;
         private TextOrientation _textOrientation;
         private SolidColorBrush _imageTextForeground;
-        private bool _showImage;
+        private bool _showImage = true;
         private bool _showText;
         /// <summary>
         /// Orientacion del texto
@@ -114,6 +114,9 @@ namespace BelmeLia.Wpf.Controls {
             _labelText.Foreground = ImageTextForeground;
             _labelText.SizeChanged += _labelText_SizeChanged;
             _logoImage.Loaded += _logoImage_ImageOpened;
+            TextOrientation = _textOrientation;
+            ShowImage = _showImage;
+            ShowText = _showText;
         }
 
         private void _labelText_SizeChanged(object sender, SizeChangedEventArgs e) {

@@ -44,7 +44,7 @@ namespace BelmeLia.Wpf.Controls
             if (HeaderMenuItemImage != null)
             {
                 ImageContent = HeaderMenuItemImage;
-                HeaderText = HeaderText;
+                SetCurrentValue(HeaderTextProperty, HeaderText);
             }
         }
         #endregion

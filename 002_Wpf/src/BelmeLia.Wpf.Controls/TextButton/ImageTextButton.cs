@@ -46,7 +46,10 @@ namespace BelmeLia.Wpf.Controls
         {
             if (DisabledForeground != null)
             {
-                this.Foreground = (this.IsEnabled) ? EnabledForeground : DisabledForeground;
+                if (this.IsEnabled && EnabledForeground == null)
+                    this.ClearValue(ForegroundProperty);
+                else
+                    this.Foreground = (this.IsEnabled) ? EnabledForeground : DisabledForeground;
             }
 
             if (MouseOverImage != null)
@@ -83,7 +86,7 @@ namespace BelmeLia.Wpf.Controls
             if (NormalImage != null)
                 BackgroundImage = NormalImage;
 
-            if (DisabledForeground != null)
+            if (DisabledForeground != null && (EnabledForeground != null || !this.IsEnabled))
             {
                 this.Foreground = (this.IsEnabled) ? EnabledForeground : DisabledForeground;
             }

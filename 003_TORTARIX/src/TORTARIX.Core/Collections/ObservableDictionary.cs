@@ -58,6 +58,7 @@ namespace TORTARIX.Core.Collections
 
         public void Add(TKey key, TValue value)
         {
+            int index;
             try
             {
                 Lock();
@@ -69,48 +70,51 @@ namespace TORTARIX.Core.Collections
                         += ObservableDictionary_ItemPropertyChanged;
                 }
 
-                int index = 0;
-                NotifyCollectionChanged(
-                    new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add,
-                        new KeyValuePair<TKey, TValue>(key, value), index));
+                index = new List<TKey>(_internalDictionary.Keys).IndexOf(key);
             }
             finally
             {
                 ReleaseLock();
             }
+
+            // notified outside the lock: an immediate notification waits for the UI thread, which may wait for the lock
+            NotifyCollectionChanged(
+                new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add,
+                    new KeyValuePair<TKey, TValue>(key, value), index));
         }
 
         public bool Remove(TKey key)
         {
+            bool retVal = false;
+            TValue value = default(TValue);
+            int index;
             try
             {
                 Lock();
-                bool retVal = false;
 
                 if (!_internalDictionary.ContainsKey(key))
                 {
                     return retVal;
                 }
 
-                TValue value = default(TValue);
                 _internalDictionary.TryGetValue(key, out value);
                 if(value is INotifyPropertyChanged)
                 {
                     ((INotifyPropertyChanged) value).PropertyChanged -= ObservableDictionary_ItemPropertyChanged;
                 }
+                index = new List<TKey>(_internalDictionary.Keys).IndexOf(key);
                 retVal = _internalDictionary.Remove(key);
-
-                int index = 0;
-                NotifyCollectionChanged(
-                    new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove,
-                        new KeyValuePair<TKey, TValue>(key, value), index));
-
-                return retVal;
             }
             finally
             {
                 ReleaseLock();
             }
+
+            NotifyCollectionChanged(
+                new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove,
+                    new KeyValuePair<TKey, TValue>(key, value), index));
+
+            return retVal;
         }
 
         public void Clear()
@@ -138,21 +142,21 @@ namespace TORTARIX.Core.Collections
 
                     _internalDictionary.Clear();
                 }
-
-                if (!_noWait)
-                {
-                    _noWait = true;
-                    NotifyCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
-                    _noWait = false;
-                }
-                else
-                {
-                    NotifyCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
-                }
             }
             finally
             {
                 ReleaseLock();
+            }
+
+            if (!_noWait)
+            {
+                _noWait = true;
+                NotifyCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+                _noWait = false;
+            }
+            else
+            {
+                NotifyCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
         }
 
@@ -184,12 +188,20 @@ namespace TORTARIX.Core.Collections
 
         public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
         {
-            return _internalDictionary.GetEnumerator();
+            try
+            {
+                Lock();
+                return new List<KeyValuePair<TKey, TValue>>(_internalDictionary).GetEnumerator();
+            }
+            finally
+            {
+                ReleaseLock();
+            }
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return _internalDictionary.GetEnumerator();
+            return GetEnumerator();
         }
 
         //Try to get at item with the given key; returns true if contains key
@@ -269,7 +281,7 @@ namespace TORTARIX.Core.Collections
                 try
                 {
                     Lock();
-                    return _internalDictionary.Keys;
+                    return new Dictionary<TKey, TValue>(_internalDictionary, _internalDictionary.Comparer).Keys;
                 }
                 finally
                 {
@@ -303,7 +315,7 @@ namespace TORTARIX.Core.Collections
                 try
                 {
                     Lock();
-                    return _internalDictionary.Values;
+                    return new Dictionary<TKey, TValue>(_internalDictionary, _internalDictionary.Comparer).Values;
                 }
                 finally
                 {
@@ -526,7 +538,7 @@ namespace TORTARIX.Core.Collections
                         }
                     };
 
-                    Application.Current.Dispatcher.Invoke(notify);
+                    Application.Current.Dispatcher.BeginInvoke(notify);
                 }
             }
         }

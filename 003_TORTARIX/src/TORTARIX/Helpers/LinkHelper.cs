@@ -775,7 +775,11 @@ namespace TORTARIX.Helpers
             if (linkToKeep != null)
             {
                 AppRepository.Instance.LinkDictionary.Add(linkToKeep.LinkKey1, linkToKeep);
-                currentRadio.Level = linkToKeep.Radio1.Level;
+                if (secondBestLink != null)
+                {
+                    AppRepository.Instance.LinkDictionary.Add(secondBestLink.LinkKey1, secondBestLink);
+                }
+                currentRadio.Level = linkToKeep.Radio1.Level + 1;
             }
         }
 

@@ -22,9 +22,6 @@ namespace TORTARIX.Helpers
         {
             try
             {
-                FileStream file = File.Open(fileName, FileMode.Create);
-                file.Seek(0, SeekOrigin.Begin);
-
                 UInt16 fileVersion = (ushort)41;
 
                 List<byte> bytesToCalculateXOR = new List<byte>();
@@ -59,13 +56,17 @@ namespace TORTARIX.Helpers
 
                 byte[] fileChecksum = CommonHelper.GetChecksum(bytesListToWrite.ToArray());
 
-                // write file checksum..
-                file.Write(fileChecksum, 0, fileChecksum.Length);
+                // the file is opened (and an existing one emptied) only once its content is built, and closed on any error
+                using (FileStream file = File.Open(fileName, FileMode.Create))
+                {
+                    file.Seek(0, SeekOrigin.Begin);
 
-                // write bytes to calcuate XOR..
-                file.Write(bytesListToWrite.ToArray(), 0, bytesListToWrite.Count);
+                    // write file checksum..
+                    file.Write(fileChecksum, 0, fileChecksum.Length);
 
-                file.Close();
+                    // write bytes to calcuate XOR..
+                    file.Write(bytesListToWrite.ToArray(), 0, bytesListToWrite.Count);
+                }
 
                 return SUCCESS;
             }

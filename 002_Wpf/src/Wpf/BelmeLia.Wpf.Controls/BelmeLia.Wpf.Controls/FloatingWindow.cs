@@ -253,6 +253,8 @@ namespace BelmeLia.Wpf.Controls
             {
                 var args = new System.ComponentModel.CancelEventArgs();
                 Closing(this, args);
+                if (args.Cancel)
+                    return;
                 _isWindowOpen = false;
                 UnsubscribeToEvents();
                 this.Visibility = Visibility.Collapsed;
@@ -268,6 +270,7 @@ namespace BelmeLia.Wpf.Controls
         public void Show()
         {
             _isWindowOpen = true;
+            UnsubscribeToEvents();
             SubscribeToEvents();
             this.Visibility = Visibility.Visible;
 

@@ -36,7 +36,9 @@ namespace BelmeLia.Wpf.Controls
 
         public SubMenuItem()
             : base()
-        { }
+        {
+            IsEnabledChanged += (sender, e) => { if (_image != null) _image.Source = base.IsEnabled ? NormalImage : DisabledImage; };
+        }
 
 
         public override void OnApplyTemplate()

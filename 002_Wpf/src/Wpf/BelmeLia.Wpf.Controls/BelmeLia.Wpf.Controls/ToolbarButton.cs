@@ -7,10 +7,10 @@ namespace BelmeLia.Wpf.Controls
     public class ToolbarButton : Button
     {
         public static readonly DependencyProperty DisableImageProperty =
-            DependencyProperty.Register("DisableImage", typeof(ImageSource), typeof(ToolbarButton), null);
+            DependencyProperty.Register("DisableImage", typeof(ImageSource), typeof(ToolbarButton), new PropertyMetadata(null, (d, e) => ((ToolbarButton)d).SetToolBarButtonImage()));
        
         public static readonly DependencyProperty NormalImageProperty =
-            DependencyProperty.Register("NormalImage", typeof(ImageSource), typeof(ToolbarButton), null);
+            DependencyProperty.Register("NormalImage", typeof(ImageSource), typeof(ToolbarButton), new PropertyMetadata(null, (d, e) => ((ToolbarButton)d).SetToolBarButtonImage()));
         
         public static readonly DependencyProperty MouseOverImageProperty =
             DependencyProperty.Register("MouseOverImage", typeof(ImageSource), typeof(ToolbarButton), null);

@@ -21,7 +21,14 @@ namespace TORTARIX.Helpers
             }
             else if (radioModel.Antenna != null)
             {
-                antennaGain = radioModel.Antenna.MetadataModel.OperatingFrequencies[radioModel.OperatingFrequency];
+                if (radioModel.Antenna.MetadataModel.OperatingFrequencies.ContainsKey(radioModel.OperatingFrequency))
+                {
+                    antennaGain = radioModel.Antenna.MetadataModel.OperatingFrequencies[radioModel.OperatingFrequency];
+                }
+                else if (radioModel.CurrentProtocol.ProtocolName == "802.11n")
+                {
+                    antennaGain = radioModel.Antenna.MetadataModel.OperatingFrequencies["FREQ_2_4_GHz"];
+                }
                 existingAccessoryCount++;
             }
             if (radioModel.Adapter != null)

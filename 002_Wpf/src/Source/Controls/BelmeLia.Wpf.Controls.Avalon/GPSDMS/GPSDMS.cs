@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
 
@@ -157,7 +158,8 @@ namespace BelmeLia.Wpf.Controls
 
             remove
             {
-                if (_isTextboxEventRegister.HasValue)
+                _onValueChange -= value;
+                if (_isTextboxEventRegister.HasValue && _onValueChange == null)
                 {
                     if (_isTextboxEventRegister == true && _isTextboxEventRegister.HasValue)
                     {
@@ -165,7 +167,6 @@ namespace BelmeLia.Wpf.Controls
                         _isTextboxEventRegister = false;
                     }
                 }
-                _onValueChange -= value;
             }
 
         }
@@ -435,7 +436,9 @@ namespace BelmeLia.Wpf.Controls
 
             _grdContainer = this.GetTemplateChild(GRD_CONTAINER) as Grid;
 
+            this.IsEnabledChanged -= GPSDMS_IsEnabledChanged;
             this.IsEnabledChanged += new DependencyPropertyChangedEventHandler(GPSDMS_IsEnabledChanged);
+            GPSDMS_IsEnabledChanged(this, new DependencyPropertyChangedEventArgs());
             _isControlsLoaded = true;
             Render(_inputType, null);
             if (!_isDegreeMinuteSecondPropSet)
@@ -533,7 +536,7 @@ namespace BelmeLia.Wpf.Controls
             TextBox txt = (TextBox)sender;
             double value;
             bool isPrecisionValid = false;
-            bool isTextValueAsDouble = double.TryParse(txt.Text, out value);
+            bool isTextValueAsDouble = double.TryParse(txt.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
             //even with isTextValueAsDouble false we should allow that hence "or"
             if (isTextValueAsDouble || txt.Text != string.Empty)
             {
@@ -633,6 +636,7 @@ namespace BelmeLia.Wpf.Controls
             {
                 return;
             }
+            DeRegisterTextBoxEvent();
             _degreeTextBox.KeyDown += new KeyEventHandler(TextBox_KeyDown);
             _minuteTextBox.KeyDown += new KeyEventHandler(TextBox_KeyDown);
             _secondTextBox.KeyDown += new KeyEventHandler(TextBox_KeyDown);
@@ -1087,7 +1091,7 @@ namespace BelmeLia.Wpf.Controls
                 strValue = strValue.Insert(txt.SelectionStart, setValue.ToString());
             }
 
-            value = Convert.ToDouble(strValue);
+            double.TryParse(strValue, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
             return value;
         }
 
@@ -1160,12 +1164,15 @@ namespace BelmeLia.Wpf.Controls
             //Render is a dependency which is first loaded during OnApplyTemplate
             //Then.. htere is no need of raising it again for the initalization
             AssignValuesToControl(isRaiseEvent, valueDegree, valueMinute, 0, isPreviousValueEntered);
-            double actualWidth = this.Width - 10;
-            double width = (int)actualWidth / 3;
-            double leftOutputWidth = actualWidth - width * 3;
+            if (!double.IsNaN(this.Width))
+            {
+                double actualWidth = this.Width - 10;
+                double width = (int)actualWidth / 3;
+                double leftOutputWidth = actualWidth - width * 3;
 
-            _degreeTextBoxBorder.Width = width;
-            _minuteTextBoxBorder.Width = width * 2 + leftOutputWidth;
+                _degreeTextBoxBorder.Width = width;
+                _minuteTextBoxBorder.Width = width * 2 + leftOutputWidth;
+            }
 
             _degreeTextBlockBorder.Visibility = Visibility.Visible;
             _minuteTextBoxBorder.Visibility = Visibility.Visible;
@@ -1187,13 +1194,16 @@ namespace BelmeLia.Wpf.Controls
             //Render is a dependency which is first loaded during OnApplyTemplate
             //Then.. htere is no need of raising it again for the initalization
             AssignValuesToControl(isRaiseEvent, valueDegree, valueMinute, valueSecond, isPreviousValueEntered);
-            double actualWidth = this.Width - 30;
-            double width = (int)actualWidth / 3;
-            double leftOutputWidth = actualWidth - width * 3;
+            if (!double.IsNaN(this.Width))
+            {
+                double actualWidth = this.Width - 30;
+                double width = (int)actualWidth / 3;
+                double leftOutputWidth = actualWidth - width * 3;
 
-            _degreeTextBoxBorder.Width = width;
-            _minuteTextBoxBorder.Width = width;
-            _secondTextBoxBorder.Width = width + leftOutputWidth;
+                _degreeTextBoxBorder.Width = width;
+                _minuteTextBoxBorder.Width = width;
+                _secondTextBoxBorder.Width = width + leftOutputWidth;
+            }
 
             _minuteTextBoxBorder.Visibility = Visibility.Visible;
             _minuteTextBlockBorder.Visibility = Visibility.Visible;
@@ -1221,9 +1231,9 @@ namespace BelmeLia.Wpf.Controls
             //initially no value is assigned to textbox for render for other cases values are assigned in handleControlPropertyChanged
             if (isPreviousValueEntered)
             {
-                _degreeTextBox.Text = Math.Round(valueDegree, _degreePrecision).ToString();
-                _minuteTextBox.Text = Math.Round(valueMinute, _minutePrecision).ToString();
-                _secondTextBox.Text = Math.Round(valueSecond, _secondPrecision).ToString();
+                _degreeTextBox.Text = Math.Round(valueDegree, _degreePrecision).ToString(CultureInfo.InvariantCulture);
+                _minuteTextBox.Text = Math.Round(valueMinute, _minutePrecision).ToString(CultureInfo.InvariantCulture);
+                _secondTextBox.Text = Math.Round(valueSecond, _secondPrecision).ToString(CultureInfo.InvariantCulture);
             }
             else
             {
@@ -1250,7 +1260,7 @@ namespace BelmeLia.Wpf.Controls
             double value = 0;
             if (txt.Text != string.Empty)
             {
-                value = Convert.ToDouble(txt.Text);
+                value = Convert.ToDouble(txt.Text, CultureInfo.InvariantCulture);
             }
             switch (_inputType)
             {
@@ -1348,9 +1358,10 @@ namespace BelmeLia.Wpf.Controls
                     break;
                 case InputType.DegreeMinuteSecondDecimal:
                     {
-                        if (degreeMinuteSecondProps.UserChangeSecondVal)
+                        if (degreeMinuteSecondProps.UserChangeSecondVal || degreeMinuteSecondProps.UserChangeMinuteVal)
                         {
                             degreeMinuteSecondProps.UserChangeSecondVal = false;
+                            degreeMinuteSecondProps.UserChangeMinuteVal = false;
                             degreeMinuteSecondProps.Degree = GPSDMSHelper.DegreeMinuteSecondToDegree((int)degreeMinuteSecondProps.Degree, (int)degreeMinuteSecondProps.Minute, degreeMinuteSecondProps.Second);
                             Tuple<int, double> data = GPSDMSHelper.DegreeMinuteSecondToDegreeMinute((int)degreeMinuteSecondProps.Degree, (int)degreeMinuteSecondProps.Minute, degreeMinuteSecondProps.Second);
                             degreeMinuteSecondProps.Minute = data.Item2;

@@ -7,8 +7,7 @@ namespace System.IO
     {
         public static MemoryStream CloneToMemoryStream(this Stream obj)
         {
-            byte[] bytes = new byte[obj.Length];
-            obj.Read(bytes, 0, bytes.Length);
+            byte[] bytes = obj.GetAllBytes();
 
             obj.Seek(0, SeekOrigin.Begin);
 
