@@ -335,13 +335,16 @@ namespace TORTARIX.Views.Map
             List<RadioModel> radioModel = LinkHelper.GetAvailableRadios(deviceModel.PrimaryRadio);
 
             (System.Windows.Application.Current.MainWindow as MainWindow).DevicePropertiesWindow.Content = new DeviceProperties(deviceModel, radioModel);
-            (System.Windows.Application.Current.MainWindow as MainWindow).DevicePropertiesWindow.Closed += delegate(object a, EventArgs b)
-            {
-                ResetDraggingImage();
-                this.OpMode = LocationMapMode.Arrow;
-            };
+            (System.Windows.Application.Current.MainWindow as MainWindow).DevicePropertiesWindow.Closed -= DevicePropertiesWindow_Closed;
+            (System.Windows.Application.Current.MainWindow as MainWindow).DevicePropertiesWindow.Closed += DevicePropertiesWindow_Closed;
             (System.Windows.Application.Current.MainWindow as MainWindow).DevicePropertiesWindow.Focus();
             (System.Windows.Application.Current.MainWindow as MainWindow).DevicePropertiesWindow.Show();
+        }
+
+        private void DevicePropertiesWindow_Closed(object a, EventArgs b)
+        {
+            ResetDraggingImage();
+            this.OpMode = LocationMapMode.Arrow;
         }
 
         /// <summary>
@@ -2946,7 +2949,7 @@ namespace TORTARIX.Views.Map
         /// Asks for a file name and saves the project to it.
         /// </summary>
         /// <param name="function">Contains the action to run after saving.</param>
-        /// <returns>Returns true if a file was chosen.</returns>
+        /// <returns>Returns true if the project was saved to the chosen file.</returns>
         public Boolean SaveNewProject(Action function = null)
         {
             SaveFileDialog saveFileDialog = new SaveFileDialog();
@@ -2958,9 +2961,12 @@ namespace TORTARIX.Views.Map
 
             // Display file save dialog window
             bool? dialogResult = saveFileDialog.ShowDialog();
-            if (dialogResult.GetValueOrDefault() && dialogResult.HasValue)
+            if (dialogResult.GetValueOrDefault() && dialogResult.HasValue && ApplySave(saveFileDialog))
             {
-                ApplySave(saveFileDialog);
+                if (function != null)
+                {
+                    Dispatcher.BeginInvoke(function);
+                }
                 return true;
             }
             return false;
@@ -3065,7 +3071,7 @@ namespace TORTARIX.Views.Map
         /// Called by Save and Save as button click event. To save the selected file.
         /// </summary>
         /// <param name="saveFileDialog">Contains the SaveFileDialog object.</param>
-        private void ApplySave(SaveFileDialog saveFileDialog)
+        private Boolean ApplySave(SaveFileDialog saveFileDialog)
         {
             string serviceName = "ApplySave";
             try
@@ -3082,6 +3088,7 @@ namespace TORTARIX.Views.Map
                     AppRepository.Instance.ProjectInfo.FilePath = fileName + ".pln";
                     AppRepository.Instance.ProjectInfo.FileName = fileName.Substring(fileName.LastIndexOf('\\') + 1);
                     AppRepository.Instance.FloorPlanStatus = 4;
+                    return true;
                 }
                 else
                 {
@@ -3092,6 +3099,7 @@ namespace TORTARIX.Views.Map
             {
                 Logger.Instance.AddLog(Severity.ERROR, LocationMap.NameSpace, LocationMap.ClassName, serviceName, "", ex);
             }
+            return false;
         }
         #endregion floor plan events
         public void ResetGrid()
@@ -3151,6 +3159,7 @@ namespace TORTARIX.Views.Map
 
         private void SetLinkToolTip(Line lineLink, NetworkLinkModel networkLinkModel)
         {
+            lineLink.MouseEnter -= new MouseEventHandler(lineLink_MouseEnter);
             lineLink.MouseEnter += new MouseEventHandler(lineLink_MouseEnter);
             List<DeviceModel> devices = new List<DeviceModel>();
             devices.Add(networkLinkModel.Radio1.Device);
@@ -3780,9 +3789,9 @@ namespace TORTARIX.Views.Map
 
             foreach (MaterialBillItems billItem in materialBillItemsList)
             {
-                    if (billItem.DeviceModelNumber.Contains(","))
+                    if (billItem.DeviceModelNumber.Contains(",") || billItem.DeviceType.Contains(","))
                     {
-                    CSV.AppendLine(string.Format("{0},\"{1}\",{2},{3}", billItem.SrNO, billItem.DeviceType, billItem.DeviceModelNumber, billItem.Quantity));
+                    CSV.AppendLine(string.Format("{0},\"{1}\",\"{2}\",{3}", billItem.SrNO, billItem.DeviceType, billItem.DeviceModelNumber, billItem.Quantity));
                     }
                     else
                     {
@@ -3991,6 +4000,8 @@ namespace TORTARIX.Views.Map
             AppRepository.Instance.LinkDictionary.CollectionChanged -= new NotifyCollectionChangedEventHandler(LinkDictionary_CollectionChanged);
             AppRepository.Instance.LinkDictionary.ItemPropertyChanged -= new PropertyChangedEventHandler(LinkDictionary_ItemPropertyChanged);
             AppRepository.Instance.PropertyChanged -= new PropertyChangedEventHandler(Instance_PropertyChanged);
+            AppRepository.Instance.RadioDictionary.ItemPropertyChanged -= new PropertyChangedEventHandler(RadioDictionary_ItemPropertyChanged);
+            AppRepository.Instance.ProjectInfo.PropertyChanged -= new PropertyChangedEventHandler(ProjectInfo_PropertyChanged);
         }
 
         private void DeviceContextMenu_Opened(object sender, RoutedEventArgs e)
