@@ -673,12 +673,14 @@ namespace TORTARIX
 
         private void CreateNewProject()
         {
+            NewProjectChildWindow.Closed -= new EventHandler(_designNewWindow_Closed);
             NewProjectChildWindow.Closed += new EventHandler(_designNewWindow_Closed);
             Views.NewPlan.NewPlanContainer control = new Views.NewPlan.NewPlanContainer();
             (control.CloseImageButton as ButtonBase).Click += new RoutedEventHandler(CloseImageButton_Click);
             control.NewPlanComplete += new EventHandler(NewPlanComplete);
             NewProjectChildWindow.Content = control;
 
+            NewProjectChildWindow.MouseRightButtonDown -= new MouseButtonEventHandler(_designNewWindow_MouseRightButtonDown);
             NewProjectChildWindow.MouseRightButtonDown += new MouseButtonEventHandler(_designNewWindow_MouseRightButtonDown);
             NewProjectChildWindow.Show();
 
@@ -811,7 +813,7 @@ namespace TORTARIX
 
 		public void ShowSaveConfirmationMessageBox(EventHandler closedEventHandler, Action actionFunction)
 		{
-			if (IsSaveRequired() == false)
+			if (IsSaveRequired() == true)
 			{
 				ShowConfirmationMessageBox(closedEventHandler, actionFunction);
 			}
@@ -842,9 +844,13 @@ namespace TORTARIX
 				message = String.Format(message, AppResource.CurrentProjectFileNameUntitled);
 			}
 
+			CustomMessageBoxControl.YesButton.Click -= new RoutedEventHandler(YesButton_Click);
 			CustomMessageBoxControl.YesButton.Click += new RoutedEventHandler(YesButton_Click);
+			CustomMessageBoxControl.NoButton.Click -= new RoutedEventHandler(NoButton_Click);
 			CustomMessageBoxControl.NoButton.Click += new RoutedEventHandler(NoButton_Click);
+			CustomMessageBoxControl.CancelButton.Click -= new RoutedEventHandler(CancelButton_Click);
 			CustomMessageBoxControl.CancelButton.Click += new RoutedEventHandler(CancelButton_Click);
+			CustomMessageBoxChildWindow.Closed -= closedEventHandler;
 			CustomMessageBoxChildWindow.Closed += closedEventHandler;
 
 			CustomMessageBoxControl.MessageTextBlock.Text = message;
@@ -1025,6 +1031,7 @@ namespace TORTARIX
 			else
 			{
 				LocationMapControl.GridSettingsChildWindow.DataContext = gridSettingsViewModel;
+                gridSettingsViewModel.OnGridSettingChange -= gridSettingsViewModel_OnGridSettingChange;
                 gridSettingsViewModel.OnGridSettingChange += gridSettingsViewModel_OnGridSettingChange;
 				LocationMapControl.GridSettingsChildWindow.Show();
 
@@ -1063,7 +1070,7 @@ namespace TORTARIX
                 }
                 else
                 {
-                    gridSettingsViewModel.IsDisplayGrid = true;
+                    gridSettingsViewModel.IsDisplayGrid = false;
                 }
             }
         }
@@ -1347,6 +1354,7 @@ namespace TORTARIX
             
             (Application.Current.MainWindow as MainWindow).UpdateBundleWindow.Content = new UpdateBundleWindow();
             (Application.Current.MainWindow as MainWindow).UpdateBundleWindow.Focus();
+            (Application.Current.MainWindow as MainWindow).UpdateBundleWindow.KeyDown -= new KeyEventHandler(UpdateBundleWindow_KeyDown);
             (Application.Current.MainWindow as MainWindow).UpdateBundleWindow.KeyDown += new KeyEventHandler(UpdateBundleWindow_KeyDown);
             (Application.Current.MainWindow as MainWindow).UpdateBundleWindow.Show();
         }

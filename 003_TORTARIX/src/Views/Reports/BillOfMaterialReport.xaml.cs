@@ -279,7 +279,11 @@ namespace TORTARIX.Views.Reports
         }
         public List<ReportColumn> BindColumnNames(string reportName)
         {
-            XDocument reportXml = XDocument.Load(ResourceManager.GetDataFolderResourceStream("ReportTemplates.Xml"));
+            XDocument reportXml;
+            using (System.IO.Stream reportStream = ResourceManager.GetDataFolderResourceStream("ReportTemplates.Xml"))
+            {
+                reportXml = XDocument.Load(reportStream);
+            }
             IEnumerable<XElement> query = reportXml.Root.Descendants(GetReportXMLName(reportName));
             ReportColumns = new List<ReportColumn>();
             ReportColumn reportColumn;

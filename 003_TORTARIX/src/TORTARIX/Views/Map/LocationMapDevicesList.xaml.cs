@@ -38,6 +38,7 @@ namespace TORTARIX.Views.Map
 
         private void LocationMapDevicesList_Loaded(object sender, RoutedEventArgs e)
         {
+            AppRepository.Instance.CurrentFloorPlanModel.PropertyChanged -= CurrentFloorPlanModel_PropertyChanged;
             AppRepository.Instance.CurrentFloorPlanModel.PropertyChanged += CurrentFloorPlanModel_PropertyChanged;
         }
         #endregion
