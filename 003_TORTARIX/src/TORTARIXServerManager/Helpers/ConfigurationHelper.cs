@@ -90,20 +90,20 @@ namespace TORTARIX.Helpers
             ushort xmlMinorVersion       = reader.ReadUInt16();
             ushort xmlRevisionNo         = reader.ReadUInt16();
 
-            ulong productVersion         = Convert.ToUInt64(
-                MetadataRepository.Instance.ProductInfo.MajorVersion.ToString() +
-                MetadataRepository.Instance.ProductInfo.MinorVersion.ToString() + 
-                MetadataRepository.Instance.ProductInfo.BuildRevisionNumber.ToString());
+            Version productVersion       = new Version(
+                MetadataRepository.Instance.ProductInfo.MajorVersion,
+                MetadataRepository.Instance.ProductInfo.MinorVersion, 
+                MetadataRepository.Instance.ProductInfo.BuildRevisionNumber);
 
             ulong configXmlVersion = Convert.ToUInt64(
                 MetadataRepository.Instance.ProductInfo.XmlMajorVersion.ToString() +
                 MetadataRepository.Instance.ProductInfo.XmlMinorVersion.ToString() + 
                 MetadataRepository.Instance.ProductInfo.XmlRevisionNumber.ToString());
 
-            ulong configurationProductVersion = Convert.ToUInt64(
-                xmlMajorVersion.ToString() +
-                xmlMinorVersion.ToString() +
-                xmlRevisionNo.ToString());
+            Version configurationProductVersion = new Version(
+                xmlMajorVersion,
+                xmlMinorVersion,
+                xmlRevisionNo);
 
 
             ulong configurationVersion = Convert.ToUInt64(
@@ -111,10 +111,13 @@ namespace TORTARIX.Helpers
                 bundleMinorVersion.ToString() +
                 bundleRevisionNo.ToString());
 
+            if (productVersion < configurationProductVersion)
+            {
+                return INVALID_PRODUCT_VERSION;
+            }
+
             if (MetadataRepository.Instance.DBBundle.IsBundleRead == true)
             {
-                MetadataRepository.Instance.ImageDataDictionary.Clear();
-
                 if (MetadataRepository.Instance.DBBundle.MajorVersion > bundleMajorVersion) 
                 {
                     return INVALID_BUNDLE_FILE;
@@ -131,14 +134,11 @@ namespace TORTARIX.Helpers
                         return INVALID_BUNDLE_FILE;
                     }
                 }
+
+                MetadataRepository.Instance.ImageDataDictionary.Clear();
             }
             else
             {
-                if (productVersion < configurationProductVersion)
-                {
-                    return INVALID_PRODUCT_VERSION;
-                }
-
                 if (MetadataRepository.Instance.ProductInfo.XmlMajorVersion > bundleMajorVersion)
                 {
                     return INVALID_BUNDLE_FILE;

@@ -70,8 +70,8 @@ namespace TORTARIX.Helpers
             ushort? numberRevisionNumber = reader.ReadUInt16();
             fileBuildRevisionNumber = reader.ReadUInt16();
 
-            ulong currentFileVersion = Convert.ToUInt64(fileMajorVersion.ToString() + fileMinorVersion.ToString() + fileBuildRevisionNumber.ToString());
-            ulong currentProductCodeVersion = Convert.ToUInt64(MetadataRepository.Instance.ProductInfo.MajorVersion.ToString() + MetadataRepository.Instance.ProductInfo.MinorVersion.ToString() + MetadataRepository.Instance.ProductInfo.BuildRevisionNumber.ToString());
+            Version currentFileVersion = new Version(fileMajorVersion, fileMinorVersion, fileBuildRevisionNumber);
+            Version currentProductCodeVersion = new Version(MetadataRepository.Instance.ProductInfo.MajorVersion, MetadataRepository.Instance.ProductInfo.MinorVersion, MetadataRepository.Instance.ProductInfo.BuildRevisionNumber);
 
             // check file version is higher
             if (currentFileVersion > currentProductCodeVersion)
@@ -80,7 +80,7 @@ namespace TORTARIX.Helpers
                 return OpenProjectHelper.HIGHER_VERSION_NOT_SUPPORTED;
             }
 
-            ulong supportedFileVersion = Convert.ToUInt64(MetadataRepository.Instance.ProductInfo.SupportedFileMajorVersion.ToString() + MetadataRepository.Instance.ProductInfo.SupportedFileMinorVersion.ToString() + MetadataRepository.Instance.ProductInfo.SupportedFileBuildRevisionNumber.ToString());
+            Version supportedFileVersion = new Version(MetadataRepository.Instance.ProductInfo.SupportedFileMajorVersion, MetadataRepository.Instance.ProductInfo.SupportedFileMinorVersion, MetadataRepository.Instance.ProductInfo.SupportedFileBuildRevisionNumber);
 
             if (currentFileVersion < supportedFileVersion)
             {
