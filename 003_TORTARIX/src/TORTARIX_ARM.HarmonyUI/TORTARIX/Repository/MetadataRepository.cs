@@ -503,6 +503,7 @@ namespace TORTARIX.Repository
                         break;
                     default:
                         CommonHelper.ShowMessage(AppResource.BundleFileCurruptMessage);
+                        XmlValidationModel.Instance.ValidateConfigurationFilesWithoutBundle();
                         break;
                 }
                 
