@@ -441,7 +441,7 @@ namespace TORTARIX.Models
         {
             try
             {
-                XElement adapterData = rootElement.FirstNode as XElement;
+                XElement adapterData = rootElement.Elements().FirstOrDefault();
                 if (adapterData.Name != "Adapters")
                 {
                     throw new InvalidFileException("Invalid Element: " + adapterData.Name);
@@ -503,7 +503,7 @@ namespace TORTARIX.Models
         {
             try
             {
-                XElement antennaData = rootElement.FirstNode as XElement;
+                XElement antennaData = rootElement.Elements().FirstOrDefault();
                 if (antennaData.Name != "Antennas")
                 {
                     throw new InvalidFileException("Invalid Element: " + antennaData.Name);
@@ -572,7 +572,7 @@ namespace TORTARIX.Models
         {
             try
             {
-                XElement cableData = rootElement.FirstNode as XElement;
+                XElement cableData = rootElement.Elements().FirstOrDefault();
                 if (cableData.Name != "Cables")
                 {
                     throw new InvalidFileException("Invalid Element: " + cableData.Name);
@@ -634,7 +634,7 @@ namespace TORTARIX.Models
         {
             try
             {
-                XElement surgeSuppressorData = rootElement.FirstNode as XElement;
+                XElement surgeSuppressorData = rootElement.Elements().FirstOrDefault();
                 if (surgeSuppressorData.Name != "SurgeSuppressors")
                 {
                     throw new InvalidFileException("Invalid Element: " + surgeSuppressorData.Name);
@@ -696,7 +696,7 @@ namespace TORTARIX.Models
         {
             try
             {
-                XElement expansionModuleData = rootElement.FirstNode as XElement;
+                XElement expansionModuleData = rootElement.Elements().FirstOrDefault();
                 if (expansionModuleData.Name != "ExpansionModules")
                 {
                     throw new InvalidFileException("Invalid Element: " + expansionModuleData.Name);
@@ -725,7 +725,7 @@ namespace TORTARIX.Models
         {
             try
             {
-                XElement wallMountingKitData = rootElement.FirstNode as XElement;
+                XElement wallMountingKitData = rootElement.Elements().FirstOrDefault();
                 if (wallMountingKitData.Name != "WallMountingKits")
                 {
                     throw new InvalidFileException("Invalid Element: " + wallMountingKitData.Name);
@@ -802,7 +802,7 @@ namespace TORTARIX.Models
                     {
                         int radioId = Convert.ToInt32(CommonHelper.ReadAttribute(radioEle, "id", false));
                         List<AccessoryGroupModel> accessoryGroupList = new List<AccessoryGroupModel>();
-                        XElement accessoryGroupsEle = radioEle.FirstNode as XElement;
+                        XElement accessoryGroupsEle = radioEle.Elements().FirstOrDefault();
                         if (accessoryGroupsEle.Name != "AccessoryGroups")
                         {
                             throw new InvalidFileException("Invalid Element :" + accessoryGroupsEle.Name);
@@ -898,17 +898,17 @@ namespace TORTARIX.Models
                 AdapterCompactibilityModel adapterCompactibilityModel = new AdapterCompactibilityModel();
                 string adapterId = CommonHelper.ReadAttribute(adapterEle, "id", false);
                 adapterCompactibilityModel.AdapterMetadataModel = _adapterModels[adapterId];
-                if (CommonHelper.CheckAttributeExist(adapterEle, "SupportedRegions"))
-                {
-                    adapterCompactibilityModel.AdapterMetadataModel.SupportedRegions = CommonHelper.ReadAttribute(adapterEle, "SupportedRegions", false);
-                }
                 if (adapterCompactibilityModel.AdapterMetadataModel == null)
                 {
                     throw new InvalidFileException("Invalid adapter id : " + adapterId);
                 }
+                if (CommonHelper.CheckAttributeExist(adapterEle, "SupportedRegions"))
+                {
+                    adapterCompactibilityModel.AdapterMetadataModel.SupportedRegions = CommonHelper.ReadAttribute(adapterEle, "SupportedRegions", false);
+                }
                 if (surgeProtection.HasExtensionCableDependency)
                 {
-                    adapterCompactibilityModel.SupportsExtensionCable = Convert.ToBoolean(CommonHelper.ReadAttribute(adapterEle, "extensionCableNotSupported", true));
+                    adapterCompactibilityModel.SupportsExtensionCable = !Convert.ToBoolean(CommonHelper.ReadAttribute(adapterEle, "extensionCableNotSupported", true));
                     adapterCompactibilityModel.DependsOn = Convert.ToByte(CommonHelper.ReadAttribute(adapterEle, "dependsOn", true));
                 }
                 surgeProtection.AdapterList.Add(adapterCompactibilityModel);
