@@ -177,9 +177,10 @@ namespace TORTARIX.ViewModels
             byte result;
             try
             {
+                MetadataRepository.Instance.DBBundle.XmlDocument = null;
                 result = ConfigurationHelper.ReadConfigurationFile(bundleStream);
-                if (result == ConfigurationHelper.FILE_OPEN_SUCCESS &&
-                    new XmlValidationModel().ValidateConfigurationFilesWithBundle(MetadataRepository.Instance.DBBundle.XmlDocument) != XmlValidationModel.BUNDLE_READ_SUCCEED)
+                if (result == ConfigurationHelper.FILE_OPEN_SUCCESS && (MetadataRepository.Instance.DBBundle.XmlDocument == null ||
+                    new XmlValidationModel().ValidateConfigurationFilesWithBundle(MetadataRepository.Instance.DBBundle.XmlDocument) != XmlValidationModel.BUNDLE_READ_SUCCEED))
                 {
                     result = ConfigurationHelper.INVALID_XML_FILES;
                 }
