@@ -23,6 +23,11 @@ namespace TORTARIX.ViewModels
         private Image _draggingImage;
         private OperatingModeMetadataModel _selectedOpMode;
 
+        /// <summary>
+        /// The name of the <see cref="ItemSource"/> property.
+        /// </summary>
+        public const string ItemSourcePropName = "ItemSource";
+
         public List<ModelMetadataModel> ItemSource
         {
             get
@@ -32,6 +37,7 @@ namespace TORTARIX.ViewModels
             set
             {
                 _itemSource = value;
+                NotifyPropertyChanged(ItemSourcePropName);
             }
         }
         #endregion
