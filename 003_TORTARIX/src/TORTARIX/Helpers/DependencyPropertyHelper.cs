@@ -24,10 +24,22 @@ namespace TORTARIX.Helpers
         private static void OnElementFocused(DependencyObject depObj, DependencyPropertyChangedEventArgs e)
         {
             var element = depObj as FrameworkElement;
-            if (element == null)
+            if (element == null || !(bool)e.NewValue)
                 return;
 
-            element.Focus();
+            if (element.IsLoaded)
+            {
+                element.Focus();
+                return;
+            }
+
+            RoutedEventHandler onLoaded = null;
+            onLoaded = (sender, args) =>
+            {
+                element.Loaded -= onLoaded;
+                element.Focus();
+            };
+            element.Loaded += onLoaded;
         }
     }
 }
