@@ -250,9 +250,11 @@ namespace TORTARIX.ViewModels
                 if (_floorPlanModel.UseFloorPlanImage)
                 {
                     byte[] floorPlanImageBytes = floorPlanModel.FloorPlanImageBytes;
-                    MemoryStream mstr = new MemoryStream(floorPlanImageBytes);
-                    System.Drawing.Image imageFile = System.Drawing.Image.FromStream(mstr);
-                    imageFile.Save(AppRepository.Instance.DataFolderPath + temporaryImageFileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    using (MemoryStream mstr = new MemoryStream(floorPlanImageBytes))
+                    using (System.Drawing.Image imageFile = System.Drawing.Image.FromStream(mstr))
+                    {
+                        imageFile.Save(AppRepository.Instance.DataFolderPath + temporaryImageFileName, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    }
                     _floorPlanModel.FloorPlanImagePath = AppRepository.Instance.DataFolderPath + temporaryImageFileName;
                 }
             }
@@ -991,14 +993,11 @@ namespace TORTARIX.ViewModels
 
                 if (deviceMoved)
                 {
-                    foreach (KeyValuePair<int, DeviceModel> device in misplacedDevices)
-                    {
-                        (Application.Current.MainWindow as MainWindow).LocationMapControl.WaitingChildWindow.Content = new WaitingWindow();
-                        (Application.Current.MainWindow as MainWindow).LocationMapControl.WaitingChildWindow.Show();
-                        WaitingWindow.Instance.ShowChildWindow();
-                        BackgroundWorkerCommand backgroundWorkerCommand = new BackgroundWorkerCommand { DoWork = BackgroundHelper.DevicePositionChanged, Completed = this.DevicePositionChangedCommandCompleted };
-                        backgroundWorkerCommand.Execute(device.Value);
-                    }
+                    (Application.Current.MainWindow as MainWindow).LocationMapControl.WaitingChildWindow.Content = new WaitingWindow();
+                    (Application.Current.MainWindow as MainWindow).LocationMapControl.WaitingChildWindow.Show();
+                    WaitingWindow.Instance.ShowChildWindow();
+                    BackgroundWorkerCommand backgroundWorkerCommand = new BackgroundWorkerCommand { DoWork = BackgroundHelper.DevicePositionChanged, Completed = this.DevicePositionChangedCommandCompleted };
+                    backgroundWorkerCommand.Execute(null);
                 }
                 else if (_isCloseCommand == true)
                 {
