@@ -122,13 +122,13 @@ namespace TORTARIX.ViewModels
 
             if (IsValid)
             {
-                if (_deviceName.ToUpper() == DeviceModel.DeviceName.ToUpper())
+                if (_deviceName.Trim().ToUpper() == DeviceModel.DeviceName.ToUpper())
                 {
                     Close();
                     return;
                 }
 
-                int deviceCount = AppRepository.Instance.DeviceDictionary.Values.Count(d => d.DeviceName.ToUpper() == _deviceName.ToUpper());
+                int deviceCount = AppRepository.Instance.DeviceDictionary.Values.Count(d => d.DeviceName.ToUpper() == _deviceName.Trim().ToUpper());
 
                 if (deviceCount > 0)
                 {
