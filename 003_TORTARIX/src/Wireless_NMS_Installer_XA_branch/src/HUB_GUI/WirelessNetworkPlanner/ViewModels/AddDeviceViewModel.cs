@@ -171,6 +171,7 @@ namespace TORTARIX.ViewModels
             if (radioModels == null || radioModels.Count == 0)
             {
                 IsNetworkIdGroupBoxVisible = System.Windows.Visibility.Collapsed;
+                NetworkIdTextBoxes = new Dictionary<RadioMetadataModel, NetworkIdTextViewModel>();
             }
             else
             {
