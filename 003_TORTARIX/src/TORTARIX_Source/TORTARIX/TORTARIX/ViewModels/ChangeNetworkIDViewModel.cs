@@ -137,7 +137,7 @@ namespace TORTARIX.ViewModels
                                 }
                                 else if (kvp.Key.NetworkId != kvp.Value.Text.Trim())
                                 {
-                                    newNetwork = AppRepository.Instance.RadioDictionary.Values.Count(r => r.NetworkId == kvp.Key.NetworkId) > 1;
+                                    newNetwork |= AppRepository.Instance.RadioDictionary.Values.Count(r => r.NetworkId == kvp.Key.NetworkId) > 1;
                                 }
 
                             }
@@ -169,12 +169,9 @@ namespace TORTARIX.ViewModels
                             return;
                         }
                     }
-                    else
-                    {
-                        this.Close();
-                    }
                 }
 
+                AppRepository.Instance.FloorPlanStatus = 3;
                 foreach (KeyValuePair<RadioModel, TextBox> kvp in _networkIdTextBoxes)
                 {
                     if (kvp.Key.NetworkId != kvp.Value.Text.Trim())
@@ -190,12 +187,9 @@ namespace TORTARIX.ViewModels
                             else
                             {
                                 CommonHelper.ShowMessage(string.Format(AppResource.MaxNetworkSizeLimitReachedMessage, kvp.Value.Text.Trim(), kvp.Key.Device.DeviceMetadata.MaxNetworkSize));
-                                break;
+                                return;
                             }
                         }
-
-                        this.Close();
-
                     }
                 }
                 foreach (KeyValuePair<RadioModel, ComboBox> kvp in _networkIdComboBoxes)
@@ -213,19 +207,16 @@ namespace TORTARIX.ViewModels
                             else
                             {
                                 CommonHelper.ShowMessage(string.Format(AppResource.MaxNetworkSizeLimitReachedMessage, kvp.Value.SelectedItem.ToString(), kvp.Key.Device.DeviceMetadata.MaxNetworkSize));
-                                break;
+                                return;
                             }
                         }
-
-                        this.Close();
                     }
                     else
                     {
                         kvp.Key.NetworkId = null;
-                        this.Close();
                     }
                 }
-                AppRepository.Instance.FloorPlanStatus = 3;
+                this.Close();
 
             }
         }
