@@ -390,19 +390,18 @@ namespace TORTARIX.Views.Common
             latitude.value < 0
              */
 
+            this.LatitudeGPSDMS.DegreeValue = System.Math.Abs(degree);
+
             if (degree < 0)
             {
                 this.LatitudeSouthRadioButton.IsChecked = true;
                 this.LatitudeNorthRadioButton.IsChecked = false;
-                degree = degree * -1.0;
             }
             else
             {
                 this.LatitudeSouthRadioButton.IsChecked = false;
                 this.LatitudeNorthRadioButton.IsChecked = true;
             }
-
-            this.LatitudeGPSDMS.DegreeValue = degree;
         }
 
         /// <summary>
@@ -418,18 +417,17 @@ namespace TORTARIX.Views.Common
             west
             longitude.value < 0
             */
+            this.LongitudeGPSDMS.DegreeValue = System.Math.Abs(degree);
             if (degree < 0)
             {
                 this.LongitudeWestRadioButton.IsChecked = true;
                 this.LongitudeEastRadioButton.IsChecked = false;
-                degree = degree * (-1.0);
             }
             else
             {
                 this.LongitudeWestRadioButton.IsChecked = false;
                 this.LongitudeEastRadioButton.IsChecked = true;
             }
-            this.LongitudeGPSDMS.DegreeValue = degree;
         }
 
         /// <summary>
