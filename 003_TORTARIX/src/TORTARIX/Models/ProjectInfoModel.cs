@@ -36,7 +36,7 @@ namespace TORTARIX.Models
             {
                 string filePath = dialog.FileName;
                 FilePath = filePath;
-                FileName = dialog.SafeFileName.Substring(0, dialog.SafeFileName.IndexOf('.'));
+                FileName = dialog.SafeFileName.Substring(0, dialog.SafeFileName.LastIndexOf('.'));
             }
             catch
             {
