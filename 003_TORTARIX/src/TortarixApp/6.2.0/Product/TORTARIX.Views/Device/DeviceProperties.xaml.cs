@@ -796,6 +796,7 @@ namespace TORTARIX.Views.Device
 
         private void SetComboDefaultState(ComboBox combo)
         {
+            combo.Items.Clear();
             combo.Items.Add(new DefaultAccessoryItem());
             combo.SelectedIndex = 0;
             combo.IsEnabled = false;
