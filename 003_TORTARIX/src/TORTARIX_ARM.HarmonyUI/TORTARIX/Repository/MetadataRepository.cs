@@ -349,7 +349,11 @@ namespace TORTARIX.Repository
         /// </summary>
         private void ReadProductInfoXml()
         {
-            XDocument deviceModelDatabase = XDocument.Load(ResourceManager.GetDataFolderResourceStream("ProductInfo.xml"));
+            XDocument deviceModelDatabase;
+            using (Stream productInfoStream = ResourceManager.GetDataFolderResourceStream("ProductInfo.xml"))
+            {
+                deviceModelDatabase = XDocument.Load(productInfoStream);
+            }
 
             foreach (XAttribute deviceModelAttribute in deviceModelDatabase.Root.Attributes())
             {

@@ -111,7 +111,7 @@ namespace TORTARIX.ViewModels
             {
                 if (this._isSize5Selected)
                 {
-                    AppRepository.Instance.NewPlanModel.MinDeviceCount = 10;
+                    AppRepository.Instance.NewPlanModel.MinDeviceCount = 41;
                     AppRepository.Instance.NewPlanModel.MaxDeviceCount = 250;
                 }
                 return this._isSize5Selected;
