@@ -54,7 +54,7 @@ namespace BelmeLia.Wpf.Controls
         {
             get
             {
-                return (bool)base.IsEnabled;
+                return base.IsEnabled;
             }
             set
             {
