@@ -25,9 +25,7 @@ namespace BelmeLia.Wpf.Controls {
         /// <returns>Retorna tupla con los grados y minutos con los decimales</returns>
         public static Tuple<Int32, Double> DegreeMinuteSecondToDegreeMinute(Int32 valueDegree, Int32 valueMinute, Double valueSecond) {
             Double minute = valueMinute + valueSecond / 60.0;
-            Tuple<Int32, Double> result = new Tuple<Int32, Double>(valueDegree, minute);
-
-            return result;
+            return new Tuple<Int32, Double>(valueDegree, minute);
         }
 
         /// <summary>
@@ -40,9 +38,7 @@ namespace BelmeLia.Wpf.Controls {
             int degree = (int)fullDegree;
             double minute = (fullDegree - degree) * 60;
 
-            Tuple<double, double> result = new Tuple<Double, double>(degree, minute);
-
-            return result;
+            return new Tuple<Double, double>(degree, minute);
         }
 
         /// <summary>
@@ -58,9 +54,7 @@ namespace BelmeLia.Wpf.Controls {
             int minuteEntero = (int)minute;
             double second = (minute - minuteEntero) * 60;
 
-            Tuple<Double, double, double> result = new Tuple<Double, double, double>(degree, minuteEntero, second);
-
-            return result;
+            return new Tuple<Double, double, double>(degree, minuteEntero, second);
         }
 
         /// <summary>
@@ -71,9 +65,7 @@ namespace BelmeLia.Wpf.Controls {
         /// <returns>Retorna tupla con grados: enteros, minutos enteros y segundos con decimal</returns>
         public static Tuple<Int32, Int32, Double> DegreeMinuteToDegreeMinuteSecond(Int32 valueDegree, Double valueMinute) {
             Double second = (valueMinute - (int)valueMinute) * 60;
-            Tuple<int, int, double> result = new Tuple<Int32, Int32, Double>(valueDegree, (int)valueMinute, second);
-
-            return result;
+            return new Tuple<Int32, Int32, Double>(valueDegree, (int)valueMinute, second);
         }
 
         /// <summary>
@@ -109,9 +101,7 @@ namespace BelmeLia.Wpf.Controls {
         /// <param name="minute">Minutos con decimales</param>
         /// <returns>Retorna double con la conversión</returns>
         public static Double DegreeMinuteToDegreeDecimal(Int32 degree, Double minute) {
-            Double result = 0;
-            result = degree + (minute / 60.0);
-            return result;
+            return degree + (minute / 60.0);
         }
 
         /// <summary>
@@ -122,9 +112,7 @@ namespace BelmeLia.Wpf.Controls {
         /// <param name="second">Segundos con decimales</param>
         /// <returns>Retorna double con la conversión</returns>
         public static Double DegreeMinuteSecondToDegreeDecimal(Int32 degree, Int32 minute, Double second) {
-            Double result = 0;
-            result = degree + (minute / 60.0) + (second / 3600.0);
-            return result;
+            return degree + (minute / 60.0) + (second / 3600.0);
         }
     }
 }
