@@ -541,13 +541,13 @@ namespace BelmeLia.Wpf.Controls
             if (isTextValueAsDouble || txt.Text != string.Empty)
             {
                 bool isValueValidForPastingDecimal = true;
-                bool isHandled = false;
+                bool isValueInRange = false;
                 if (isTextValueAsDouble)
                 {
                     isValueValidForPastingDecimal = IsPasteValueValidForDecimal(txt, value);
                 }
-                if (isTextValueAsDouble) { if (isValueValidForPastingDecimal) { isHandled = IsDegreeMinuteSecondMaxMinValueValid(txt.Name, value); } }
-                if (isTextValueAsDouble) { if (isValueValidForPastingDecimal) { if (isHandled) { isPrecisionValid = IsPrecisionValid(txt, true); } } }
+                if (isTextValueAsDouble) { if (isValueValidForPastingDecimal) { isValueInRange = IsDegreeMinuteSecondMaxMinValueValid(txt.Name, value); } }
+                if (isTextValueAsDouble) { if (isValueValidForPastingDecimal) { if (isValueInRange) { isPrecisionValid = IsPrecisionValid(txt, true); } } }
 
                 //An empty textbox(i.e no plus,no minus) isnt considered an error
                 //If IsPrecisionValid provide false then take txt back to SetPreviousText
@@ -1064,8 +1064,8 @@ namespace BelmeLia.Wpf.Controls
         private double GetTextBoxValue(TextBox txt, KeyEventArgs e)
         {
             double value = 0;
-            int setValue;
-            bool isKeyNumeric = GetKeyValue(e.Key, out setValue);
+            int keyDigit;
+            bool isKeyNumeric = GetKeyValue(e.Key, out keyDigit);
             string strValue = string.Empty;
             //decimal could be inserted inbetween as a string.so only converting to int one could insert after decimal as int like 10.5 if the key entered is 10
             bool isDecimalKeyPressed = false;
@@ -1088,7 +1088,7 @@ namespace BelmeLia.Wpf.Controls
             }
             else
             {
-                strValue = strValue.Insert(txt.SelectionStart, setValue.ToString());
+                strValue = strValue.Insert(txt.SelectionStart, keyDigit.ToString());
             }
 
             double.TryParse(strValue, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
