@@ -10,26 +10,26 @@ namespace BelmeLia.Wpf.Controls
         private TextBlock _customTextBox;
         public static void OnTitleTextChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var setter = d as HeaderImageChildWindow;
+            var window = d as HeaderImageChildWindow;
             if (e.NewValue != null)
             {
                 var newText = e.NewValue as string;
-                if (newText != null && setter._customTextBox != null)
+                if (newText != null && window._customTextBox != null)
                 {
-                    setter._customTextBox.Text = newText;
+                    window._customTextBox.Text = newText;
                 }
             }
         }
 
         public static void OnTitleIconChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var setter = d as HeaderImageChildWindow;
+            var window = d as HeaderImageChildWindow;
             if (e.NewValue != null)
             {
                 var newIconSource = e.NewValue as ImageSource;
-                if (newIconSource != null && setter._customImage != null)
+                if (newIconSource != null && window._customImage != null)
                 {
-                    setter._customImage.Source = newIconSource;
+                    window._customImage.Source = newIconSource;
                 }
             }
         }
