@@ -113,7 +113,7 @@ namespace BelmeLia.Wpf.Controls {
             _labelText = GetTemplateChild("LabelText") as TextBlock;
             _labelText.Foreground = ImageTextForeground;
             _labelText.SizeChanged += _labelText_SizeChanged;
-            _logoImage.Loaded += _logoImage_ImageOpened;
+            _logoImage.Loaded += _logoImage_Loaded;
             TextOrientation = _textOrientation;
             ShowImage = _showImage;
             ShowText = _showText;
@@ -125,7 +125,7 @@ namespace BelmeLia.Wpf.Controls {
 
         }
 
-        private void _logoImage_ImageOpened(object sender, RoutedEventArgs e) {
+        private void _logoImage_Loaded(object sender, RoutedEventArgs e) {
             if (ControlLoaded != null)
                 ControlLoaded(this, new RoutedEventArgs());
         }
