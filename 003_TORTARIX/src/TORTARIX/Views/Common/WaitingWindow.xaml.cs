@@ -31,27 +31,27 @@ namespace TORTARIX.Views.Common
 		{
 			add
 			{
-				WaitingWindowdelegate waitingWindowdelegate = this._showWindowHandler;
-				WaitingWindowdelegate waitingWindowdelegate2;
+				WaitingWindowdelegate currentHandler = this._showWindowHandler;
+				WaitingWindowdelegate previousHandler;
 				do
 				{
-					waitingWindowdelegate2 = waitingWindowdelegate;
-					WaitingWindowdelegate value2 = (WaitingWindowdelegate)Delegate.Combine(waitingWindowdelegate2, value);
-					waitingWindowdelegate = Interlocked.CompareExchange<WaitingWindowdelegate>(ref this._showWindowHandler, value2, waitingWindowdelegate2);
+					previousHandler = currentHandler;
+					WaitingWindowdelegate newHandler = (WaitingWindowdelegate)Delegate.Combine(previousHandler, value);
+					currentHandler = Interlocked.CompareExchange<WaitingWindowdelegate>(ref this._showWindowHandler, newHandler, previousHandler);
 				}
-				while (waitingWindowdelegate != waitingWindowdelegate2);
+				while (currentHandler != previousHandler);
 			}
 			remove
 			{
-				WaitingWindowdelegate waitingWindowdelegate = this._showWindowHandler;
-				WaitingWindowdelegate waitingWindowdelegate2;
+				WaitingWindowdelegate currentHandler = this._showWindowHandler;
+				WaitingWindowdelegate previousHandler;
 				do
 				{
-					waitingWindowdelegate2 = waitingWindowdelegate;
-					WaitingWindowdelegate value2 = (WaitingWindowdelegate)Delegate.Remove(waitingWindowdelegate2, value);
-					waitingWindowdelegate = Interlocked.CompareExchange<WaitingWindowdelegate>(ref this._showWindowHandler, value2, waitingWindowdelegate2);
+					previousHandler = currentHandler;
+					WaitingWindowdelegate newHandler = (WaitingWindowdelegate)Delegate.Remove(previousHandler, value);
+					currentHandler = Interlocked.CompareExchange<WaitingWindowdelegate>(ref this._showWindowHandler, newHandler, previousHandler);
 				}
-				while (waitingWindowdelegate != waitingWindowdelegate2);
+				while (currentHandler != previousHandler);
 			}
 		}
 
@@ -59,27 +59,27 @@ namespace TORTARIX.Views.Common
 		{
 			add
 			{
-				WaitingWindowdelegate waitingWindowdelegate = this._closeWindowHandler;
-				WaitingWindowdelegate waitingWindowdelegate2;
+				WaitingWindowdelegate currentHandler = this._closeWindowHandler;
+				WaitingWindowdelegate previousHandler;
 				do
 				{
-					waitingWindowdelegate2 = waitingWindowdelegate;
-					WaitingWindowdelegate value2 = (WaitingWindowdelegate)Delegate.Combine(waitingWindowdelegate2, value);
-					waitingWindowdelegate = Interlocked.CompareExchange<WaitingWindowdelegate>(ref this._closeWindowHandler, value2, waitingWindowdelegate2);
+					previousHandler = currentHandler;
+					WaitingWindowdelegate newHandler = (WaitingWindowdelegate)Delegate.Combine(previousHandler, value);
+					currentHandler = Interlocked.CompareExchange<WaitingWindowdelegate>(ref this._closeWindowHandler, newHandler, previousHandler);
 				}
-				while (waitingWindowdelegate != waitingWindowdelegate2);
+				while (currentHandler != previousHandler);
 			}
 			remove
 			{
-				WaitingWindowdelegate waitingWindowdelegate = this._closeWindowHandler;
-				WaitingWindowdelegate waitingWindowdelegate2;
+				WaitingWindowdelegate currentHandler = this._closeWindowHandler;
+				WaitingWindowdelegate previousHandler;
 				do
 				{
-					waitingWindowdelegate2 = waitingWindowdelegate;
-					WaitingWindowdelegate value2 = (WaitingWindowdelegate)Delegate.Remove(waitingWindowdelegate2, value);
-					waitingWindowdelegate = Interlocked.CompareExchange<WaitingWindowdelegate>(ref this._closeWindowHandler, value2, waitingWindowdelegate2);
+					previousHandler = currentHandler;
+					WaitingWindowdelegate newHandler = (WaitingWindowdelegate)Delegate.Remove(previousHandler, value);
+					currentHandler = Interlocked.CompareExchange<WaitingWindowdelegate>(ref this._closeWindowHandler, newHandler, previousHandler);
 				}
-				while (waitingWindowdelegate != waitingWindowdelegate2);
+				while (currentHandler != previousHandler);
 			}
 		}
 
@@ -87,27 +87,27 @@ namespace TORTARIX.Views.Common
 		{
 			add
 			{
-				ShowWindowAndFocusdelegate showWindowAndFocusdelegate = this._closeAndFocusHandler;
-				ShowWindowAndFocusdelegate showWindowAndFocusdelegate2;
+				ShowWindowAndFocusdelegate currentHandler = this._closeAndFocusHandler;
+				ShowWindowAndFocusdelegate previousHandler;
 				do
 				{
-					showWindowAndFocusdelegate2 = showWindowAndFocusdelegate;
-					ShowWindowAndFocusdelegate value2 = (ShowWindowAndFocusdelegate)Delegate.Combine(showWindowAndFocusdelegate2, value);
-					showWindowAndFocusdelegate = Interlocked.CompareExchange<ShowWindowAndFocusdelegate>(ref this._closeAndFocusHandler, value2, showWindowAndFocusdelegate2);
+					previousHandler = currentHandler;
+					ShowWindowAndFocusdelegate newHandler = (ShowWindowAndFocusdelegate)Delegate.Combine(previousHandler, value);
+					currentHandler = Interlocked.CompareExchange<ShowWindowAndFocusdelegate>(ref this._closeAndFocusHandler, newHandler, previousHandler);
 				}
-				while (showWindowAndFocusdelegate != showWindowAndFocusdelegate2);
+				while (currentHandler != previousHandler);
 			}
 			remove
 			{
-				ShowWindowAndFocusdelegate showWindowAndFocusdelegate = this._closeAndFocusHandler;
-				ShowWindowAndFocusdelegate showWindowAndFocusdelegate2;
+				ShowWindowAndFocusdelegate currentHandler = this._closeAndFocusHandler;
+				ShowWindowAndFocusdelegate previousHandler;
 				do
 				{
-					showWindowAndFocusdelegate2 = showWindowAndFocusdelegate;
-					ShowWindowAndFocusdelegate value2 = (ShowWindowAndFocusdelegate)Delegate.Remove(showWindowAndFocusdelegate2, value);
-					showWindowAndFocusdelegate = Interlocked.CompareExchange<ShowWindowAndFocusdelegate>(ref this._closeAndFocusHandler, value2, showWindowAndFocusdelegate2);
+					previousHandler = currentHandler;
+					ShowWindowAndFocusdelegate newHandler = (ShowWindowAndFocusdelegate)Delegate.Remove(previousHandler, value);
+					currentHandler = Interlocked.CompareExchange<ShowWindowAndFocusdelegate>(ref this._closeAndFocusHandler, newHandler, previousHandler);
 				}
-				while (showWindowAndFocusdelegate != showWindowAndFocusdelegate2);
+				while (currentHandler != previousHandler);
 			}
 		}
 
@@ -115,27 +115,27 @@ namespace TORTARIX.Views.Common
 		{
 			add
 			{
-				WaitingWindowdelegate waitingWindowdelegate = this._windowClosedHandler;
-				WaitingWindowdelegate waitingWindowdelegate2;
+				WaitingWindowdelegate currentHandler = this._windowClosedHandler;
+				WaitingWindowdelegate previousHandler;
 				do
 				{
-					waitingWindowdelegate2 = waitingWindowdelegate;
-					WaitingWindowdelegate value2 = (WaitingWindowdelegate)Delegate.Combine(waitingWindowdelegate2, value);
-					waitingWindowdelegate = Interlocked.CompareExchange<WaitingWindowdelegate>(ref this._windowClosedHandler, value2, waitingWindowdelegate2);
+					previousHandler = currentHandler;
+					WaitingWindowdelegate newHandler = (WaitingWindowdelegate)Delegate.Combine(previousHandler, value);
+					currentHandler = Interlocked.CompareExchange<WaitingWindowdelegate>(ref this._windowClosedHandler, newHandler, previousHandler);
 				}
-				while (waitingWindowdelegate != waitingWindowdelegate2);
+				while (currentHandler != previousHandler);
 			}
 			remove
 			{
-				WaitingWindowdelegate waitingWindowdelegate = this._windowClosedHandler;
-				WaitingWindowdelegate waitingWindowdelegate2;
+				WaitingWindowdelegate currentHandler = this._windowClosedHandler;
+				WaitingWindowdelegate previousHandler;
 				do
 				{
-					waitingWindowdelegate2 = waitingWindowdelegate;
-					WaitingWindowdelegate value2 = (WaitingWindowdelegate)Delegate.Remove(waitingWindowdelegate2, value);
-					waitingWindowdelegate = Interlocked.CompareExchange<WaitingWindowdelegate>(ref this._windowClosedHandler, value2, waitingWindowdelegate2);
+					previousHandler = currentHandler;
+					WaitingWindowdelegate newHandler = (WaitingWindowdelegate)Delegate.Remove(previousHandler, value);
+					currentHandler = Interlocked.CompareExchange<WaitingWindowdelegate>(ref this._windowClosedHandler, newHandler, previousHandler);
 				}
-				while (waitingWindowdelegate != waitingWindowdelegate2);
+				while (currentHandler != previousHandler);
 			}
 		}
 
