@@ -181,7 +181,7 @@ namespace TORTARIX.Views.Common
 
         public WaitingWindow()
 		{
-			string text = "TransparentWindow";
+			string methodName = "TransparentWindow";
 			try
 			{
 				this.IsClosed = true;
@@ -193,7 +193,7 @@ namespace TORTARIX.Views.Common
 			}
 			catch (Exception ex)
 			{
-				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", text, "", ex);
+				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", methodName, "", ex);
 			}
 		}
 		private void WaitingWindow_MouseRightButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -202,43 +202,43 @@ namespace TORTARIX.Views.Common
 		}
 		public void ShowChildWindow()
 		{
-			string text = "ShowChildWindow";
+			string methodName = "ShowChildWindow";
 			try
 			{
 				WaitingWindow.Instance._showWindowHandler();
 			}
 			catch (Exception ex)
 			{
-				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", text, "", ex);
+				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", methodName, "", ex);
 			}
 		}
 		public void CloseChildWindow()
 		{
-			string text = "CloseChildWindow";
+			string methodName = "CloseChildWindow";
 			try
 			{
 				WaitingWindow.Instance._closeWindowHandler();
 			}
 			catch (Exception ex)
 			{
-				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", text, "", ex);
+				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", methodName, "", ex);
 			}
 		}
 		public void CloseChildWindow(System.Windows.Controls.Control controlToFocus)
 		{
-			string text = "CloseChildWindow";
+			string methodName = "CloseChildWindow";
 			try
 			{
 				WaitingWindow.Instance._closeAndFocusHandler(controlToFocus);
 			}
 			catch (Exception ex)
 			{
-				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", text, "", ex);
+				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", methodName, "", ex);
 			}
 		}
 		private void WaitingWindow_CloseWindow()
 		{
-			string text = "WaitingWindow_CloseWindow";
+			string methodName = "WaitingWindow_CloseWindow";
 			try
 			{
 				if (!this.IsClosed)
@@ -250,12 +250,12 @@ namespace TORTARIX.Views.Common
 			}
 			catch (Exception ex)
 			{
-				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", text, "", ex);
+				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", methodName, "", ex);
 			}
 		}
 		private void WaitingWindow_CloseAndFocusEvent(System.Windows.Controls.Control controlToFocus)
 		{
-			string text = "WaitingWindow_CloseWindow";
+			string methodName = "WaitingWindow_CloseWindow";
 			try
 			{
 				if (!this.IsClosed)
@@ -271,12 +271,12 @@ namespace TORTARIX.Views.Common
 			}
 			catch (Exception ex)
 			{
-				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", text, "", ex);
+				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", methodName, "", ex);
 			}
 		}
 		private void WaitingWindow_ShowWindow()
 		{
-			string text = "WaitingWindow_ShowWindow";
+			string methodName = "WaitingWindow_ShowWindow";
 			try
 			{
 				if (this.IsClosed)
@@ -287,7 +287,7 @@ namespace TORTARIX.Views.Common
 			}
 			catch (Exception ex)
 			{
-				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", text, "", ex);
+				Logger.Instance.AddLog(LogCategory.Exception, "TORTARIX.Views.Common", "WaitingWindow", methodName, "", ex);
 			}
 		}
 
