@@ -229,11 +229,11 @@ namespace TORTARIX.Models
             {
                 IEnumerable<XElement> deviceModelList = rootElement.Descendants("Model");
                 ModelMetadataModel deviceModel;
-                int confirmProprietaryRadio;
+                int primaryRadioId;
                 foreach (XElement modelEle in deviceModelList)
                 {
                     deviceModel = new ModelMetadataModel();
-                    confirmProprietaryRadio = 0;
+                    primaryRadioId = 0;
 
                     deviceModel.ModelName = CommonHelper.ReadAttribute(modelEle, "name", false);
                     deviceModel.ModelId = CommonHelper.ReadAttribute(modelEle, "id", false);
@@ -246,7 +246,7 @@ namespace TORTARIX.Models
                     deviceModel.ProductLine = productLineData;
                     deviceModel.PartNumber = CommonHelper.ReadAttribute(modelEle, "partNumber", false);
                     deviceModel.ShortName = CommonHelper.ReadAttribute(modelEle, "shortName", false);
-                    confirmProprietaryRadio = Convert.ToInt32(CommonHelper.ReadAttribute(modelEle, "primaryRadio", false));
+                    primaryRadioId = Convert.ToInt32(CommonHelper.ReadAttribute(modelEle, "primaryRadio", false));
 
                     deviceModel.MaxNetworkSize = Convert.ToInt32(CommonHelper.ReadAttribute(modelEle, "maxNetworkSize", false));
                     deviceModel.MaxExpansionModuleSupported = Convert.ToInt32(CommonHelper.ReadAttribute(modelEle, "maxExpansionModule", true));
@@ -277,9 +277,9 @@ namespace TORTARIX.Models
                     if (MasterInterfaceEle.Count() > 0)
                     {
                         deviceModel.MasterInterfaces = new List<string>();
-                        foreach (XElement rpEle in MasterInterfaceEle.Descendants("Interface"))
+                        foreach (XElement interfaceEle in MasterInterfaceEle.Descendants("Interface"))
                         {
-                            string id = CommonHelper.ReadAttribute(rpEle, "id", false);
+                            string id = CommonHelper.ReadAttribute(interfaceEle, "id", false);
                             if (id != "ETHERNET" && id != "SERIAL" && id != "IO")
                             {
                                 throw new InvalidFileException("Invalid master interface id: " + id);
@@ -291,9 +291,9 @@ namespace TORTARIX.Models
                     if (SlaveInterfaceEle.Count() > 0)
                     {
                         deviceModel.SlaveInterfaces = new List<string>();
-                        foreach (XElement rpEle in SlaveInterfaceEle.Descendants("Interface"))
+                        foreach (XElement interfaceEle in SlaveInterfaceEle.Descendants("Interface"))
                         {
-                            string id = CommonHelper.ReadAttribute(rpEle, "id", false);
+                            string id = CommonHelper.ReadAttribute(interfaceEle, "id", false);
                             if (id != "ETHERNET" && id != "SERIAL" && id != "IO" && id != "HART")
                             {
                                 throw new InvalidFileException("Invalid master interface id: " + id);
@@ -312,7 +312,7 @@ namespace TORTARIX.Models
                     {
                         RadioMetadataModel radioObj = new RadioMetadataModel(deviceModel);
                         radioObj.RadioId = Convert.ToInt32(CommonHelper.ReadAttribute(radioEle, "id", false));
-                        if (confirmProprietaryRadio == radioObj.RadioId)
+                        if (primaryRadioId == radioObj.RadioId)
                         {
                             deviceModel.PrimaryRadio = radioObj;
                         }
@@ -411,13 +411,13 @@ namespace TORTARIX.Models
                         throw new InvalidFileException("Invalid Primary Radio for model " + deviceModel.ModelName);
                     }
 
-                    IEnumerable<XElement> IPConfigOnEleementsEncle = modelEle.Descendants("DisplayWithProductLines");
-                    if (IPConfigOnEleementsEncle.Count() > 0)
+                    IEnumerable<XElement> displayWithProductLinesEle = modelEle.Descendants("DisplayWithProductLines");
+                    if (displayWithProductLinesEle.Count() > 0)
                     {
                         deviceModel.DisplayWithProductLines = new Dictionary<string, ProductLineModel>();
-                        foreach (XElement encEle in IPConfigOnEleementsEncle.Descendants("ProductLine"))
+                        foreach (XElement productLineEle in displayWithProductLinesEle.Descendants("ProductLine"))
                         {
-                            string id = CommonHelper.ReadAttribute(encEle, "id", false);
+                            string id = CommonHelper.ReadAttribute(productLineEle, "id", false);
                             ProductLineModel pData = ProductLineDictionary.TryGetValue(id);
                             if (pData == null)
                             {
@@ -949,72 +949,72 @@ namespace TORTARIX.Models
         {
             ClearAllDictionaries();
 
-            XElement regData;
-            regData = xmlDoc.Root.Element("RegionConfig");
-            byte result = ReadRegionConfigXml(regData);
+            XElement configElement;
+            configElement = xmlDoc.Root.Element("RegionConfig");
+            byte result = ReadRegionConfigXml(configElement);
             if (result == FILE_READ_FAILED)
             {
                 return BUNDLE_READ_FAILED;
             }
 
-            regData = xmlDoc.Root.Element("ProductLineConfig");
-            result = ReadProductLineConfig(regData, true);
+            configElement = xmlDoc.Root.Element("ProductLineConfig");
+            result = ReadProductLineConfig(configElement, true);
             if (result == FILE_READ_FAILED)
             {
                 return BUNDLE_READ_FAILED;
             }
 
-            regData = xmlDoc.Root.Element("DeviceModelConfig");
-            result = ReadDeviceModelConfigXml(regData);
+            configElement = xmlDoc.Root.Element("DeviceModelConfig");
+            result = ReadDeviceModelConfigXml(configElement);
             if (result == FILE_READ_FAILED)
             {
                 return BUNDLE_READ_FAILED;
             }
 
-            regData = xmlDoc.Root.Element("AdapterConfig");
-            result = ReadAdapterConfigXml(regData);
+            configElement = xmlDoc.Root.Element("AdapterConfig");
+            result = ReadAdapterConfigXml(configElement);
             if (result == FILE_READ_FAILED)
             {
                 return BUNDLE_READ_FAILED;
             }
 
-            regData = xmlDoc.Root.Element("AntennaConfig");
-            result = ReadAntennaConfigXml(regData);
+            configElement = xmlDoc.Root.Element("AntennaConfig");
+            result = ReadAntennaConfigXml(configElement);
             if (result == FILE_READ_FAILED)
             {
                 return BUNDLE_READ_FAILED;
             }
 
-            regData = xmlDoc.Root.Element("CableConfig");
-            result = ReadCableConfigXml(regData);
+            configElement = xmlDoc.Root.Element("CableConfig");
+            result = ReadCableConfigXml(configElement);
             if (result == FILE_READ_FAILED)
             {
                 return BUNDLE_READ_FAILED;
             }
 
-            regData = xmlDoc.Root.Element("SurgeSuppressorConfig");
-            result = ReadSurgeSuppressorConfigXml(regData);
+            configElement = xmlDoc.Root.Element("SurgeSuppressorConfig");
+            result = ReadSurgeSuppressorConfigXml(configElement);
             if (result == FILE_READ_FAILED)
             {
                 return BUNDLE_READ_FAILED;
             }
 
-            regData = xmlDoc.Root.Element("ExpansionModuleConfig");
-            result = ReadExpansionModuleConfigXml(regData);
+            configElement = xmlDoc.Root.Element("ExpansionModuleConfig");
+            result = ReadExpansionModuleConfigXml(configElement);
             if (result == FILE_READ_FAILED)
             {
                 return BUNDLE_READ_FAILED;
             }
 
-            regData = xmlDoc.Root.Element("WallMountingKitConfig");
-            result = ReadWallMountingKitConfigXml(regData);
+            configElement = xmlDoc.Root.Element("WallMountingKitConfig");
+            result = ReadWallMountingKitConfigXml(configElement);
             if (result == FILE_READ_FAILED)
             {
                 return BUNDLE_READ_FAILED;
             }
 
-            regData = xmlDoc.Root.Element("AccessoryCompatibility");
-            result = ReadAccessoryCompatibilityXml(regData);
+            configElement = xmlDoc.Root.Element("AccessoryCompatibility");
+            result = ReadAccessoryCompatibilityXml(configElement);
             if (result == FILE_READ_FAILED)
             {
                 return BUNDLE_READ_FAILED;
