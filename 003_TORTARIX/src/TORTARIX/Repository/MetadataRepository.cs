@@ -349,57 +349,57 @@ namespace TORTARIX.Repository
         /// </summary>
         private void ReadProductInfoXml()
         {
-            XDocument deviceModelDatabase;
+            XDocument productInfoDocument;
             using (Stream productInfoStream = ResourceManager.GetDataFolderResourceStream("ProductInfo.xml"))
             {
-                deviceModelDatabase = XDocument.Load(productInfoStream);
+                productInfoDocument = XDocument.Load(productInfoStream);
             }
 
-            foreach (XAttribute deviceModelAttribute in deviceModelDatabase.Root.Attributes())
+            foreach (XAttribute productInfoAttribute in productInfoDocument.Root.Attributes())
             {
-                switch (deviceModelAttribute.Name.LocalName)
+                switch (productInfoAttribute.Name.LocalName)
                 {
                     case "productCode":
-                        _productInfo.ProductCode = Convert.ToUInt16(deviceModelAttribute.Value);
+                        _productInfo.ProductCode = Convert.ToUInt16(productInfoAttribute.Value);
                         break;
                     case "majorVersion":
-                        _productInfo.MajorVersion = Convert.ToUInt16(deviceModelAttribute.Value);
+                        _productInfo.MajorVersion = Convert.ToUInt16(productInfoAttribute.Value);
                         break;
                     case "minorVersion":
-                        _productInfo.MinorVersion = Convert.ToUInt16(deviceModelAttribute.Value);
+                        _productInfo.MinorVersion = Convert.ToUInt16(productInfoAttribute.Value);
                         break;
                     case "buildType":
-                        _productInfo.BuildType = Convert.ToChar(deviceModelAttribute.Value);
+                        _productInfo.BuildType = Convert.ToChar(productInfoAttribute.Value);
                         break;
                     case "buildTypeCount":
-                        _productInfo.BuildTypeCount = Convert.ToUInt16(deviceModelAttribute.Value);
+                        _productInfo.BuildTypeCount = Convert.ToUInt16(productInfoAttribute.Value);
                         break;
                     case "buildRevisionNumber":
-                        _productInfo.BuildRevisionNumber = Convert.ToUInt16(deviceModelAttribute.Value);
+                        _productInfo.BuildRevisionNumber = Convert.ToUInt16(productInfoAttribute.Value);
                         break;
                     case "supportedFileMajorVersion":
-                        _productInfo.SupportedFileMajorVersion = Convert.ToUInt16(deviceModelAttribute.Value);
+                        _productInfo.SupportedFileMajorVersion = Convert.ToUInt16(productInfoAttribute.Value);
                         break;
                     case "supportedFileMinorVersion":
-                        _productInfo.SupportedFileMinorVersion = Convert.ToUInt16(deviceModelAttribute.Value);
+                        _productInfo.SupportedFileMinorVersion = Convert.ToUInt16(productInfoAttribute.Value);
                         break;
                     case "supportedFileBuildType":
-                        _productInfo.SupportedFileBuildType = Convert.ToChar(deviceModelAttribute.Value);
+                        _productInfo.SupportedFileBuildType = Convert.ToChar(productInfoAttribute.Value);
                         break;
                     case "supportedFileBuildTypeCount":
-                        _productInfo.SupportedFileBuildTypeCount = Convert.ToUInt16(deviceModelAttribute.Value);
+                        _productInfo.SupportedFileBuildTypeCount = Convert.ToUInt16(productInfoAttribute.Value);
                         break;
                     case "supportedFileBuildRevisionNumber":
-                        _productInfo.SupportedFileBuildRevisionNumber = Convert.ToUInt16(deviceModelAttribute.Value);
+                        _productInfo.SupportedFileBuildRevisionNumber = Convert.ToUInt16(productInfoAttribute.Value);
                         break;
                     case "xmlMajorVersion":
-                        _productInfo.XmlMajorVersion = Convert.ToUInt16(deviceModelAttribute.Value);
+                        _productInfo.XmlMajorVersion = Convert.ToUInt16(productInfoAttribute.Value);
                         break;
                     case "xmlMinorVersion":
-                        _productInfo.XmlMinorVersion = Convert.ToUInt16(deviceModelAttribute.Value);
+                        _productInfo.XmlMinorVersion = Convert.ToUInt16(productInfoAttribute.Value);
                         break;
                     case "xmlRevisionNumber":
-                        _productInfo.XmlRevisionNumber = Convert.ToUInt16(deviceModelAttribute.Value);
+                        _productInfo.XmlRevisionNumber = Convert.ToUInt16(productInfoAttribute.Value);
                         break;
                     default:
                         break;
