@@ -196,11 +196,11 @@ namespace TORTARIX.Models
             {
                 switch (_data.Unit)
                 {
-                    case 1: return AppResource.UnitInFeet;
-                    case 2: return AppResource.UnitInMeter;
-                    case 3: return AppResource.UnitInYard;
-                    case 4: return AppResource.UnitInKiloMeter;
-                    case 5: return AppResource.UnitInMile;
+                    case (int)MapUnit.Feet: return AppResource.UnitInFeet;
+                    case (int)MapUnit.Meter: return AppResource.UnitInMeter;
+                    case (int)MapUnit.Yard: return AppResource.UnitInYard;
+                    case (int)MapUnit.KiloMeter: return AppResource.UnitInKiloMeter;
+                    case (int)MapUnit.Miles: return AppResource.UnitInMile;
                     default: return AppResource.UnitInFeet;
                 }
             }
@@ -239,11 +239,11 @@ namespace TORTARIX.Models
             {
                 switch (_data.Unit)
                 {
-                    case 1: return AppResource.UnitInFeetShortDesc;
-                    case 2: return AppResource.UnitInMeterShortDesc;
-                    case 3: return AppResource.UnitInYardShortDesc;
-                    case 4: return AppResource.UnitInKiloMeterShortDesc;
-                    case 5: return AppResource.UnitInMileShortDesc;
+                    case (int)MapUnit.Feet: return AppResource.UnitInFeetShortDesc;
+                    case (int)MapUnit.Meter: return AppResource.UnitInMeterShortDesc;
+                    case (int)MapUnit.Yard: return AppResource.UnitInYardShortDesc;
+                    case (int)MapUnit.KiloMeter: return AppResource.UnitInKiloMeterShortDesc;
+                    case (int)MapUnit.Miles: return AppResource.UnitInMileShortDesc;
                     default: return AppResource.UnitInFeetShortDesc;
                 }
             }

@@ -267,11 +267,11 @@ namespace TORTARIX.ViewModels
         private void SetDefaultValues()
         {
             _units = new Dictionary<int, string>();
-            _units.Add(2, AppResource.UnitInMeter);
-            _units.Add(4, AppResource.UnitInKiloMeter);
-            _units.Add(1, AppResource.UnitInFeet);
-            _units.Add(3, AppResource.UnitInYard);
-            _units.Add(5, AppResource.UnitInMile);
+            _units.Add((int)MapUnit.Meter, AppResource.UnitInMeter);
+            _units.Add((int)MapUnit.KiloMeter, AppResource.UnitInKiloMeter);
+            _units.Add((int)MapUnit.Feet, AppResource.UnitInFeet);
+            _units.Add((int)MapUnit.Yard, AppResource.UnitInYard);
+            _units.Add((int)MapUnit.Miles, AppResource.UnitInMile);
 
             _useFloorPlanImage = _floorPlanModel.UseFloorPlanImage;
 
@@ -496,7 +496,7 @@ namespace TORTARIX.ViewModels
                     }
                     else
                     {
-                        Unit = Units.Single(k => k.Key == 4);
+                        Unit = Units.Single(k => k.Key == (int)MapUnit.KiloMeter);
                     }
 
                     NotifyPropertyChanged(EnableUnitsPropName);
