@@ -270,7 +270,7 @@ namespace TORTARIX.Repository
             CurrentFloorPlanModel.GpsCenterMapCoordinate = null;
             CurrentFloorPlanModel.FontColor = "#FF000000";
             CurrentFloorPlanModel.BackgroundColor = "#FFFFFFFF";
-            this.FloorPlanStatus = 4;
+            this.FloorPlanStatus = ConsoleConstants.FLOOR_PLAN_STATUS_SAVED;
         }
 
         public void SetNextDeviceSequenceNumber(DeviceModel deviceModel)

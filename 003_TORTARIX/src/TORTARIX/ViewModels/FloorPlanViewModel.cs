@@ -753,8 +753,8 @@ namespace TORTARIX.ViewModels
                         AppRepository.Instance.CurrentFloorPlanModel.GpsCenterMapCoordinate.Item1 == this.GpsCenterMapLatitude &&
                         AppRepository.Instance.CurrentFloorPlanModel.GpsCenterMapCoordinate.Item2 == this.GpsCenterMapLongitude)))
                     {
-                        double latDistanceFromNorthPole = (90 - this.GpsCenterMapLatitude.Value) * 111.31884502145034;
-                        double latDistanceFromSouthPole = (90 + this.GpsCenterMapLatitude.Value) * 111.31884502145034;
+                        double latDistanceFromNorthPole = (90 - this.GpsCenterMapLatitude.Value) * ConsoleConstants.ONE_DEGREE_LATITUDE_IN_KM;
+                        double latDistanceFromSouthPole = (90 + this.GpsCenterMapLatitude.Value) * ConsoleConstants.ONE_DEGREE_LATITUDE_IN_KM;
                         if (((newDimensionY / 2) > latDistanceFromNorthPole) || ((newDimensionY / 2) > latDistanceFromSouthPole))
                         {
                             CommonHelper.ShowMessage(string.Format(AppResource.EditFloorPlanYDimensionExceedMaximumMessage, latDistanceFromNorthPole <= latDistanceFromSouthPole ? ((int)latDistanceFromNorthPole * 2).ToString() : ((int)latDistanceFromSouthPole * 2).ToString()));
