@@ -34,8 +34,7 @@ namespace TORTARIX.Models
         {
             try
             {
-                string filePath = dialog.FileName;
-                FilePath = filePath;
+                FilePath = dialog.FileName;
                 FileName = dialog.SafeFileName.Substring(0, dialog.SafeFileName.LastIndexOf('.'));
             }
             catch

@@ -249,8 +249,7 @@ namespace TORTARIX.ViewModels
             {
                 if (_floorPlanModel.UseFloorPlanImage)
                 {
-                    byte[] floorPlanImageBytes = floorPlanModel.FloorPlanImageBytes;
-                    using (MemoryStream mstr = new MemoryStream(floorPlanImageBytes))
+                    using (MemoryStream mstr = new MemoryStream(floorPlanModel.FloorPlanImageBytes))
                     using (System.Drawing.Image imageFile = System.Drawing.Image.FromStream(mstr))
                     {
                         imageFile.Save(AppRepository.Instance.DataFolderPath + temporaryImageFileName, System.Drawing.Imaging.ImageFormat.Jpeg);
