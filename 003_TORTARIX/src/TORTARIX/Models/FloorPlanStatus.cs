@@ -1,3 +1,5 @@
+using TORTARIX.Helpers;
+
 namespace TORTARIX.Models
 {
     /// <summary>
@@ -6,6 +8,6 @@ namespace TORTARIX.Models
     public static class FloorPlanStatus
     {
         /// <summary>A device property changed: the plan has changes to save.</summary>
-        public const int MODEL_PROP_CHANGED = 3;
+        public const int MODEL_PROP_CHANGED = ConsoleConstants.FLOOR_PLAN_STATUS_MODIFIED;
     }
 }

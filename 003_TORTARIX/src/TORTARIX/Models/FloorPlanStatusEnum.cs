@@ -1,3 +1,5 @@
+using TORTARIX.Helpers;
+
 namespace TORTARIX.Models
 {
     /// <summary>
@@ -6,12 +8,12 @@ namespace TORTARIX.Models
     public static class FloorPlanStatusEnum
     {
         /// <summary>No plan is open.</summary>
-        public const int FLOORPLAN_NEWROOM = 1;
+        public const int FLOORPLAN_NEWROOM = ConsoleConstants.FLOOR_PLAN_STATUS_BLANK;
 
         /// <summary>A new plan, not changed since it was made.</summary>
-        public const int FLOORPLAN_HASNOTCHANGED = 2;
+        public const int FLOORPLAN_HASNOTCHANGED = ConsoleConstants.FLOOR_PLAN_STATUS_NEW;
 
         /// <summary>The plan has changes to save.</summary>
-        public const int FLOORPLAN_HASCHANGED = 3;
+        public const int FLOORPLAN_HASCHANGED = ConsoleConstants.FLOOR_PLAN_STATUS_MODIFIED;
     }
 }
