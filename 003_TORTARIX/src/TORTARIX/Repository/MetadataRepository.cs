@@ -21,7 +21,7 @@ namespace TORTARIX.Repository
         /// <summary>
         /// Result returned by a successful validation of the bundle configuration files.
         /// </summary>
-        private const byte BundleValidationSuccess = 2;
+        private const byte BundleValidationSuccess = XmlValidationModel.BUNDLE_READ_SUCCEED;
         /// <summary>
         /// Holds file xmlDocStream reference.
         /// </summary>
