@@ -286,8 +286,8 @@ namespace TORTARIX.ViewModels
             if ((Application.Current.MainWindow as MainWindow).LocationMapControl.DeviceListChildWindow.IsVisible == true)
             {
                 ToolTipService.SetToolTip((Application.Current.MainWindow as MainWindow).DeviceTagToolbarButton, AppResource.LocationMapViewDeviceTagToolbarButtonHideSettingToolTip);
-                MenuItem deviceTagMenu = (Application.Current.MainWindow as MainWindow).DeviceListViewMenuItem;
-                deviceTagMenu.Header = AppResource.FileMenuItemViewDeviceListOff;
+                MenuItem deviceListMenu = (Application.Current.MainWindow as MainWindow).DeviceListViewMenuItem;
+                deviceListMenu.Header = AppResource.FileMenuItemViewDeviceListOff;
             }
             else
                 (Application.Current.MainWindow as MainWindow).LocationMapControl.HideDeviceListWindowSetting();
@@ -315,14 +315,14 @@ namespace TORTARIX.ViewModels
             if ((Application.Current.MainWindow as MainWindow).LocationMapControl._isLinkViewOn == true)
             {
                 ToolTipService.SetToolTip((Application.Current.MainWindow as MainWindow).LinkViewToolbarButton, AppResource.LocationMapViewLinkViewOffToolbarButtonToolTip);
-                MenuItem deviceTagMenu = (Application.Current.MainWindow as MainWindow).LinkViewViewMenuItem;
-                deviceTagMenu.Header = AppResource.FileMenuItemViewLinkViewOff;
+                MenuItem linkViewMenu = (Application.Current.MainWindow as MainWindow).LinkViewViewMenuItem;
+                linkViewMenu.Header = AppResource.FileMenuItemViewLinkViewOff;
             }
             else
             {
                 ToolTipService.SetToolTip((Application.Current.MainWindow as MainWindow).LinkViewToolbarButton, AppResource.LocationMapViewLinkViewOnToolbarButtonToolTip);
-                MenuItem deviceTagMenu = (Application.Current.MainWindow as MainWindow).LinkViewViewMenuItem;
-                deviceTagMenu.Header = AppResource.FileMenuItemViewLinkViewOn;
+                MenuItem linkViewMenu = (Application.Current.MainWindow as MainWindow).LinkViewViewMenuItem;
+                linkViewMenu.Header = AppResource.FileMenuItemViewLinkViewOn;
             }
 
             
