@@ -173,7 +173,7 @@ namespace TORTARIX
 
         public void SetControls()
         {
-            MenuItem linkViewMenuItem = LinkViewViewMenuItem as MenuItem;
+            MenuItem linkViewMenuItem = LinkViewViewMenuItem;
 
             if (LocationMapControl._isLinkViewOn == true)
             {
@@ -676,7 +676,7 @@ namespace TORTARIX
             NewProjectChildWindow.Closed -= new EventHandler(_designNewWindow_Closed);
             NewProjectChildWindow.Closed += new EventHandler(_designNewWindow_Closed);
             Views.NewPlan.NewPlanContainer control = new Views.NewPlan.NewPlanContainer();
-            (control.CloseImageButton as ButtonBase).Click += new RoutedEventHandler(CloseImageButton_Click);
+            control.CloseImageButton.Click += new RoutedEventHandler(CloseImageButton_Click);
             control.NewPlanComplete += new EventHandler(NewPlanComplete);
             NewProjectChildWindow.Content = control;
 
@@ -913,7 +913,7 @@ namespace TORTARIX
             menuLeftMouseClicked();
 
             LocationMapControl._isLinkViewOn = LocationMapControl._isLinkViewOn ? false : true;
-            MenuItem linkViewMenuItem = LinkViewViewMenuItem as MenuItem;
+            MenuItem linkViewMenuItem = LinkViewViewMenuItem;
             
             if (LocationMapControl._isLinkViewOn == true)
             {
