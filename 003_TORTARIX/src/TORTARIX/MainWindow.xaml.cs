@@ -503,7 +503,7 @@ namespace TORTARIX
                 return;
             }
             NoAccessoriesDeviceListViewModel noAccessoriesDeviceListViewModel = new NoAccessoriesDeviceListViewModel(missingDeviceCollection);
-            handler = new EventHandler((a, b) =>
+            handler = new EventHandler((sender, e) =>
             {
                 if (noAccessoriesDeviceListViewModel.IsProceed == true)
                 {
