@@ -74,7 +74,7 @@ namespace TORTARIX.Views.Reports
 
             int index = 1;
             int devicecount = 0;
-            int remainder = 0;
+            int setCount = 0;
             
 
             foreach (ModelMetadataModel modelMetadaDataModel in MetadataRepository.Instance.Models.Values)
@@ -82,14 +82,14 @@ namespace TORTARIX.Views.Reports
                 devicecount = listOfDevices.Count(a => a.DeviceMetadata.ModelId == modelMetadaDataModel.ModelId);
                 if (modelMetadaDataModel.DeviceSetCount > 1)
                 {
-                    remainder = devicecount / modelMetadaDataModel.DeviceSetCount;
+                    setCount = devicecount / modelMetadaDataModel.DeviceSetCount;
                     if (devicecount % modelMetadaDataModel.DeviceSetCount > 0)
                     {
-                        devicecount = ++remainder;
+                        devicecount = ++setCount;
                     }
                     else
                     {
-                        devicecount = remainder;
+                        devicecount = setCount;
                     }
                 }
 
@@ -105,25 +105,25 @@ namespace TORTARIX.Views.Reports
                 }
             }
 
-            foreach (KeyValuePair<string, Tuple<string, string, int>> items in allAccessaries)
+            foreach (KeyValuePair<string, Tuple<string, string, int>> accessory in allAccessaries)
             {
-                MaterialBillItems materialBillItem1 = new MaterialBillItems();
-                materialBillItem1.SrNO = index;
-                materialBillItem1.DeviceType = items.Value.Item1;
-                materialBillItem1.DeviceModelNumber = items.Value.Item2;
-                materialBillItem1.Quantity = items.Value.Item3;
-                materialBillItems.Add(materialBillItem1);
+                MaterialBillItems accessoryItem = new MaterialBillItems();
+                accessoryItem.SrNO = index;
+                accessoryItem.DeviceType = accessory.Value.Item1;
+                accessoryItem.DeviceModelNumber = accessory.Value.Item2;
+                accessoryItem.Quantity = accessory.Value.Item3;
+                materialBillItems.Add(accessoryItem);
                 index++;
             }
 
-            foreach (KeyValuePair<string, Tuple<string, string, int>> items in expModules)
+            foreach (KeyValuePair<string, Tuple<string, string, int>> expModule in expModules)
             {
-                MaterialBillItems materialBillItem1 = new MaterialBillItems();
-                materialBillItem1.SrNO = index;
-                materialBillItem1.DeviceType = items.Value.Item1;
-                materialBillItem1.DeviceModelNumber = items.Value.Item2;
-                materialBillItem1.Quantity = items.Value.Item3;
-                materialBillItems.Add(materialBillItem1);
+                MaterialBillItems expModuleItem = new MaterialBillItems();
+                expModuleItem.SrNO = index;
+                expModuleItem.DeviceType = expModule.Value.Item1;
+                expModuleItem.DeviceModelNumber = expModule.Value.Item2;
+                expModuleItem.Quantity = expModule.Value.Item3;
+                materialBillItems.Add(expModuleItem);
                 index++;
             }
 

@@ -487,7 +487,7 @@ namespace TORTARIX.Views.Reports
         {
             var materialBills = new List<MaterialBillItems>();
             // 1. Add the Models
-            var materialBillItems = new MaterialBillItems();
+            var materialBillItem = new MaterialBillItems();
             int serialNo = 1;
             foreach (var modelMetadaDataModel in MetadataRepository.Instance.Models.Values)
             {
@@ -495,20 +495,20 @@ namespace TORTARIX.Views.Reports
                 if (modelMetadaDataModel.DeviceSetCount > 1) // DeviceSet
                 {
                     //divide and round up the quantity
-                    var qnyFloat = deviceQnty / modelMetadaDataModel.DeviceSetCount;
+                    var setCount = deviceQnty / modelMetadaDataModel.DeviceSetCount;
                     if ((deviceQnty % modelMetadaDataModel.DeviceSetCount) > 0)
-                        deviceQnty = qnyFloat + 1;
+                        deviceQnty = setCount + 1;
                     else
-                        deviceQnty = qnyFloat;
+                        deviceQnty = setCount;
                 }
                 if (deviceQnty > 0)
                 {
-                    materialBillItems = new MaterialBillItems();
-                    materialBillItems.SrNO = serialNo;
-                    materialBillItems.DeviceType = modelMetadaDataModel.ModelName;
-                    materialBillItems.DeviceModelNumber = modelMetadaDataModel.PartNumber;
-                    materialBillItems.Quantity = deviceQnty;
-                    materialBills.Add(materialBillItems);
+                    materialBillItem = new MaterialBillItems();
+                    materialBillItem.SrNO = serialNo;
+                    materialBillItem.DeviceType = modelMetadaDataModel.ModelName;
+                    materialBillItem.DeviceModelNumber = modelMetadaDataModel.PartNumber;
+                    materialBillItem.Quantity = deviceQnty;
+                    materialBills.Add(materialBillItem);
                     serialNo++;
                 }
             }
