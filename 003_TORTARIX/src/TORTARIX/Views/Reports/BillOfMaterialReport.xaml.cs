@@ -344,16 +344,13 @@ namespace TORTARIX.Views.Reports
 
         private List<MaterialBillItems> CreateListOfMaterialBillItems()
         {
-            List<MaterialBillItems> materialBillItems = new List<MaterialBillItems>();
-
             List<DeviceModel> listOfDevices = GetNetworkDeviceDetails().Values.ToList();
 
             Dictionary<string, Tuple<string, string, int>> expModules = GetExpansionModuleDetails();
 
             Dictionary<string, Tuple<string, string, int>> allAccessaries = GetAccessariesDetails();
 
-            materialBillItems = LoadBillOfMaterilsData(listOfDevices, allAccessaries, expModules);
-            return materialBillItems;
+            return LoadBillOfMaterilsData(listOfDevices, allAccessaries, expModules);
         }
 
         private List<FrontPage> CreateFrontPage()
