@@ -217,8 +217,8 @@ namespace TORTARIX.ViewModels
         {
             if (_deviceTagList.Count != 0)
             {
-                int nondeviceTags = _deviceTagList.Values.Where(deviceTag => deviceTag.Enable == false).ToList().Count;
-                if (nondeviceTags == 1 && _isSelectAllChecked)
+                int disabledTagCount = _deviceTagList.Values.Where(deviceTag => deviceTag.Enable == false).ToList().Count;
+                if (disabledTagCount == 1 && _isSelectAllChecked)
                 {
                     _isSelectAllChecked = false;
                     this.NotifyPropertyChanged("IsSelectAllChecked");
@@ -227,7 +227,7 @@ namespace TORTARIX.ViewModels
                 {
 
 
-                    if (nondeviceTags > 0)
+                    if (disabledTagCount > 0)
                     {
                         _isSelectAllChecked = false;
                     }
