@@ -92,7 +92,7 @@ namespace TORTARIX.ViewModels
                 _deviceModel.DeviceCoordinate = newCordinatePoint;
                 new BackgroundWorkerCommand { DoWork = BackgroundHelper.DevicePositionChanged }.Execute(_deviceModel);
                 _deviceModel.DeviceGPSCoordinate = new Tuple<double, double>(_gPSCoordinateInputViewModel.DegreeLatitude, _gPSCoordinateInputViewModel.DegreeLongitude);
-                AppRepository.Instance.FloorPlanStatus = 3;
+                AppRepository.Instance.FloorPlanStatus = FloorPlanStatus.MODEL_PROP_CHANGED;
                 Close();
             }
             else
