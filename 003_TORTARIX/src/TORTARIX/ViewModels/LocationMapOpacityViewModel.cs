@@ -93,7 +93,7 @@ namespace TORTARIX.ViewModels
    
             if (IsValid)
             {            
-               Opacity = Convert.ToDouble(OpacitySliderValue);
+               Opacity = OpacitySliderValue;
                 //Setting the Opacity value changed to the ViewModel
                 OpacityChanged?.Invoke(this, new OpacityChangedEventArgs(Opacity));
                 
