@@ -101,25 +101,25 @@ namespace TORTARIX.Views.Map
                 i++;
                 CustomTextBlock networkIdTextBlock = new CustomTextBlock();
                 string headerText;
-                string text;
+                string networkIdText;
                 if (radioModel.DeviceModel.ProductLine.NetworkIdType == "Network ID")
                 {
                     headerText = AppResource.AddDeviceNetworkIdGroupBoxNetworkIdText;
-                    text = AppResource.NetworkID;
+                    networkIdText = AppResource.NetworkID;
                 }
                 else
                 {
                     headerText = AppResource.AddDeviceNetworkIdGroupBoxSSIDText;
-                    text = AppResource.SSID;
+                    networkIdText = AppResource.SSID;
                 }
                 NetworkIdGroupBox.Header = headerText;
                 if(radioModel.DeviceModel.Radios.Count > 1)
                 {
-                    networkIdTextBlock.Content = string.Format(AppResource.AddDeviceNetworkIdMultipleRadioCustomTextBlock,radioModel.Name,text);
+                    networkIdTextBlock.Content = string.Format(AppResource.AddDeviceNetworkIdMultipleRadioCustomTextBlock,radioModel.Name,networkIdText);
                 }
                 else
                 {
-                    networkIdTextBlock.Content = string.Format(AppResource.AddDeviceNetworkIdCustomTextBlock, text);
+                    networkIdTextBlock.Content = string.Format(AppResource.AddDeviceNetworkIdCustomTextBlock, networkIdText);
                 }
                 NetworkIdGrid.Children.Add(networkIdTextBlock);
                 Grid.SetColumn(networkIdTextBlock, 0);

@@ -284,18 +284,18 @@ namespace TORTARIX.Views.Map
             _selectedOpMode = (sender as ToolbarButton).DataContext as OperatingModeMetadataModel;
             var apModels = CommonHelper.GetAccessPointModels(_selectedOpMode);
             var bridgeModels = CommonHelper.GetBridgeModels(_selectedOpMode);
-            var listModel = new List<RadioMetadataModel>();
+            var radioModels = new List<RadioMetadataModel>();
             if (apModels.Count > 0)
             {
-                listModel.AddRange(apModels);
+                radioModels.AddRange(apModels);
             }
             if (bridgeModels.Count > 0 && CommonHelper.GetPossibleBridges(_selectedOpMode, _selectedOpMode.Radio.DefaultProtocol).Count == 0)
             {
-                listModel.AddRange(bridgeModels);
+                radioModels.AddRange(bridgeModels);
             }
 
-            var addDevice = new AddDevice(listModel, true);
-            var viewModel = new AddDeviceViewModel(listModel, true);
+            var addDevice = new AddDevice(radioModels, true);
+            var viewModel = new AddDeviceViewModel(radioModels, true);
             addDevice.SetDataContext(viewModel);
 
             (Application.Current.MainWindow as MainWindow).AddDeviceChildWindow.Content = addDevice;
@@ -307,9 +307,9 @@ namespace TORTARIX.Views.Map
         #region ChangeSource
         public void ChangeSource()
         {
-            var value = AppRepository.Instance.SelectedModels.Values.ToList();
-            DeviceListItemsControl.ItemsSource = value;
-            GPSItemsControl.ItemsSource = value;
+            var selectedModels = AppRepository.Instance.SelectedModels.Values.ToList();
+            DeviceListItemsControl.ItemsSource = selectedModels;
+            GPSItemsControl.ItemsSource = selectedModels;
         }
         #endregion
 
