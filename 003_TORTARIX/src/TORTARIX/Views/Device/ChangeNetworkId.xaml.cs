@@ -41,24 +41,24 @@ namespace TORTARIX.Views.Device
 
                 // Add TextBlock
                 BelmeLia.Wpf.Controls.CustomTextBlock changeNetworkIDTextBlock            = new BelmeLia.Wpf.Controls.CustomTextBlock();
-                String networkIdTypeC3                           = "";
-                String titleC3                                   = ""; 
+                String networkIdType                           = "";
+                String title                                   = ""; 
                 if (_deviceModel.DeviceMetadata.ProductLine.NetworkIdType == "Network ID") {
-                    networkIdTypeC3 = AppResource.NetworkID;
-                    titleC3 = AppResource.ChangeNetworkIdNetworkIdGroupBoxNetworkIdText;
+                    networkIdType = AppResource.NetworkID;
+                    title = AppResource.ChangeNetworkIdNetworkIdGroupBoxNetworkIdText;
                 }
                 else {
-                    networkIdTypeC3 = AppResource.SSID;
-                    titleC3 = AppResource.ChangeNetworkIdNetworkIdGroupBoxSSIDText;
+                    networkIdType = AppResource.SSID;
+                    title = AppResource.ChangeNetworkIdNetworkIdGroupBoxSSIDText;
                 }
 
-                NetworkIdGroupBox.Header = titleC3;
+                NetworkIdGroupBox.Header = title;
 
                 if (radioModel.RadioMetadata.DeviceModel.Radios.Count > 1) {
-                    changeNetworkIDTextBlock.Content = String.Format(AppResource.ChangeNetworkIdMultipleRadioCustomTextBlock, radioModel.RadioMetadata.Name.ToString(), networkIdTypeC3);
+                    changeNetworkIDTextBlock.Content = String.Format(AppResource.ChangeNetworkIdMultipleRadioCustomTextBlock, radioModel.RadioMetadata.Name.ToString(), networkIdType);
                 }
                 else {
-                    changeNetworkIDTextBlock.Content = String.Format(AppResource.ChangeNetworkIdCustomTextBlock, networkIdTypeC3);
+                    changeNetworkIDTextBlock.Content = String.Format(AppResource.ChangeNetworkIdCustomTextBlock, networkIdType);
                 } 
 
                 NetworkIdGrid.Children.Add(changeNetworkIDTextBlock);
