@@ -79,12 +79,12 @@ namespace TORTARIX.ViewModels
                 switch (columnName)
                 {
                     case ChangeNetworkIDViewModel.NetworkIdPropName:
-                        LengthValidator v = new LengthValidator()
+                        LengthValidator networkIdValidator = new LengthValidator()
                         {
                             MaxLength = 25,
                             MinLength = 1,
                         };
-                        error = _networkIdTextBoxes.Count > 0 && !v.Validate(_networkIDChanged) ? AppResource.AddDeviceNetworkIdCustomTextBoxValidationMessage : null;
+                        error = _networkIdTextBoxes.Count > 0 && !networkIdValidator.Validate(_networkIDChanged) ? AppResource.AddDeviceNetworkIdCustomTextBoxValidationMessage : null;
                         break;
                 }
 
@@ -144,11 +144,11 @@ namespace TORTARIX.ViewModels
                             else if (CommonHelper.IsBridge(kvp.Key.CurrentOperatingMode))
                             {
                                 List<string> identifiedPossibleProtocols = CommonHelper.GetPossibleProtocols(kvp.Key.CurrentProtocol.ProtocolName);
-                                foreach (KeyValuePair<string, RadioModel> _k in AppRepository.Instance.RadioDictionary)
+                                foreach (KeyValuePair<string, RadioModel> radioEntry in AppRepository.Instance.RadioDictionary)
                                 {
-                                    if (_k.Value.NetworkId != null && _k.Value.NetworkId == kvp.Value.Text.Trim())
+                                    if (radioEntry.Value.NetworkId != null && radioEntry.Value.NetworkId == kvp.Value.Text.Trim())
                                     {
-                                        if (CommonHelper.IsBridge(_k.Value.CurrentOperatingMode) && identifiedPossibleProtocols.Contains(_k.Value.CurrentProtocol.ProtocolName))
+                                        if (CommonHelper.IsBridge(radioEntry.Value.CurrentOperatingMode) && identifiedPossibleProtocols.Contains(radioEntry.Value.CurrentProtocol.ProtocolName))
                                         {
                                             continue;
                                         }
