@@ -171,7 +171,7 @@ namespace TORTARIX.ViewModels
                     }
                 }
 
-                AppRepository.Instance.FloorPlanStatus = 3;
+                AppRepository.Instance.FloorPlanStatus = FloorPlanStatus.MODEL_PROP_CHANGED;
                 foreach (KeyValuePair<RadioModel, TextBox> kvp in _networkIdTextBoxes)
                 {
                     if (kvp.Key.NetworkId != kvp.Value.Text.Trim())

@@ -137,7 +137,7 @@ namespace TORTARIX.ViewModels
                 }
 
                 _deviceModel.DeviceName = _deviceName.Trim();
-                AppRepository.Instance.FloorPlanStatus = 3;
+                AppRepository.Instance.FloorPlanStatus = FloorPlanStatus.MODEL_PROP_CHANGED;
                 Close();
             }
         }
