@@ -1633,11 +1633,11 @@ namespace TORTARIX.ViewModels
                 {
                     TxPowerValueComboBoxItems.Clear();
                 }
-                for (double min = CurrentRadioModel.RadioMetadata.TransmissionPowerMin; min <= CurrentRadioModel.RadioMetadata.TransmissionPowerMax; min++)
+                for (double txPower = CurrentRadioModel.RadioMetadata.TransmissionPowerMin; txPower <= CurrentRadioModel.RadioMetadata.TransmissionPowerMax; txPower++)
                 {
-                    TxPowerValueComboBoxItems.Add(min);
+                    TxPowerValueComboBoxItems.Add(txPower);
                     index++;
-                    if (min == CurrentRadioModel.TransmissionPower)
+                    if (txPower == CurrentRadioModel.TransmissionPower)
                     {
                         defaultLevelIndex = index;
                     }
@@ -2087,11 +2087,11 @@ namespace TORTARIX.ViewModels
                     }
                 }
                 bool previousOperatingModeAP = CommonHelper.IsAccessPoint(CurrentRadioModel.CurrentOperatingMode);
-                bool previousOperatingModeBridge = false;
+                bool isBridgeSelected = false;
 
                 if (!_isAccessPointSelected)
                 {
-                    previousOperatingModeBridge = CommonHelper.IsBridge(modeMetadata);
+                    isBridgeSelected = CommonHelper.IsBridge(modeMetadata);
                 }
                 if (this.PreservedPreviousFrequency == null)
                 {
@@ -2198,7 +2198,7 @@ namespace TORTARIX.ViewModels
                         }
                     }
                 }
-                if (previousOperatingModeBridge)
+                if (isBridgeSelected)
                 {
                     List<String> possibleProtocols = CommonHelper.GetPossibleProtocols(wirelessProtocl.ProtocolName);
                     foreach (KeyValuePair<string, RadioModel> radioModelObject in AppRepository.Instance.RadioDictionary)
@@ -2245,7 +2245,7 @@ namespace TORTARIX.ViewModels
                     return false;
                 }
                 string networkIdOfPossibleAccessPoint;
-                if (this._isAccessPointSelected || previousOperatingModeBridge)
+                if (this._isAccessPointSelected || isBridgeSelected)
                 {
                     networkIdOfPossibleAccessPoint = CommonHelper.GetNetworkIdOfPossibleAccessPoint(NetworkId.Trim(), CurrentRadioModel.Device.DeviceMetadata.MaxNetworkSize);
                     if (NetworkId.Trim() != CurrentRadioModel.NetworkId && networkIdOfPossibleAccessPoint == null)
@@ -2285,7 +2285,7 @@ namespace TORTARIX.ViewModels
                     CurrentRadioModel.ReceiverSensitivity = CurrentRadioModel.CurrentProtocol.ReceiverSensitivitySupported[0];
                 }
                 CurrentRadioModel.CurrentOperatingMode = modeMetadata;
-                if (this._isAccessPointSelected || previousOperatingModeBridge)
+                if (this._isAccessPointSelected || isBridgeSelected)
                 {
                     CurrentRadioModel.NetworkId = this.NetworkId.Trim();
                 }
@@ -2386,8 +2386,8 @@ namespace TORTARIX.ViewModels
                 }
                 if (CurrentRadioModel.CurrentOperatingMode.Mode == "AP_ADHOC" || CurrentRadioModel.CurrentOperatingMode.Mode == "AP_INFRA" || CurrentRadioModel.CurrentOperatingMode.Mode == "AP_PTP")
                 {
-                    List<RadioModel> list = AppRepository.Instance.RadioDictionary.Values.Where(r => r.NetworkId == CurrentRadioModel.NetworkId).ToList();
-                    foreach (RadioModel radio in list)
+                    List<RadioModel> networkRadios = AppRepository.Instance.RadioDictionary.Values.Where(r => r.NetworkId == CurrentRadioModel.NetworkId).ToList();
+                    foreach (RadioModel radio in networkRadios)
                     {
                         if (radio.ReceiverSensitivity.DataRate != CurrentRadioModel.ReceiverSensitivity.DataRate)
                         {
