@@ -24,8 +24,8 @@ namespace TORTARIX.ViewModels
                 {
                     if (_quantity != value)
                     {
-                        int iOutput;
-                        if (int.TryParse(value, out iOutput))
+                        int parsedQuantity;
+                        if (int.TryParse(value, out parsedQuantity))
                         {
                             _quantity = value;
                         }
