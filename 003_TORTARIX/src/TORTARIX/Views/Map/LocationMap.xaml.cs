@@ -104,7 +104,7 @@ namespace TORTARIX.Views.Map
         private Dictionary<string, ImageLabel> _deviceImageDictionary = new Dictionary<string, ImageLabel>();
         public Dictionary<string, Line> _linkLineDictionary = new Dictionary<string, Line>();
 
-        OperatingModeMetadataModel draggingDeviceId;
+        OperatingModeMetadataModel _draggingOperatingMode;
 
         ImageLabel _draggingImage = null;
         LocationMapMode _opMode;
@@ -341,7 +341,7 @@ namespace TORTARIX.Views.Map
             (System.Windows.Application.Current.MainWindow as MainWindow).DevicePropertiesWindow.Show();
         }
 
-        private void DevicePropertiesWindow_Closed(object a, EventArgs b)
+        private void DevicePropertiesWindow_Closed(object sender, EventArgs e)
         {
             ResetDraggingImage();
             this.OpMode = LocationMapMode.Arrow;
@@ -878,18 +878,18 @@ namespace TORTARIX.Views.Map
                 }
 
                 RadioModel accessPointRadio;
-                foreach (RadioModel radio1 in AppRepository.Instance.RadioDictionary.Values)
+                foreach (RadioModel existingRadio in AppRepository.Instance.RadioDictionary.Values)
                 {
-                    if (String.IsNullOrEmpty(radio1.NetworkId))
+                    if (String.IsNullOrEmpty(existingRadio.NetworkId))
                     {
-                        accessPointRadio = CommonHelper.GetNetworkId(radio1);
+                        accessPointRadio = CommonHelper.GetNetworkId(existingRadio);
                         if (accessPointRadio != null)
                         {
                             if (networkIds.ContainsValue(accessPointRadio.NetworkId))
                             {
                                 if (CommonHelper.IsConnectionPossible(accessPointRadio))
                                 {
-                                    radio1.NetworkId = accessPointRadio.NetworkId;
+                                    existingRadio.NetworkId = accessPointRadio.NetworkId;
                                 }
                             }
                         }
@@ -948,7 +948,7 @@ namespace TORTARIX.Views.Map
         void devicesGrid_DragStopped()
         {
             OpMode = LocationMapMode.Arrow;
-            this.draggingDeviceId = null;
+            this._draggingOperatingMode = null;
         }
 
         private void locationMap_MouseEnter(object sender, MouseEventArgs e)
@@ -2061,7 +2061,7 @@ namespace TORTARIX.Views.Map
             Image draggedImage = sender as Image;
             if (draggedImage != null)
             {
-                draggingDeviceId = draggedImage.Tag as OperatingModeMetadataModel;
+                _draggingOperatingMode = draggedImage.Tag as OperatingModeMetadataModel;
             }
         }
 
@@ -2131,13 +2131,13 @@ namespace TORTARIX.Views.Map
                 case LocationMapMode.AddNewDevice:
                     if (_draggingImage == null)
                     {
-                        if (draggingDeviceId == null)
+                        if (_draggingOperatingMode == null)
                         {
                             return;
                         }
-                        ModelMetadataModel modelMetadaDataModel = draggingDeviceId.Radio.DeviceModel;
+                        ModelMetadataModel modelMetadaDataModel = _draggingOperatingMode.Radio.DeviceModel;
                         _draggingImage = new ImageLabel();
-                        _draggingImage.ImageSource = new BitmapImage(draggingDeviceId.OperatingModeImagePath);
+                        _draggingImage.ImageSource = new BitmapImage(_draggingOperatingMode.OperatingModeImagePath);
                         _draggingImage.Tag = modelMetadaDataModel.ModelId;
                         _draggingImage.MouseEnter += new MouseEventHandler(_draggingImage_MouseEnter);
                         Panel.SetZIndex(_draggingImage, DRAGGED_DEVICE_ZINDEX);
@@ -2216,14 +2216,14 @@ namespace TORTARIX.Views.Map
                         ResetDraggingImage();
                         return;
                     }
-                    List<RadioMetadataModel> accessPointModels = CommonHelper.GetAccessPointModels(draggingDeviceId);
-                    List<RadioMetadataModel> bridgeModels = CommonHelper.GetBridgeModels(draggingDeviceId);
+                    List<RadioMetadataModel> accessPointModels = CommonHelper.GetAccessPointModels(_draggingOperatingMode);
+                    List<RadioMetadataModel> bridgeModels = CommonHelper.GetBridgeModels(_draggingOperatingMode);
                     List<RadioMetadataModel> selectableModels = new List<RadioMetadataModel>();
                     if (accessPointModels.Count > 0)
                     {
                         selectableModels.AddRange(accessPointModels);
                     }
-                    if (bridgeModels.Count > 0 && CommonHelper.GetPossibleBridges(draggingDeviceId, draggingDeviceId.Radio.DefaultProtocol).Count == 0)
+                    if (bridgeModels.Count > 0 && CommonHelper.GetPossibleBridges(_draggingOperatingMode, _draggingOperatingMode.Radio.DefaultProtocol).Count == 0)
                     {
                         selectableModels.AddRange(bridgeModels);
                     }
@@ -2263,8 +2263,8 @@ namespace TORTARIX.Views.Map
         /// <param name="networkIds">Assigned network ids per radio.</param>
         private void AddDraggedDevice(Point mapDeviceCoordinates, Dictionary<RadioMetadataModel, string> networkIds = null)
         {
-            ModelMetadataModel modelMetadaDataModel = draggingDeviceId.Radio.DeviceModel;
-            DeviceModel deviceModel = new DeviceModel(draggingDeviceId, GetDeviceId(modelMetadaDataModel.ModelId));
+            ModelMetadataModel modelMetadaDataModel = _draggingOperatingMode.Radio.DeviceModel;
+            DeviceModel deviceModel = new DeviceModel(_draggingOperatingMode, GetDeviceId(modelMetadaDataModel.ModelId));
             CommonHelper.SetIncludedAntenna(deviceModel);
             if (networkIds != null)
             {
@@ -2278,14 +2278,14 @@ namespace TORTARIX.Views.Map
                 }
 
                 RadioModel accessPointRadio;
-                foreach (RadioModel radio1 in AppRepository.Instance.RadioDictionary.Values)
+                foreach (RadioModel existingRadio in AppRepository.Instance.RadioDictionary.Values)
                 {
-                    if (String.IsNullOrEmpty(radio1.NetworkId))
+                    if (String.IsNullOrEmpty(existingRadio.NetworkId))
                     {
-                        accessPointRadio = CommonHelper.GetNetworkId(radio1);
+                        accessPointRadio = CommonHelper.GetNetworkId(existingRadio);
                         if (accessPointRadio != null && networkIds.ContainsValue(accessPointRadio.NetworkId) && CommonHelper.IsConnectionPossible(accessPointRadio))
                         {
-                            radio1.NetworkId = accessPointRadio.NetworkId;
+                            existingRadio.NetworkId = accessPointRadio.NetworkId;
                         }
                     }
                 }
@@ -2392,7 +2392,7 @@ namespace TORTARIX.Views.Map
             {
                 _draggingImage = null;
             }
-            draggingDeviceId = null;
+            _draggingOperatingMode = null;
         }
 
         private void newDeviceImage_MouseRightButtonUp(object sender, MouseButtonEventArgs e)
@@ -2488,9 +2488,9 @@ namespace TORTARIX.Views.Map
                     {
                         return;
                     }
-                    foreach (object obj in e.NewItems)
+                    foreach (object newItem in e.NewItems)
                     {
-                        KeyValuePair<string, DeviceModel> kvp = (KeyValuePair<string, DeviceModel>)obj;
+                        KeyValuePair<string, DeviceModel> kvp = (KeyValuePair<string, DeviceModel>)newItem;
                         DeviceModel addedDevice = kvp.Value;
                         if (addedDevice == null)
                         {
@@ -2672,9 +2672,9 @@ namespace TORTARIX.Views.Map
                     {
                         return;
                     }
-                    foreach (Object obj in e.NewItems)
+                    foreach (Object newItem in e.NewItems)
                     {
-                        KeyValuePair<string, NetworkLinkModel> kvp = (KeyValuePair<string, NetworkLinkModel>)obj;
+                        KeyValuePair<string, NetworkLinkModel> kvp = (KeyValuePair<string, NetworkLinkModel>)newItem;
                         NetworkLinkModel addedLink = kvp.Value;
                         if (addedLink == null)
                         {
@@ -2684,9 +2684,9 @@ namespace TORTARIX.Views.Map
                     }
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    foreach (Object obj in e.OldItems)
+                    foreach (Object oldItem in e.OldItems)
                     {
-                        KeyValuePair<string, NetworkLinkModel> kvp = (KeyValuePair<string, NetworkLinkModel>)obj;
+                        KeyValuePair<string, NetworkLinkModel> kvp = (KeyValuePair<string, NetworkLinkModel>)oldItem;
                         RemoveLinkFromFloorPlan(kvp.Key);
                     }
                     break;
@@ -3137,13 +3137,13 @@ namespace TORTARIX.Views.Map
             
         }
 
-        internal void ApplyDeviceTagTextSetting(bool _showDeviceTagName, bool _showDeviceTagOperationalMode, bool _showDeviceTagNetworkId, bool _showDeviceTagCoordinates, bool _showDeviceTagType)
+        internal void ApplyDeviceTagTextSetting(bool showDeviceTagName, bool showDeviceTagOperationalMode, bool showDeviceTagNetworkId, bool showDeviceTagCoordinates, bool showDeviceTagType)
         {
-            this._showDeviceTagName = _showDeviceTagName;
-            this._showDeviceTagOperationalMode = _showDeviceTagOperationalMode;
-            this._showDeviceTagType = _showDeviceTagType;
-            this._showDeviceTagNetworkId = _showDeviceTagNetworkId;
-            this._showDeviceTagCoordinates = _showDeviceTagCoordinates;
+            this._showDeviceTagName = showDeviceTagName;
+            this._showDeviceTagOperationalMode = showDeviceTagOperationalMode;
+            this._showDeviceTagType = showDeviceTagType;
+            this._showDeviceTagNetworkId = showDeviceTagNetworkId;
+            this._showDeviceTagCoordinates = showDeviceTagCoordinates;
             if (_deviceImageDictionary != null)
             {
                 foreach (KeyValuePair<string, ImageLabel> item in _deviceImageDictionary)
@@ -3681,96 +3681,96 @@ namespace TORTARIX.Views.Map
 
         private Dictionary<string, Tuple<string, string, int>> GetAccessariesDetails()
         {
-            List<RadioModel> listOfAntennas = AppRepository.Instance.RadioDictionary.Values.ToList().
+            List<RadioModel> radiosWithAccessories = AppRepository.Instance.RadioDictionary.Values.ToList().
                          Where(radio => (radio.Adapter != null || radio.Antenna != null || radio.Cable != null || radio.SurgeSuppressor != null)).ToList();
-            Dictionary<string, Tuple<string, string, int>> detailedListOfDevices = new Dictionary<string, Tuple<string, string, int>>();
+            Dictionary<string, Tuple<string, string, int>> accessoryDetails = new Dictionary<string, Tuple<string, string, int>>();
             IEnumerable<DeviceModel> lstDevice = AppRepository.Instance.DeviceDictionary.Values.ToList<DeviceModel>().Where(device => device.WallMountingKit != null);
             foreach (DeviceModel device in lstDevice)
             {
-                if (!detailedListOfDevices.ContainsKey(device.WallMountingKit.MetadataModel.Id))
+                if (!accessoryDetails.ContainsKey(device.WallMountingKit.MetadataModel.Id))
                 {
-                    detailedListOfDevices.Add(device.WallMountingKit.MetadataModel.Id, new Tuple<string, string, int>(device.WallMountingKit.MetadataModel.Name, device.WallMountingKit.MetadataModel.PartNumber, 1));
+                    accessoryDetails.Add(device.WallMountingKit.MetadataModel.Id, new Tuple<string, string, int>(device.WallMountingKit.MetadataModel.Name, device.WallMountingKit.MetadataModel.PartNumber, 1));
                 }
                 else
                 {
-                    detailedListOfDevices[device.WallMountingKit.MetadataModel.Id] = new Tuple<string, string, int>(device.WallMountingKit.MetadataModel.Name, device.WallMountingKit.MetadataModel.PartNumber, detailedListOfDevices[device.WallMountingKit.MetadataModel.Id].Item3 + 1);
+                    accessoryDetails[device.WallMountingKit.MetadataModel.Id] = new Tuple<string, string, int>(device.WallMountingKit.MetadataModel.Name, device.WallMountingKit.MetadataModel.PartNumber, accessoryDetails[device.WallMountingKit.MetadataModel.Id].Item3 + 1);
                 }
             }
 
-            foreach (RadioModel radio in listOfAntennas)
+            foreach (RadioModel radio in radiosWithAccessories)
             {
                 if (radio.Adapter != null)
                 {
-                    if (!detailedListOfDevices.ContainsKey(radio.Adapter.MetadataModel.Id))
+                    if (!accessoryDetails.ContainsKey(radio.Adapter.MetadataModel.Id))
                     {
-                        detailedListOfDevices.Add(radio.Adapter.MetadataModel.Id, new Tuple<string, string, int>(radio.Adapter.MetadataModel.Name, radio.Adapter.MetadataModel.PartNumber, 1));
+                        accessoryDetails.Add(radio.Adapter.MetadataModel.Id, new Tuple<string, string, int>(radio.Adapter.MetadataModel.Name, radio.Adapter.MetadataModel.PartNumber, 1));
                     }
                     else
                     {
-                        detailedListOfDevices[radio.Adapter.MetadataModel.Id] = new Tuple<string, string, int>(radio.Adapter.MetadataModel.Name, radio.Adapter.MetadataModel.PartNumber, detailedListOfDevices[radio.Adapter.MetadataModel.Id].Item3 + 1);
+                        accessoryDetails[radio.Adapter.MetadataModel.Id] = new Tuple<string, string, int>(radio.Adapter.MetadataModel.Name, radio.Adapter.MetadataModel.PartNumber, accessoryDetails[radio.Adapter.MetadataModel.Id].Item3 + 1);
                     }
                 }
                 if (radio.Antenna != null)
                 {
-                    if (!detailedListOfDevices.ContainsKey(radio.Antenna.MetadataModel.Id))
+                    if (!accessoryDetails.ContainsKey(radio.Antenna.MetadataModel.Id))
                     {
-                        detailedListOfDevices.Add(radio.Antenna.MetadataModel.Id, new Tuple<string, string, int>(radio.Antenna.MetadataModel.Name, radio.Antenna.MetadataModel.PartNumber, 1));
+                        accessoryDetails.Add(radio.Antenna.MetadataModel.Id, new Tuple<string, string, int>(radio.Antenna.MetadataModel.Name, radio.Antenna.MetadataModel.PartNumber, 1));
                     }
                     else
                     {
-                        detailedListOfDevices[radio.Antenna.MetadataModel.Id] = new Tuple<string, string, int>(radio.Antenna.MetadataModel.Name, radio.Antenna.MetadataModel.PartNumber, detailedListOfDevices[radio.Antenna.MetadataModel.Id].Item3 + 1);
+                        accessoryDetails[radio.Antenna.MetadataModel.Id] = new Tuple<string, string, int>(radio.Antenna.MetadataModel.Name, radio.Antenna.MetadataModel.PartNumber, accessoryDetails[radio.Antenna.MetadataModel.Id].Item3 + 1);
                     }
                 }
                 if (radio.Cable != null)
                 {
-                    if (!detailedListOfDevices.ContainsKey(radio.Cable.MetadataModel.Id))
+                    if (!accessoryDetails.ContainsKey(radio.Cable.MetadataModel.Id))
                     {
-                        detailedListOfDevices.Add(radio.Cable.MetadataModel.Id, new Tuple<string, string, int>(radio.Cable.MetadataModel.Name, radio.Cable.MetadataModel.PartNumber, 1));
+                        accessoryDetails.Add(radio.Cable.MetadataModel.Id, new Tuple<string, string, int>(radio.Cable.MetadataModel.Name, radio.Cable.MetadataModel.PartNumber, 1));
                     }
                     else
                     {
-                        detailedListOfDevices[radio.Cable.MetadataModel.Id] = new Tuple<string, string, int>(radio.Cable.MetadataModel.Name, radio.Cable.MetadataModel.PartNumber, detailedListOfDevices[radio.Cable.MetadataModel.Id].Item3 + 1);
+                        accessoryDetails[radio.Cable.MetadataModel.Id] = new Tuple<string, string, int>(radio.Cable.MetadataModel.Name, radio.Cable.MetadataModel.PartNumber, accessoryDetails[radio.Cable.MetadataModel.Id].Item3 + 1);
                     }
                 }
                 if (radio.SurgeSuppressor != null)
                 {
-                    if (!detailedListOfDevices.ContainsKey(radio.SurgeSuppressor.MetadataModel.Id))
+                    if (!accessoryDetails.ContainsKey(radio.SurgeSuppressor.MetadataModel.Id))
                     {
-                        detailedListOfDevices.Add(radio.SurgeSuppressor.MetadataModel.Id, new Tuple<string, string, int>(radio.SurgeSuppressor.MetadataModel.Name, radio.SurgeSuppressor.MetadataModel.PartNumber, 1));
+                        accessoryDetails.Add(radio.SurgeSuppressor.MetadataModel.Id, new Tuple<string, string, int>(radio.SurgeSuppressor.MetadataModel.Name, radio.SurgeSuppressor.MetadataModel.PartNumber, 1));
                     }
                     else
                     {
-                        detailedListOfDevices[radio.SurgeSuppressor.MetadataModel.Id] = new Tuple<string, string, int>(radio.SurgeSuppressor.MetadataModel.Name, radio.SurgeSuppressor.MetadataModel.PartNumber, detailedListOfDevices[radio.SurgeSuppressor.MetadataModel.Id].Item3 + 1);
+                        accessoryDetails[radio.SurgeSuppressor.MetadataModel.Id] = new Tuple<string, string, int>(radio.SurgeSuppressor.MetadataModel.Name, radio.SurgeSuppressor.MetadataModel.PartNumber, accessoryDetails[radio.SurgeSuppressor.MetadataModel.Id].Item3 + 1);
                     }
                 }
             }
-            return detailedListOfDevices;
+            return accessoryDetails;
         }
 
         private Dictionary<string, Tuple<string, string, int>> GetExpansionModuleDetails()
         {
-            Dictionary<string, Tuple<string, string, int>> detailedListOfDevices = new Dictionary<string, Tuple<string, string, int>>();
-            foreach (KeyValuePair<string, DeviceModel> deviceDictionary in AppRepository.Instance.DeviceDictionary)
+            Dictionary<string, Tuple<string, string, int>> expansionModuleDetails = new Dictionary<string, Tuple<string, string, int>>();
+            foreach (KeyValuePair<string, DeviceModel> deviceEntry in AppRepository.Instance.DeviceDictionary)
             {
-                if (deviceDictionary.Value.ExpansionModules != null)
+                if (deviceEntry.Value.ExpansionModules != null)
                 {
-                    foreach (ExpansionModuleModel expModule in deviceDictionary.Value.ExpansionModules)
+                    foreach (ExpansionModuleModel expModule in deviceEntry.Value.ExpansionModules)
                     {
                         if (expModule.Quantity > 0)
                         {
-                            if (!detailedListOfDevices.ContainsKey(expModule.MetadataModel.Id))
+                            if (!expansionModuleDetails.ContainsKey(expModule.MetadataModel.Id))
                             {
-                                detailedListOfDevices.Add(expModule.MetadataModel.Id, new Tuple<string, string, int>(expModule.MetadataModel.Name, expModule.MetadataModel.PartNumber, expModule.Quantity));
+                                expansionModuleDetails.Add(expModule.MetadataModel.Id, new Tuple<string, string, int>(expModule.MetadataModel.Name, expModule.MetadataModel.PartNumber, expModule.Quantity));
                             }
                             else
                             {
-                                detailedListOfDevices[expModule.MetadataModel.Id] = new Tuple<string, string, int>(expModule.MetadataModel.Name, expModule.MetadataModel.PartNumber, detailedListOfDevices[expModule.MetadataModel.Id].Item3 + expModule.Quantity);
+                                expansionModuleDetails[expModule.MetadataModel.Id] = new Tuple<string, string, int>(expModule.MetadataModel.Name, expModule.MetadataModel.PartNumber, expansionModuleDetails[expModule.MetadataModel.Id].Item3 + expModule.Quantity);
                             }
                         }
                     }
                 }
             }
-            return detailedListOfDevices;
+            return expansionModuleDetails;
         }
 
         /// <summary>
