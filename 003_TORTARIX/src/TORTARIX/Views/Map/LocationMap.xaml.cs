@@ -2621,7 +2621,7 @@ namespace TORTARIX.Views.Map
                     devices.Add(networkLinkModel.Radio1.Device);
                     devices.Add(networkLinkModel.Radio2.Device);
 
-                    if (CheckNoAccessories(devices) || networkLinkModel.LinkQuality == LinkQuality.NoLink)
+                    if (HaveAccessories(devices) || networkLinkModel.LinkQuality == LinkQuality.NoLink)
                     {
                         SetLinkColor(lineLink, networkLinkModel.LinkQuality);
                     }
@@ -2635,21 +2635,21 @@ namespace TORTARIX.Views.Map
         }
 
         /// <summary>
-        /// Check the device does not have radio accessories
+        /// Tells whether every device has an antenna, included or fitted, on its primary radio.
         /// </summary>
         /// <param name="deviceModels"></param>
         /// <returns></returns>
-        private bool CheckNoAccessories(List<DeviceModel> deviceModels)
+        private bool HaveAccessories(List<DeviceModel> deviceModels)
         {
-            bool noAccessoryFlag = true;
+            bool haveAccessories = true;
             foreach (DeviceModel device in deviceModels)
             {
                 if (!device.PrimaryRadio.RadioMetadata.HasAntennaIncluded && device.PrimaryRadio.Antenna == null)
                 {
-                    noAccessoryFlag = false;
+                    haveAccessories = false;
                 }
             }
-            return noAccessoryFlag;
+            return haveAccessories;
         }
 
         private void LinkDictionary_CollectionChanged(Object sender, NotifyCollectionChangedEventArgs e)
@@ -2759,7 +2759,7 @@ namespace TORTARIX.Views.Map
                     devices.Add(networkLinkModel.Radio1.Device);
                     devices.Add(networkLinkModel.Radio2.Device);
 
-                    if (CheckNoAccessories(devices) || networkLinkModel.LinkQuality == LinkQuality.NoLink)
+                    if (HaveAccessories(devices) || networkLinkModel.LinkQuality == LinkQuality.NoLink)
                     {
                         SetLinkColor(lineLink, networkLinkModel.LinkQuality);
                     }
@@ -3119,12 +3119,12 @@ namespace TORTARIX.Views.Map
             {
                 return;
             }
-            bool noAccessoryFlag = true;
+            bool hasAccessory = true;
             if (!deviceModel.PrimaryRadio.RadioMetadata.HasAntennaIncluded && deviceModel.PrimaryRadio.Antenna == null)
             {
-                noAccessoryFlag = false;
+                hasAccessory = false;
             }
-            if (noAccessoryFlag == false)
+            if (hasAccessory == false)
             {
                 ToolTipService.SetToolTip(element, String.Format(AppResource.LocationMapViewDeviceToolTip, deviceModel.DeviceMetadata.ModelName, deviceModel.DeviceCoordinate.X, deviceModel.DeviceCoordinate.Y) + Environment.NewLine
                                   + AppResource.LocationMapViewDeviceToolTipNoAccessories);
@@ -3165,7 +3165,7 @@ namespace TORTARIX.Views.Map
             devices.Add(networkLinkModel.Radio1.Device);
             devices.Add(networkLinkModel.Radio2.Device);
 
-            if (CheckNoAccessories(devices) || networkLinkModel.LinkQuality == LinkQuality.NoLink)
+            if (HaveAccessories(devices) || networkLinkModel.LinkQuality == LinkQuality.NoLink)
             {
                 ToolTipService.SetToolTip(lineLink, String.Format(AppResource.LocationMapViewLinkToolTip,
                   networkLinkModel.Radio1.Device.DeviceName, networkLinkModel.RssiAtDevice1, networkLinkModel.Radio2.Device.DeviceName, networkLinkModel.RssiAtDevice2));
