@@ -578,17 +578,17 @@ namespace TORTARIX.Views.Map
             }
             if (rulerOrientation == RulerControl.OrientationType.Horizontal)
             {
-                _majorInterval = (float)_dimX / ((float)(_unitPixelValue * _dimX) / MajorIntervalPixelValue);
+                _majorInterval = _dimX / ((float)(_unitPixelValue * _dimX) / MajorIntervalPixelValue);
                 ruler.UnitPixelValue = (float)_unitPixelValue;
             }
             else if (rulerOrientation == RulerControl.OrientationType.Vertical)
             {
-                _majorInterval = (float)_dimY / ((float)(_unitPixelValue * _dimY) / MajorIntervalPixelValue);
+                _majorInterval = _dimY / ((float)(_unitPixelValue * _dimY) / MajorIntervalPixelValue);
                 ruler.UnitPixelValue = (float)_unitPixelValue;
             }
             if ((int)_majorInterval < 1)
             {
-                ruler.MajorInterval = (float)_majorInterval;
+                ruler.MajorInterval = _majorInterval;
             }
             else
             {
@@ -606,8 +606,8 @@ namespace TORTARIX.Views.Map
         /// </summary>
         private void CalculatePerUnitPixelValue()
         {
-            _unitHPixelValue = (double)locationMapParent.ActualWidth / (double)_dimX;
-            _unitVPixelValue = (double)locationMapParent.ActualHeight / (double)_dimY;
+            _unitHPixelValue = locationMapParent.ActualWidth / (double)_dimX;
+            _unitVPixelValue = locationMapParent.ActualHeight / (double)_dimY;
 
             if (_unitHPixelValue < _unitVPixelValue)
             {
@@ -1062,7 +1062,7 @@ namespace TORTARIX.Views.Map
                     Point p = new Point();
                     try
                     {
-                        p = (Point)e.GetPosition(previewFrameCanvas);
+                        p = e.GetPosition(previewFrameCanvas);
                     }
                     catch
                     {
@@ -1622,7 +1622,7 @@ namespace TORTARIX.Views.Map
             }
             else
             {
-                return (float)_dimX;
+                return _dimX;
             }
         }
 
@@ -1639,7 +1639,7 @@ namespace TORTARIX.Views.Map
             }
             else
             {
-                return (float)_dimY;
+                return _dimY;
             }
         }
 
@@ -1666,15 +1666,15 @@ namespace TORTARIX.Views.Map
         {
             if (_unitHPixelValue < _unitVPixelValue)
             {
-                return ((float)GetCurrentFloorWidth(currZoom) / ((float)(_unitPixelValue * _dimX) / (float)MajorIntervalPixelValue));
+                return (GetCurrentFloorWidth(currZoom) / ((float)(_unitPixelValue * _dimX) / (float)MajorIntervalPixelValue));
             }
             else if (_unitVPixelValue < _unitHPixelValue)
             {
-                return ((float)GetCurrentFloorHeight(currZoom) / ((float)(_unitPixelValue * _dimY) / (float)MajorIntervalPixelValue));
+                return (GetCurrentFloorHeight(currZoom) / ((float)(_unitPixelValue * _dimY) / (float)MajorIntervalPixelValue));
             }
             else
             {
-                return ((float)GetCurrentFloorWidth(currZoom) / ((float)(_unitPixelValue * _dimX) / (float)MajorIntervalPixelValue));
+                return (GetCurrentFloorWidth(currZoom) / ((float)(_unitPixelValue * _dimX) / (float)MajorIntervalPixelValue));
             }
         }
 
@@ -1686,7 +1686,7 @@ namespace TORTARIX.Views.Map
         /// <param name="startPoint">Contains start point.</param>
         private void DrawRulerWithGridLines(RulerControl ruler, float unitPixelValue, Point startPoint)
         {
-            ruler.UnitPixelValue = (float)unitPixelValue;
+            ruler.UnitPixelValue = unitPixelValue;
             _majorInterval = GetMajorMarkingValue(_zoomFactor);
 
             if (_majorInterval < 1)
