@@ -1736,8 +1736,7 @@ namespace TORTARIX.Views.Map
 
                 _startPoint = ZoomPoint(_zoomFactor, _preZoomFactor, _startPoint);
 
-                Point startPoint = new Point();
-                startPoint = GetRulerStartPoint(_zoomFactor, _startPoint);
+                Point startPoint = GetRulerStartPoint(_zoomFactor, _startPoint);
                 float unitPixelValue = GetUnitPerPixel(_zoomFactor);
                 DrawRulerWithGridLines(rcVertical, unitPixelValue, startPoint);
                 DrawRulerWithGridLines(rcHorizontal, unitPixelValue, startPoint);
@@ -1851,11 +1850,7 @@ namespace TORTARIX.Views.Map
         /// <returns></returns>
         private Point PanPoint(Point pt)
         {
-            double xNewPos = pt.X;
-            double yNewPos = pt.Y;
-            double fromXNew = xNewPos + _previousDiffPanX;
-            double fromYNew = yNewPos + _previousDiffPanY;
-            return new Point(fromXNew, fromYNew);
+            return new Point(pt.X + _previousDiffPanX, pt.Y + _previousDiffPanY);
         }
 
         /// <summary>
@@ -2018,8 +2013,7 @@ namespace TORTARIX.Views.Map
             _startPoint = new Point(0, 0);
             _startPoint = ZoomPoint(_zoomFactor, _preZoomFactor, _startPoint);
 
-            Point startPoint = new Point();
-            startPoint = GetRulerStartPoint(_zoomFactor, _startPoint);
+            Point startPoint = GetRulerStartPoint(_zoomFactor, _startPoint);
             float unitPixelValue = GetUnitPerPixel(_zoomFactor);
             DrawRulerWithGridLines(rcVertical, unitPixelValue, startPoint);
             DrawRulerWithGridLines(rcHorizontal, unitPixelValue, startPoint);
@@ -2910,8 +2904,7 @@ namespace TORTARIX.Views.Map
             {
                 if (AppRepository.Instance.ProjectInfo.FilePath == null)
                 {
-                    Boolean isResult = SaveNewProject(function);
-                    if (isResult)
+                    if (SaveNewProject(function))
                     {
                         return true;
                     }
@@ -3275,12 +3268,9 @@ namespace TORTARIX.Views.Map
         {
             if (AppRepository.Instance.CurrentFloorPlanModel.BackgroundColor != null)
             {
-                Border previewImageBorder = this.previewImageBackGroundBorder;
-                Border locationMapImageBorder = this.locationMapImageBackGroundBorder;
                 SolidColorBrush colorBrush = CommonHelper.GetColorFromHex(AppRepository.Instance.CurrentFloorPlanModel.BackgroundColor);
-                Brush brush = colorBrush;
-                locationMapImageBorder.Background = colorBrush;
-                previewImageBorder.Background = brush;
+                locationMapImageBackGroundBorder.Background = colorBrush;
+                previewImageBackGroundBorder.Background = colorBrush;
             }
         }
 
