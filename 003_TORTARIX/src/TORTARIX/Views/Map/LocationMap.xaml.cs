@@ -942,7 +942,7 @@ namespace TORTARIX.Views.Map
             deviceModel.DeviceCoordinate = xyCoordinate;
             deviceModel.DeviceGPSCoordinate = gpsCoordinate;
             AppRepository.Instance.DeviceDictionary.Add(deviceModel.DeviceKey, deviceModel);
-            AppRepository.Instance.FloorPlanStatus = 3;
+            AppRepository.Instance.FloorPlanStatus = FloorPlanStatusEnum.FLOORPLAN_HASCHANGED;
         }
 
         void devicesGrid_DragStopped()
@@ -2090,7 +2090,7 @@ namespace TORTARIX.Views.Map
             switch (_opMode)
             {
                 case LocationMapMode.MoveDevice:
-                    AppRepository.Instance.FloorPlanStatus = 3;
+                    AppRepository.Instance.FloorPlanStatus = FloorPlanStatusEnum.FLOORPLAN_HASCHANGED;
                     Point imageCenter = _draggingImage.GetImageCenter();
                     Canvas.SetLeft(_draggingImage, currentPosition.X - imageCenter.X);
                     Canvas.SetTop(_draggingImage, currentPosition.Y - imageCenter.Y);
@@ -2179,7 +2179,7 @@ namespace TORTARIX.Views.Map
                     Point newLocation;
                     if (currentPosition.X != previousPosition.X || currentPosition.Y != previousPosition.Y)
                     {
-                        AppRepository.Instance.FloorPlanStatus = 3;
+                        AppRepository.Instance.FloorPlanStatus = FloorPlanStatusEnum.FLOORPLAN_HASCHANGED;
                         if (!SetDeviceLocationValue(currentPosition, out newLocation))
                         {
                             newLocation = _prevPositionOfDevice;
@@ -2349,7 +2349,7 @@ namespace TORTARIX.Views.Map
             AppRepository.Instance.DeviceDictionary.Add(deviceModel.DeviceKey, deviceModel);
             DrawDeviceOnFloorPlan(deviceModel, _draggingImage);
             ResetDraggingImage();
-            AppRepository.Instance.FloorPlanStatus = 3;
+            AppRepository.Instance.FloorPlanStatus = FloorPlanStatusEnum.FLOORPLAN_HASCHANGED;
         }
 
         private void locationMap_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -2782,7 +2782,7 @@ namespace TORTARIX.Views.Map
                     }
                     switch (AppRepository.Instance.FloorPlanStatus)
                     {
-                        case 1:
+                        case FloorPlanStatusEnum.FLOORPLAN_NEWROOM:
                             _isProjectPreviousStateSucceed = false;
                             EnableDisableSaveButton(false);
                             EnableDisableProjectView(false);
@@ -2795,7 +2795,7 @@ namespace TORTARIX.Views.Map
                             EnableDisableProjectView(true);
                             _hasFileName = true;
                             break;
-                        case 2:
+                        case FloorPlanStatusEnum.FLOORPLAN_HASNOTCHANGED:
                             SaveWindowState();
                             _isProjectPreviousStateSucceed = true;
                             EnableDisableSaveButton(true);
@@ -2803,7 +2803,7 @@ namespace TORTARIX.Views.Map
                             _hasFileName = false;
                             AppRepository.Instance.ProjectInfo.FileName = AppResource.CurrentProjectFileNameUntitled;
                             break;
-                        case 3:
+                        case FloorPlanStatusEnum.FLOORPLAN_HASCHANGED:
                             EnableDisableSaveButton(true);
                             break;
                         case 4:
@@ -2891,7 +2891,7 @@ namespace TORTARIX.Views.Map
         #region floor plan events
         public Boolean IsSaveRequired()
         {
-            if (AppRepository.Instance.FloorPlanStatus == 3 || AppRepository.Instance.FloorPlanStatus == 2)
+            if (AppRepository.Instance.FloorPlanStatus == FloorPlanStatusEnum.FLOORPLAN_HASCHANGED || AppRepository.Instance.FloorPlanStatus == FloorPlanStatusEnum.FLOORPLAN_HASNOTCHANGED)
             {
                 return true;
             }
@@ -2900,7 +2900,7 @@ namespace TORTARIX.Views.Map
 
         public Boolean SaveProject(Action function = null)
         {
-            if (AppRepository.Instance.FloorPlanStatus == 3 || AppRepository.Instance.FloorPlanStatus == 2)
+            if (AppRepository.Instance.FloorPlanStatus == FloorPlanStatusEnum.FLOORPLAN_HASCHANGED || AppRepository.Instance.FloorPlanStatus == FloorPlanStatusEnum.FLOORPLAN_HASNOTCHANGED)
             {
                 if (AppRepository.Instance.ProjectInfo.FilePath == null)
                 {
@@ -2912,7 +2912,7 @@ namespace TORTARIX.Views.Map
                 else
                 {
                     Byte resultStatus = SaveProjectHelper.SaveFloorPlan(AppRepository.Instance.ProjectInfo.FilePath, this);
-                    if (resultStatus == 0)
+                    if (resultStatus == SaveProjectHelper.SUCCESS)
                     {
                         AppRepository.Instance.FloorPlanStatus = 4;
                         if (function != null)
@@ -3013,31 +3013,31 @@ namespace TORTARIX.Views.Map
                     Byte resultStatus = OpenProjectHelper.ValidateAndOpenNetworkPlan(this, storageFileStream, ref errorMessage);
                     switch (resultStatus)
                     {
-                        case 0:
-                        case 1:
+                        case OpenProjectHelper.FILE_OPEN_SUCCESS:
+                        case OpenProjectHelper.FILE_OPEN_SUCCESS_WITH_UNSUPPORTED_ITEMS:
                             AppRepository.Instance.ProjectInfo.SetPath(dlg);
                             AppRepository.Instance.FloorPlanStatus = 5;
-                            if ((resultStatus == 1))
+                            if ((resultStatus == OpenProjectHelper.FILE_OPEN_SUCCESS_WITH_UNSUPPORTED_ITEMS))
                             {
                                 CommonHelper.ShowMessage(errorMessage);
                             }
                             return true;
-                        case 7:
+                        case OpenProjectHelper.REGION_CODE_NOT_SUPPORTED:
                             CommonHelper.ShowMessage(AppResource.OpenProjectRegionNotSupportedErrorMessage);
                             break;
-                        case 6:
+                        case OpenProjectHelper.PRODUCT_LINE_NOT_SUPPORTED:
                             CommonHelper.ShowMessage(AppResource.OpenProjectProductLineNotSupportedErrorMessage);
                             break;
-                        case 4:
+                        case OpenProjectHelper.HIGHER_VERSION_NOT_SUPPORTED:
                             CommonHelper.ShowMessage(String.Format(AppResource.OpenProjectFileHigherVersionNotSupportedErrorMessage, errorMessage));
                             break;
-                        case 5:
+                        case OpenProjectHelper.MINIUM_VERSION_NOT_SUPPORTED:
                             CommonHelper.ShowMessage(String.Format(AppResource.OpenProjectFileMinVersionNotSupportedErrorMessage, errorMessage));
                             break;
-                        case 2:
+                        case OpenProjectHelper.FILE_CORRUPT:
                             CommonHelper.ShowMessage(AppResource.OpenProjectFileCorruptErrorMessage);
                             break;
-                        case 3:
+                        case OpenProjectHelper.INVALID_FILE:
                             CommonHelper.ShowMessage(AppResource.OpenProjectFileInvalidFileErrorMessage);
                             break;
                         default:
@@ -3076,7 +3076,7 @@ namespace TORTARIX.Views.Map
                     Directory.CreateDirectory(AppRepository.Instance.DataFolderPath);
                 }
                 Byte resultStatus = SaveProjectHelper.SaveFloorPlan(fileName + ".pln", this);
-                if (resultStatus == 0)
+                if (resultStatus == SaveProjectHelper.SUCCESS)
                 {
                     AppRepository.Instance.ProjectInfo.FilePath = fileName + ".pln";
                     AppRepository.Instance.ProjectInfo.FileName = fileName.Substring(fileName.LastIndexOf('\\') + 1);
@@ -3402,7 +3402,7 @@ namespace TORTARIX.Views.Map
                 {
                     DoWork = BackgroundHelper.DeviceDeleted
                 }.Execute(deviceModel);
-                AppRepository.Instance.FloorPlanStatus = 3;
+                AppRepository.Instance.FloorPlanStatus = FloorPlanStatusEnum.FLOORPLAN_HASCHANGED;
             }
         }
 
