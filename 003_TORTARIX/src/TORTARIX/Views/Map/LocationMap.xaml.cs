@@ -1095,7 +1095,7 @@ namespace TORTARIX.Views.Map
         }
         #endregion events
 
-        #region new design
+        #region floating windows and grid lines
         /// <summary>
         /// Stop dragging floating window.
         /// </summary>
@@ -1207,7 +1207,7 @@ namespace TORTARIX.Views.Map
             locationMap.Children.Add(line);
             return line;
         }
-        #endregion new design
+        #endregion floating windows and grid lines
 
         #region floorplan custom methods
         /// <summary>
