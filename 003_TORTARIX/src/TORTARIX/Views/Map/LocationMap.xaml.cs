@@ -942,7 +942,7 @@ namespace TORTARIX.Views.Map
             deviceModel.DeviceCoordinate = xyCoordinate;
             deviceModel.DeviceGPSCoordinate = gpsCoordinate;
             AppRepository.Instance.DeviceDictionary.Add(deviceModel.DeviceKey, deviceModel);
-            AppRepository.Instance.FloorPlanStatus = FloorPlanStatusEnum.FLOORPLAN_HASCHANGED;
+            AppRepository.Instance.FloorPlanStatus = ConsoleConstants.FLOOR_PLAN_STATUS_MODIFIED;
         }
 
         void devicesGrid_DragStopped()
@@ -2090,7 +2090,7 @@ namespace TORTARIX.Views.Map
             switch (_opMode)
             {
                 case LocationMapMode.MoveDevice:
-                    AppRepository.Instance.FloorPlanStatus = FloorPlanStatusEnum.FLOORPLAN_HASCHANGED;
+                    AppRepository.Instance.FloorPlanStatus = ConsoleConstants.FLOOR_PLAN_STATUS_MODIFIED;
                     Point imageCenter = _draggingImage.GetImageCenter();
                     Canvas.SetLeft(_draggingImage, currentPosition.X - imageCenter.X);
                     Canvas.SetTop(_draggingImage, currentPosition.Y - imageCenter.Y);
@@ -2179,7 +2179,7 @@ namespace TORTARIX.Views.Map
                     Point newLocation;
                     if (currentPosition.X != previousPosition.X || currentPosition.Y != previousPosition.Y)
                     {
-                        AppRepository.Instance.FloorPlanStatus = FloorPlanStatusEnum.FLOORPLAN_HASCHANGED;
+                        AppRepository.Instance.FloorPlanStatus = ConsoleConstants.FLOOR_PLAN_STATUS_MODIFIED;
                         if (!SetDeviceLocationValue(currentPosition, out newLocation))
                         {
                             newLocation = _prevPositionOfDevice;
@@ -2349,7 +2349,7 @@ namespace TORTARIX.Views.Map
             AppRepository.Instance.DeviceDictionary.Add(deviceModel.DeviceKey, deviceModel);
             DrawDeviceOnFloorPlan(deviceModel, _draggingImage);
             ResetDraggingImage();
-            AppRepository.Instance.FloorPlanStatus = FloorPlanStatusEnum.FLOORPLAN_HASCHANGED;
+            AppRepository.Instance.FloorPlanStatus = ConsoleConstants.FLOOR_PLAN_STATUS_MODIFIED;
         }
 
         private void locationMap_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -2782,20 +2782,20 @@ namespace TORTARIX.Views.Map
                     }
                     switch (AppRepository.Instance.FloorPlanStatus)
                     {
-                        case FloorPlanStatusEnum.FLOORPLAN_NEWROOM:
+                        case ConsoleConstants.FLOOR_PLAN_STATUS_BLANK:
                             _isProjectPreviousStateSucceed = false;
                             EnableDisableSaveButton(false);
                             EnableDisableProjectView(false);
                             AppRepository.Instance.ProjectInfo.FileName = string.Empty;
                             break;
-                        case 5:
+                        case ConsoleConstants.FLOOR_PLAN_STATUS_OPEN:
                             SaveWindowState();
                             _isProjectPreviousStateSucceed = true;
                             EnableDisableSaveButton(false);
                             EnableDisableProjectView(true);
                             _hasFileName = true;
                             break;
-                        case FloorPlanStatusEnum.FLOORPLAN_HASNOTCHANGED:
+                        case ConsoleConstants.FLOOR_PLAN_STATUS_NEW:
                             SaveWindowState();
                             _isProjectPreviousStateSucceed = true;
                             EnableDisableSaveButton(true);
@@ -2803,10 +2803,10 @@ namespace TORTARIX.Views.Map
                             _hasFileName = false;
                             AppRepository.Instance.ProjectInfo.FileName = AppResource.CurrentProjectFileNameUntitled;
                             break;
-                        case FloorPlanStatusEnum.FLOORPLAN_HASCHANGED:
+                        case ConsoleConstants.FLOOR_PLAN_STATUS_MODIFIED:
                             EnableDisableSaveButton(true);
                             break;
-                        case 4:
+                        case ConsoleConstants.FLOOR_PLAN_STATUS_SAVED:
                             EnableDisableSaveButton(false);
                             _hasFileName = true;
                             break;
@@ -2891,7 +2891,7 @@ namespace TORTARIX.Views.Map
         #region floor plan events
         public Boolean IsSaveRequired()
         {
-            if (AppRepository.Instance.FloorPlanStatus == FloorPlanStatusEnum.FLOORPLAN_HASCHANGED || AppRepository.Instance.FloorPlanStatus == FloorPlanStatusEnum.FLOORPLAN_HASNOTCHANGED)
+            if (AppRepository.Instance.FloorPlanStatus == ConsoleConstants.FLOOR_PLAN_STATUS_MODIFIED || AppRepository.Instance.FloorPlanStatus == ConsoleConstants.FLOOR_PLAN_STATUS_NEW)
             {
                 return true;
             }
@@ -2900,7 +2900,7 @@ namespace TORTARIX.Views.Map
 
         public Boolean SaveProject(Action function = null)
         {
-            if (AppRepository.Instance.FloorPlanStatus == FloorPlanStatusEnum.FLOORPLAN_HASCHANGED || AppRepository.Instance.FloorPlanStatus == FloorPlanStatusEnum.FLOORPLAN_HASNOTCHANGED)
+            if (AppRepository.Instance.FloorPlanStatus == ConsoleConstants.FLOOR_PLAN_STATUS_MODIFIED || AppRepository.Instance.FloorPlanStatus == ConsoleConstants.FLOOR_PLAN_STATUS_NEW)
             {
                 if (AppRepository.Instance.ProjectInfo.FilePath == null)
                 {
@@ -2914,7 +2914,7 @@ namespace TORTARIX.Views.Map
                     Byte resultStatus = SaveProjectHelper.SaveFloorPlan(AppRepository.Instance.ProjectInfo.FilePath, this);
                     if (resultStatus == SaveProjectHelper.SUCCESS)
                     {
-                        AppRepository.Instance.FloorPlanStatus = 4;
+                        AppRepository.Instance.FloorPlanStatus = ConsoleConstants.FLOOR_PLAN_STATUS_SAVED;
                         if (function != null)
                         {
                             Dispatcher.BeginInvoke(function);
@@ -3016,7 +3016,7 @@ namespace TORTARIX.Views.Map
                         case OpenProjectHelper.FILE_OPEN_SUCCESS:
                         case OpenProjectHelper.FILE_OPEN_SUCCESS_WITH_UNSUPPORTED_ITEMS:
                             AppRepository.Instance.ProjectInfo.SetPath(dlg);
-                            AppRepository.Instance.FloorPlanStatus = 5;
+                            AppRepository.Instance.FloorPlanStatus = ConsoleConstants.FLOOR_PLAN_STATUS_OPEN;
                             if ((resultStatus == OpenProjectHelper.FILE_OPEN_SUCCESS_WITH_UNSUPPORTED_ITEMS))
                             {
                                 CommonHelper.ShowMessage(errorMessage);
@@ -3080,7 +3080,7 @@ namespace TORTARIX.Views.Map
                 {
                     AppRepository.Instance.ProjectInfo.FilePath = fileName + ".pln";
                     AppRepository.Instance.ProjectInfo.FileName = fileName.Substring(fileName.LastIndexOf('\\') + 1);
-                    AppRepository.Instance.FloorPlanStatus = 4;
+                    AppRepository.Instance.FloorPlanStatus = ConsoleConstants.FLOOR_PLAN_STATUS_SAVED;
                     return true;
                 }
                 else
@@ -3402,7 +3402,7 @@ namespace TORTARIX.Views.Map
                 {
                     DoWork = BackgroundHelper.DeviceDeleted
                 }.Execute(deviceModel);
-                AppRepository.Instance.FloorPlanStatus = FloorPlanStatusEnum.FLOORPLAN_HASCHANGED;
+                AppRepository.Instance.FloorPlanStatus = ConsoleConstants.FLOOR_PLAN_STATUS_MODIFIED;
             }
         }
 
