@@ -55,7 +55,7 @@ namespace TORTARIX.Helpers
         /// <returns>returns FILE_OPEN_SUCCESS or the error code of the failure</returns>
         public static byte ReadConfigurationFile(System.IO.Stream dataStream)
         {
-            if (dataStream.Length < 46)
+            if (dataStream.Length < ConsoleConstants.CONFIGURATION_FILE_HEADER_LENGTH)
             {
                 return INVALID_FILE;
             }
@@ -78,7 +78,7 @@ namespace TORTARIX.Helpers
             dataStream.Seek(20, SeekOrigin.Begin);
             ushort headerOffset     = reader.ReadUInt16();
 
-            if (headerOffset != 46)
+            if (headerOffset != ConsoleConstants.CONFIGURATION_FILE_HEADER_LENGTH)
             {
                 return INVALID_FILE;
             }

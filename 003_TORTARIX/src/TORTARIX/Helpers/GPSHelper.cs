@@ -25,8 +25,8 @@ namespace TORTARIX.Helpers
                 y = 360 + y;
             }
             y = y * Math.PI / 180;
-            result.X = y * Math.Cos((x1 + x2) / 2) * 6378.1;
-            result.Y = (x2 - x1) * 6378.1;
+            result.X = y * Math.Cos((x1 + x2) / 2) * ConsoleConstants.EARTH_RADIUS;
+            result.Y = (x2 - x1) * ConsoleConstants.EARTH_RADIUS;
             return result;
         }
 
@@ -50,7 +50,7 @@ namespace TORTARIX.Helpers
             double x1 = latitude1 * Math.PI / 180;
             double y = longitude1 * Math.PI / 180;
 
-            double x2 = xyCoordinate.Y / 6378.1 + x1;
+            double x2 = xyCoordinate.Y / ConsoleConstants.EARTH_RADIUS + x1;
 
             double y2;
 
@@ -61,7 +61,7 @@ namespace TORTARIX.Helpers
             }
             else
             {
-                y2= xyCoordinate.X / (cosVale * 6378.1) + y;
+                y2= xyCoordinate.X / (cosVale * ConsoleConstants.EARTH_RADIUS) + y;
             }
 
             double convertedLatitude2 = x2*180 / Math.PI;

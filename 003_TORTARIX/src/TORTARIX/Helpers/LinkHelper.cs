@@ -117,7 +117,7 @@ namespace TORTARIX.Helpers
         {
             double distanceInKm = CommonHelper.ConvertToMeter(distance, AppRepository.Instance.CurrentFloorPlanModel.Unit)/1000;
             return (20 * Math.Log10(frequency)) + (20 * Math.Log10(distanceInKm))
-                    + (32.44);
+                    + (ConsoleConstants.FREE_SPACE_CONSTANT);
         }
         private static void CalculateRssiAndFadeMargin(double freeSpacePathLoss, RadioModel transmitterRadio, RadioModel receiverRadio, out double rssi, out double fadeMargin)
 
@@ -132,13 +132,13 @@ namespace TORTARIX.Helpers
         {
             LinkQuality linkQuality = LinkQuality.NoLink;
 
-            if (fadeMargin < 14)
+            if (fadeMargin < ConsoleConstants.POOR_FADE_FACTOR)
                 linkQuality = LinkQuality.NoLink;
-            else if (fadeMargin >= 14 && fadeMargin < 16)
+            else if (fadeMargin >= ConsoleConstants.POOR_FADE_FACTOR && fadeMargin < ConsoleConstants.MEDIUM_FADE_FACTOR)
                 linkQuality = LinkQuality.Poor;
-            else if (fadeMargin >= 16 && fadeMargin < 22)
+            else if (fadeMargin >= ConsoleConstants.MEDIUM_FADE_FACTOR && fadeMargin < ConsoleConstants.GOOD_FADE_FACTOR)
                 linkQuality = LinkQuality.Medium;
-            else if (fadeMargin >= 22)
+            else if (fadeMargin >= ConsoleConstants.GOOD_FADE_FACTOR)
                 linkQuality = LinkQuality.Good;
 
             return linkQuality;

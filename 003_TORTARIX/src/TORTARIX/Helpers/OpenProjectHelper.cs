@@ -26,7 +26,7 @@ namespace TORTARIX.Helpers
 
         public static byte ValidateAndOpenNetworkPlan(LocationMap locationMapView, Stream dataStream, ref string message)
         {
-            if (dataStream.Length < 41)
+            if (dataStream.Length < ConsoleConstants.PROJECT_FILE_HEADER_LENGHT)
             {
                 return OpenProjectHelper.INVALID_FILE;
             }
@@ -49,7 +49,7 @@ namespace TORTARIX.Helpers
 
             ushort fileHeaderLength = reader.ReadUInt16();
 
-            if (fileHeaderLength != 41)
+            if (fileHeaderLength != ConsoleConstants.PROJECT_FILE_HEADER_LENGHT)
             {
                 return OpenProjectHelper.INVALID_FILE;
             }

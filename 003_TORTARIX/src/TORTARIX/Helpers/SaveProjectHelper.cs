@@ -22,7 +22,7 @@ namespace TORTARIX.Helpers
         {
             try
             {
-                UInt16 fileVersion = (ushort)41;
+                UInt16 fileVersion = (ushort)ConsoleConstants.PROJECT_FILE_HEADER_LENGHT;
 
                 List<byte> bytesToCalculateXOR = new List<byte>();
 

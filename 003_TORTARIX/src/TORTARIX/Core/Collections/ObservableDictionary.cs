@@ -404,7 +404,7 @@ namespace TORTARIX.Core.Collections
                             }
                             catch (Exception ex)
                             {
-                                Logger.Instance.AddLog(3, NameSpace, ClassName, "NotifyCollectionChanged", "", ex);
+                                Logger.Instance.AddLog(LogCategory.Exception, NameSpace, ClassName, "NotifyCollectionChanged", "", ex);
                             }
                         }
                     };
@@ -427,7 +427,7 @@ namespace TORTARIX.Core.Collections
                         }
                         catch (Exception ex)
                         {
-                            Logger.Instance.AddLog(3, NameSpace, ClassName, "NotifyCollectionChanged", "", ex);
+                            Logger.Instance.AddLog(LogCategory.Exception, NameSpace, ClassName, "NotifyCollectionChanged", "", ex);
                         }
                     }
                 };
@@ -460,7 +460,7 @@ namespace TORTARIX.Core.Collections
                             }
                             catch (Exception ex)
                             {
-                                Logger.Instance.AddLog(3, NameSpace, ClassName, "ObservableDictionary_ItemPropertyChanged", "", ex);
+                                Logger.Instance.AddLog(LogCategory.Exception, NameSpace, ClassName, "ObservableDictionary_ItemPropertyChanged", "", ex);
                             }
                         }
                     };
@@ -479,7 +479,7 @@ namespace TORTARIX.Core.Collections
                             }
                             catch (Exception ex)
                             {
-                                Logger.Instance.AddLog(3, NameSpace, ClassName, "ObservableDictionary_ItemPropertyChanged", "", ex);
+                                Logger.Instance.AddLog(LogCategory.Exception, NameSpace, ClassName, "ObservableDictionary_ItemPropertyChanged", "", ex);
                             }
                         }
                     };
@@ -514,7 +514,7 @@ namespace TORTARIX.Core.Collections
                             }
                             catch (Exception ex)
                             {
-                                Logger.Instance.AddLog(3, NameSpace, ClassName, "NotifyPropertyChanged", "", ex);
+                                Logger.Instance.AddLog(LogCategory.Exception, NameSpace, ClassName, "NotifyPropertyChanged", "", ex);
                             }
                         }
                     };
@@ -533,7 +533,7 @@ namespace TORTARIX.Core.Collections
                             }
                             catch (Exception ex)
                             {
-                                Logger.Instance.AddLog(3, NameSpace, ClassName, "NotifyPropertyChanged", "", ex);
+                                Logger.Instance.AddLog(LogCategory.Exception, NameSpace, ClassName, "NotifyPropertyChanged", "", ex);
                             }
                         }
                     };
