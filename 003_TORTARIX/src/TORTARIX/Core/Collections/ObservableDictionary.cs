@@ -18,7 +18,7 @@ namespace TORTARIX.Core.Collections
         private const string IsObservablePropName = "IsObservable";
         private const string IsEnableWaitPropName = "IsEnableWait";
 
-        private bool _noWait;
+        private bool _enableWait;
         private Dictionary<TKey, TValue> _internalDictionary;
         private bool _isObservable = true;
 
@@ -26,9 +26,9 @@ namespace TORTARIX.Core.Collections
 
         #region constructor
 
-        public ObservableDictionary(bool noWait, bool isObservable)
+        public ObservableDictionary(bool enableWait, bool isObservable)
         {
-            _noWait = noWait;
+            _enableWait = enableWait;
             _isObservable = isObservable;
 
             _internalDictionary = new Dictionary<TKey, TValue>();
@@ -148,11 +148,11 @@ namespace TORTARIX.Core.Collections
                 ReleaseLock();
             }
 
-            if (!_noWait)
+            if (!_enableWait)
             {
-                _noWait = true;
+                _enableWait = true;
                 NotifyCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
-                _noWait = false;
+                _enableWait = false;
             }
             else
             {
@@ -243,12 +243,12 @@ namespace TORTARIX.Core.Collections
 
         public bool EnableWait
         {
-            get { return _noWait; }
+            get { return _enableWait; }
             set
             {
-                if (_noWait != value)
+                if (_enableWait != value)
                 {
-                    _noWait = value;
+                    _enableWait = value;
                 }
             }
         }
@@ -355,12 +355,12 @@ namespace TORTARIX.Core.Collections
 
         public bool IsEnableWait
         {
-            get { return _noWait; }
+            get { return _enableWait; }
             set
             {
-                if (_noWait != value)
+                if (_enableWait != value)
                 {
-                    _noWait = value;
+                    _enableWait = value;
                     NotifyPropertyChanged(IsEnableWaitPropName);
                 }
             }
@@ -387,7 +387,7 @@ namespace TORTARIX.Core.Collections
 
             if (CollectionChanged != null)
             {
-                if (_noWait)
+                if (_enableWait)
                 {
                     Action notifyNow = () =>
                     {
@@ -448,7 +448,7 @@ namespace TORTARIX.Core.Collections
 
             if (ItemPropertyChanged != null)
             {
-                if (_noWait)
+                if (_enableWait)
                 {
                     Action notifyNow = () =>
                     {
@@ -502,7 +502,7 @@ namespace TORTARIX.Core.Collections
 
             if (PropertyChanged != null)
             {
-                if (_noWait)
+                if (_enableWait)
                 {
                     Action notifyNow = () =>
                     {
