@@ -572,7 +572,7 @@ namespace TORTARIX.Helpers
             }
         }
 
-        private static void SetSupportedUnsupportedAccessories(XElement radioElement, OpenProjectModel _openProjectModel, DeviceModel deviceModel, int radioId)
+        private static void SetSupportedUnsupportedAccessories(XElement radioElement, OpenProjectModel openProjectModel, DeviceModel deviceModel, int radioId)
         {
             List<AccessoryGroupModel> accessoryGroup = null;
             AccessoryGroupModel accessoryGroupModel = null;
@@ -581,7 +581,7 @@ namespace TORTARIX.Helpers
 
             if (deviceModel.DeviceMetadata.AccessoryCompatibilityModel == null || deviceModel.DeviceMetadata.AccessoryCompatibilityModel.Radios == null)
             {
-                SetUnsupportedAccessories(radioElement, _openProjectModel);
+                SetUnsupportedAccessories(radioElement, openProjectModel);
                 return;
             }
 
@@ -592,7 +592,7 @@ namespace TORTARIX.Helpers
 
             if (accessoryGroup == null)
             {
-                SetUnsupportedAccessories(radioElement, _openProjectModel);
+                SetUnsupportedAccessories(radioElement, openProjectModel);
                 return;
             }
 
@@ -622,16 +622,16 @@ namespace TORTARIX.Helpers
                 }
                 else
                 {
-                    _openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
-                    if (!_openProjectModel.UnSupportedAntenna.Contains(antennaId))
+                    openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
+                    if (!openProjectModel.UnSupportedAntenna.Contains(antennaId))
                     {
-                        _openProjectModel.UnSupportedAntenna.Add(antennaId);
+                        openProjectModel.UnSupportedAntenna.Add(antennaId);
                     }
                 }
             }
 
             // Surge Suppressor, Adapter, Cable
-            bool surgeSuppressorSupported = false, surgeSuppressorNotSupported = false;
+            bool surgeSuppressorSupported = false, surgeSuppressorMatched = false;
             bool adapterSupported = false, cableSupported = false;
             string surgeSuppressor = string.Empty,
                 adapterId = string.Empty,
@@ -651,32 +651,32 @@ namespace TORTARIX.Helpers
                         List<SurgeSuppressorMetadataModel> matchedModel = accessoryGroupModel.SurgeSuppressorList;
                         if (matchedModel.Where(item => item.Id == surgeSuppressor).Count() > 0)
                         {
-                            surgeSuppressorNotSupported = true;
+                            surgeSuppressorMatched = true;
                         }
                     }
                 }
 
                 if (surgeSuppressor != string.Empty)
                 {
-                    if (surgeSuppressorNotSupported)
+                    if (surgeSuppressorMatched)
                     {
                         radioModel.SurgeSuppressor = new SurgeSuppressorModel(MetadataRepository.Instance.SurgeSuppressorModels.TryGetValue(surgeSuppressor));
                     }
                     else
                     {
-                        _openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
-                        if (!_openProjectModel.UnSupportedSurgeSuppressor.Contains(surgeSuppressor))
+                        openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
+                        if (!openProjectModel.UnSupportedSurgeSuppressor.Contains(surgeSuppressor))
                         {
-                            _openProjectModel.UnSupportedSurgeSuppressor.Add(surgeSuppressor);
+                            openProjectModel.UnSupportedSurgeSuppressor.Add(surgeSuppressor);
                         }
                     }
                 }
 
-                if (surgeSuppressorNotSupported || surgeSuppressor == string.Empty)
+                if (surgeSuppressorMatched || surgeSuppressor == string.Empty)
                 {
                     if (surgeSuppressorSupported || surgeSuppressor == string.Empty)
                     {
-                        if (surgeSuppressorNotSupported && accessoryGroupModel.WithSurgeProtectionFlow != null)
+                        if (surgeSuppressorMatched && accessoryGroupModel.WithSurgeProtectionFlow != null)
                         {
                             if (CommonHelper.ReadAttribute(radioElement, "adapter", true) != null)
                             {
@@ -753,10 +753,10 @@ namespace TORTARIX.Helpers
                             }
                             else
                             {
-                                _openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
-                                if (!_openProjectModel.UnSupportedAdaptor.Contains(adapterId))
+                                openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
+                                if (!openProjectModel.UnSupportedAdaptor.Contains(adapterId))
                                 {
-                                    _openProjectModel.UnSupportedAdaptor.Add(adapterId);
+                                    openProjectModel.UnSupportedAdaptor.Add(adapterId);
                                 }
                             }
                         }
@@ -769,10 +769,10 @@ namespace TORTARIX.Helpers
                             }
                             else
                             {
-                                _openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
-                                if (!_openProjectModel.UnSupportedCable.Contains(cableId))
+                                openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
+                                if (!openProjectModel.UnSupportedCable.Contains(cableId))
                                 {
-                                    _openProjectModel.UnSupportedCable.Add(cableId);
+                                    openProjectModel.UnSupportedCable.Add(cableId);
                                 }
                             }
                         }
@@ -781,45 +781,45 @@ namespace TORTARIX.Helpers
             }
         }
 
-        private static void SetUnsupportedAccessories(XElement radioElement, OpenProjectModel _openProjectModel)
+        private static void SetUnsupportedAccessories(XElement radioElement, OpenProjectModel openProjectModel)
         {
             if (CommonHelper.ReadAttribute(radioElement, "antenna", true) != null)
             {
                 string antennaId = CommonHelper.ReadAttribute(radioElement, "antenna", false);
-                _openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
-                if (!_openProjectModel.UnSupportedAntenna.Contains(antennaId))
+                openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
+                if (!openProjectModel.UnSupportedAntenna.Contains(antennaId))
                 {
-                    _openProjectModel.UnSupportedAntenna.Add(antennaId);
+                    openProjectModel.UnSupportedAntenna.Add(antennaId);
                 }
             }
 
             if (CommonHelper.ReadAttribute(radioElement, "surgeSuppressor", true) != null)
             {
                 string surgeSuppressorId = CommonHelper.ReadAttribute(radioElement, "surgeSuppressor", false);
-                _openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
-                if (!_openProjectModel.UnSupportedSurgeSuppressor.Contains(surgeSuppressorId))
+                openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
+                if (!openProjectModel.UnSupportedSurgeSuppressor.Contains(surgeSuppressorId))
                 {
-                    _openProjectModel.UnSupportedSurgeSuppressor.Add(surgeSuppressorId);
+                    openProjectModel.UnSupportedSurgeSuppressor.Add(surgeSuppressorId);
                 }
             }
 
             if (CommonHelper.ReadAttribute(radioElement, "adapter", true) != null)
             {
                 string adapterId = CommonHelper.ReadAttribute(radioElement, "adapter", false);
-                _openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
-                if (!_openProjectModel.UnSupportedAdaptor.Contains(adapterId))
+                openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
+                if (!openProjectModel.UnSupportedAdaptor.Contains(adapterId))
                 {
-                    _openProjectModel.UnSupportedAdaptor.Add(adapterId);
+                    openProjectModel.UnSupportedAdaptor.Add(adapterId);
                 }
             }
 
             if (CommonHelper.ReadAttribute(radioElement, "cable", true) != null)
             {
                 string cableId = CommonHelper.ReadAttribute(radioElement, "cable", false);
-                _openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
-                if (!_openProjectModel.UnSupportedCable.Contains(cableId))
+                openProjectModel.ReturnStatus = OpenProjectHelper.HAS_UNSUPPORTED_ITEMS;
+                if (!openProjectModel.UnSupportedCable.Contains(cableId))
                 {
-                    _openProjectModel.UnSupportedCable.Add(cableId);
+                    openProjectModel.UnSupportedCable.Add(cableId);
                 }
             }
         }
