@@ -22,7 +22,7 @@ namespace TORTARIX.Helpers
         {
             try
             {
-                UInt16 fileVersion = (ushort)ConsoleConstants.PROJECT_FILE_HEADER_LENGHT;
+                UInt16 fileHeaderLength = (ushort)ConsoleConstants.PROJECT_FILE_HEADER_LENGHT;
 
                 List<byte> bytesToCalculateXOR = new List<byte>();
 
@@ -39,7 +39,7 @@ namespace TORTARIX.Helpers
                     floorplanImageBytes = AppRepository.Instance.CurrentFloorPlanModel.FloorPlanImageBytes;
                 }
 
-                bytesToCalculateXOR.AddRange(BitConverter.GetBytes(fileVersion));
+                bytesToCalculateXOR.AddRange(BitConverter.GetBytes(fileHeaderLength));
                 bytesToCalculateXOR.AddRange(BitConverter.GetBytes(MetadataRepository.Instance.ProductInfo.ProductCode));
                 bytesToCalculateXOR.AddRange(BitConverter.GetBytes(MetadataRepository.Instance.ProductInfo.MajorVersion));
                 bytesToCalculateXOR.AddRange(BitConverter.GetBytes(MetadataRepository.Instance.ProductInfo.MinorVersion));
