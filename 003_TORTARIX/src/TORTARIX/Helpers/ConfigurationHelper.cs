@@ -156,17 +156,17 @@ namespace TORTARIX.Helpers
                     }
                 }
             }
-            uint xmlLength1     = reader.ReadUInt32();
-            uint imageLength2   = reader.ReadUInt32();
-            uint bundleLength3  = reader.ReadUInt32();
+            uint xmlLength     = reader.ReadUInt32();
+            uint imageMetadataLength   = reader.ReadUInt32();
+            uint bundleLength  = reader.ReadUInt32();
 
             dataStream.Seek(headerOffset, SeekOrigin.Begin);
             byte[] key = CommonHelper.GetByteCollectionOfKeyValues();
             byte[] iv = CommonHelper.GetByteCollectionOfIVValues();
             
-            if (xmlLength1 > 0)
+            if (xmlLength > 0)
             {
-                byte[] dataBytes = reader.ReadBytes((int)xmlLength1);
+                byte[] dataBytes = reader.ReadBytes((int)xmlLength);
                 string xmlString = null;
                 try
                 {
@@ -179,9 +179,9 @@ namespace TORTARIX.Helpers
                 MetadataRepository.Instance.DBBundle.XmlDocument = XDocument.Parse(xmlString);
             }
 
-            if (imageLength2 > 0)
+            if (imageMetadataLength > 0)
             {
-                byte[] dataBytes = reader.ReadBytes((int)imageLength2);
+                byte[] dataBytes = reader.ReadBytes((int)imageMetadataLength);
                 string xmlString = null;
 
                 try
@@ -197,7 +197,7 @@ namespace TORTARIX.Helpers
             }
 
             
-            if (bundleLength3 > 0)
+            if (bundleLength > 0)
             {
                 try
                 {
