@@ -13,20 +13,20 @@ namespace TORTARIX.Helpers
         {
             Point result = new Point();
 
-            double x1 = latitude1 * Math.PI / 180;
-            double x2 = latitude2 * Math.PI / 180;
-            double y = longitude2 - longitude1;
-            if (y > 180)
+            double latitude1Radians = latitude1 * Math.PI / 180;
+            double latitude2Radians = latitude2 * Math.PI / 180;
+            double longitudeDifference = longitude2 - longitude1;
+            if (longitudeDifference > 180)
             {
-                y = y - 360;
+                longitudeDifference = longitudeDifference - 360;
             }
-            else if (y < -180)
+            else if (longitudeDifference < -180)
             {
-                y = 360 + y;
+                longitudeDifference = 360 + longitudeDifference;
             }
-            y = y * Math.PI / 180;
-            result.X = y * Math.Cos((x1 + x2) / 2) * ConsoleConstants.EARTH_RADIUS;
-            result.Y = (x2 - x1) * ConsoleConstants.EARTH_RADIUS;
+            longitudeDifference = longitudeDifference * Math.PI / 180;
+            result.X = longitudeDifference * Math.Cos((latitude1Radians + latitude2Radians) / 2) * ConsoleConstants.EARTH_RADIUS;
+            result.Y = (latitude2Radians - latitude1Radians) * ConsoleConstants.EARTH_RADIUS;
             return result;
         }
 
@@ -47,25 +47,25 @@ namespace TORTARIX.Helpers
         /// </summary>
         public static Tuple<double,double> GetGPSCoordinate(double latitude1, double longitude1,Point xyCoordinate)
         {
-            double x1 = latitude1 * Math.PI / 180;
-            double y = longitude1 * Math.PI / 180;
+            double latitude1Radians = latitude1 * Math.PI / 180;
+            double longitude1Radians = longitude1 * Math.PI / 180;
 
-            double x2 = xyCoordinate.Y / ConsoleConstants.EARTH_RADIUS + x1;
+            double latitude2Radians = xyCoordinate.Y / ConsoleConstants.EARTH_RADIUS + latitude1Radians;
 
-            double y2;
+            double longitude2Radians;
 
-            double cosVale = Math.Cos((x1 + x2) / 2);
+            double cosVale = Math.Cos((latitude1Radians + latitude2Radians) / 2);
             if(cosVale == 0 ||  xyCoordinate.X == 0)
             {
-                y2 = y;
+                longitude2Radians = longitude1Radians;
             }
             else
             {
-                y2= xyCoordinate.X / (cosVale * ConsoleConstants.EARTH_RADIUS) + y;
+                longitude2Radians= xyCoordinate.X / (cosVale * ConsoleConstants.EARTH_RADIUS) + longitude1Radians;
             }
 
-            double convertedLatitude2 = x2*180 / Math.PI;
-            double convertedLongitude2 = y2 * 180 / Math.PI;
+            double convertedLatitude2 = latitude2Radians*180 / Math.PI;
+            double convertedLongitude2 = longitude2Radians * 180 / Math.PI;
             if (convertedLongitude2 > 180)
             {
                 convertedLongitude2 = convertedLongitude2 - 360;
