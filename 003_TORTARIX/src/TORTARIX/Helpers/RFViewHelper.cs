@@ -7,13 +7,13 @@ namespace TORTARIX.Helpers
     {
         public static void SetRFDistance(RadioModel radioModel)
         {
-            double XGood = radioModel.TransmissionPower+radioModel.TotalAccessoriesGain - radioModel.ReceiverSensitivity.ReceiverSensitivity - ConsoleConstants.GOOD_FADE_FACTOR;
-            double XMedium = radioModel.TransmissionPower+radioModel.TotalAccessoriesGain - radioModel.ReceiverSensitivity.ReceiverSensitivity - ConsoleConstants.MEDIUM_FADE_FACTOR;
-            double XPoor = radioModel.TransmissionPower+radioModel.TotalAccessoriesGain - radioModel.ReceiverSensitivity.ReceiverSensitivity - ConsoleConstants.POOR_FADE_FACTOR;
+            double goodPathLoss = radioModel.TransmissionPower+radioModel.TotalAccessoriesGain - radioModel.ReceiverSensitivity.ReceiverSensitivity - ConsoleConstants.GOOD_FADE_FACTOR;
+            double mediumPathLoss = radioModel.TransmissionPower+radioModel.TotalAccessoriesGain - radioModel.ReceiverSensitivity.ReceiverSensitivity - ConsoleConstants.MEDIUM_FADE_FACTOR;
+            double poorPathLoss = radioModel.TransmissionPower+radioModel.TotalAccessoriesGain - radioModel.ReceiverSensitivity.ReceiverSensitivity - ConsoleConstants.POOR_FADE_FACTOR;
                        
-            double goodRange = Math.Pow(10, (XGood-20*(Math.Log10(radioModel.OperatingFrequencyValue)) -ConsoleConstants.FREE_SPACE_CONSTANT)/20);
-            double mediumRange = Math.Pow(10, (XMedium - 20 * (Math.Log10(radioModel.OperatingFrequencyValue)) - ConsoleConstants.FREE_SPACE_CONSTANT) / 20);
-            double poorRange = Math.Pow(10, (XPoor - 20 * (Math.Log10(radioModel.OperatingFrequencyValue)) - ConsoleConstants.FREE_SPACE_CONSTANT) / 20);
+            double goodRange = Math.Pow(10, (goodPathLoss-20*(Math.Log10(radioModel.OperatingFrequencyValue)) -ConsoleConstants.FREE_SPACE_CONSTANT)/20);
+            double mediumRange = Math.Pow(10, (mediumPathLoss - 20 * (Math.Log10(radioModel.OperatingFrequencyValue)) - ConsoleConstants.FREE_SPACE_CONSTANT) / 20);
+            double poorRange = Math.Pow(10, (poorPathLoss - 20 * (Math.Log10(radioModel.OperatingFrequencyValue)) - ConsoleConstants.FREE_SPACE_CONSTANT) / 20);
 
 
             radioModel.RadioRFView.GoodRangeDistance = goodRange;
