@@ -5,19 +5,19 @@ namespace System.IO
 {
     public static class StreamHelper
     {
-        public static MemoryStream CloneToMemoryStream(this Stream obj)
+        public static MemoryStream CloneToMemoryStream(this Stream stream)
         {
-            byte[] bytes = obj.GetAllBytes();
+            byte[] bytes = stream.GetAllBytes();
 
-            obj.Seek(0, SeekOrigin.Begin);
+            stream.Seek(0, SeekOrigin.Begin);
 
             return new MemoryStream(bytes);
         }
 
-        public static byte[] GetAllBytes(this Stream obj)
+        public static byte[] GetAllBytes(this Stream stream)
         {
-            obj.Seek(0, SeekOrigin.Begin);
-            return new BinaryReader(obj).ReadBytes((Int32)obj.Length);
+            stream.Seek(0, SeekOrigin.Begin);
+            return new BinaryReader(stream).ReadBytes((Int32)stream.Length);
         }
     }
 }
