@@ -617,21 +617,21 @@ namespace TORTARIX.Helpers
         private static void CalculateAdhocBridgeLinks(RadioModel radio)
         {
             IEnumerable<RadioModel> AdhocBridgeRadios = AppRepository.Instance.RadioDictionary.Values.Where(r => r != radio && r.CurrentOperatingMode.Mode == "BRIDGE_ADHOC" && r.NetworkId == radio.NetworkId);
-            NetworkLinkModel L;
+            NetworkLinkModel networkLink;
 
             foreach (RadioModel r in AdhocBridgeRadios)
             {
-                L = AppRepository.Instance.LinkDictionary.TryGetValue(CommonHelper.GetLinkKey(r, radio));
-                if (L == null)
+                networkLink = AppRepository.Instance.LinkDictionary.TryGetValue(CommonHelper.GetLinkKey(r, radio));
+                if (networkLink == null)
                 {
-                    L = AppRepository.Instance.LinkDictionary.TryGetValue(CommonHelper.GetLinkKey(radio, r));
+                    networkLink = AppRepository.Instance.LinkDictionary.TryGetValue(CommonHelper.GetLinkKey(radio, r));
                 }
-                if (L == null)
+                if (networkLink == null)
                 {
-                    L = new NetworkLinkModel(r, radio);
-                    AppRepository.Instance.LinkDictionary.Add(L.LinkKey1, L);
+                    networkLink = new NetworkLinkModel(r, radio);
+                    AppRepository.Instance.LinkDictionary.Add(networkLink.LinkKey1, networkLink);
                 }
-                CalculateLinkQuality(L);
+                CalculateLinkQuality(networkLink);
             }
         }
         private static void FindBestPossibleLinkWithSingleRepeater(ref List<RadioModel> radios, ref RadioModel radioToFindBestPath)
