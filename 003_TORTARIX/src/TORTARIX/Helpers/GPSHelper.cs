@@ -37,9 +37,7 @@ namespace TORTARIX.Helpers
         {
             Point xyCoordinate = GetXYCoordinate(latitude1, longitude1, latitude2, longitude2);
 
-            double distance = Math.Sqrt(xyCoordinate.X * xyCoordinate.X + xyCoordinate.Y * xyCoordinate.Y);
-
-            return distance;
+            return Math.Sqrt(xyCoordinate.X * xyCoordinate.X + xyCoordinate.Y * xyCoordinate.Y);
         }
 
         /// <summary>

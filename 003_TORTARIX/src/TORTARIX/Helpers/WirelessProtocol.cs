@@ -30,8 +30,7 @@ namespace TORTARIX.Helpers
         {
             get
             {
-                string protocolDisplayName = CommonHelper.GetProtocolDisplayText(ProtocolName);
-                return protocolDisplayName;
+                return CommonHelper.GetProtocolDisplayText(ProtocolName);
             }
         }
 

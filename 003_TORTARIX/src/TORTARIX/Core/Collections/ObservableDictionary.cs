@@ -226,10 +226,8 @@ namespace TORTARIX.Core.Collections
             try
             {
                 Lock();
-                TValue value;
                 bool retVal = _internalDictionary.ContainsKey(key);
-                value = retVal ? _internalDictionary[key] : default(TValue);
-                return value;
+                return retVal ? _internalDictionary[key] : default(TValue);
             }
             finally
             {

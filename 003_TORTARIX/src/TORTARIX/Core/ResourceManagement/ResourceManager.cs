@@ -118,8 +118,7 @@ namespace TORTARIX.Core.ResourceManagement
 
         private static void ChangeCulture(string culture)
         {
-            var cul = new System.Globalization.CultureInfo(culture);
-            TORTARIX.Resources.AppResource.Culture = cul;
+            TORTARIX.Resources.AppResource.Culture = new System.Globalization.CultureInfo(culture);
 
             ResourceProvider.Refresh();
 
