@@ -411,7 +411,7 @@ namespace TORTARIX.Helpers
         /// Gets the radio whose network a radio without one joins: the first possible access point (or, for a bridge,
         /// the first possible bridge) whose network has room, else the first possible one; null when there is none.
         /// </summary>
-        public static RadioModel GetNetworkId(RadioModel radio)
+        public static RadioModel GetRadioToJoin(RadioModel radio)
         {
             List<RadioModel> possibleRadios = IsBridge(radio.CurrentOperatingMode)
                 ? GetPossibleBridges(radio.CurrentOperatingMode, radio.CurrentProtocol)

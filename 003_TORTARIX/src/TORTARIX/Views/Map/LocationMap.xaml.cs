@@ -882,7 +882,7 @@ namespace TORTARIX.Views.Map
                 {
                     if (String.IsNullOrEmpty(existingRadio.NetworkId))
                     {
-                        accessPointRadio = CommonHelper.GetNetworkId(existingRadio);
+                        accessPointRadio = CommonHelper.GetRadioToJoin(existingRadio);
                         if (accessPointRadio != null)
                         {
                             if (networkIds.ContainsValue(accessPointRadio.NetworkId))
@@ -909,7 +909,7 @@ namespace TORTARIX.Views.Map
                 {
                     if (String.IsNullOrEmpty(radioModel.NetworkId))
                     {
-                        singleRadio = CommonHelper.GetNetworkId(radioModel);
+                        singleRadio = CommonHelper.GetRadioToJoin(radioModel);
                         if (singleRadio != null)
                         {
                             if (CommonHelper.IsConnectionPossible(singleRadio))
@@ -2276,7 +2276,7 @@ namespace TORTARIX.Views.Map
                 {
                     if (String.IsNullOrEmpty(existingRadio.NetworkId))
                     {
-                        accessPointRadio = CommonHelper.GetNetworkId(existingRadio);
+                        accessPointRadio = CommonHelper.GetRadioToJoin(existingRadio);
                         if (accessPointRadio != null && networkIds.ContainsValue(accessPointRadio.NetworkId) && CommonHelper.IsConnectionPossible(accessPointRadio))
                         {
                             existingRadio.NetworkId = accessPointRadio.NetworkId;
@@ -2293,7 +2293,7 @@ namespace TORTARIX.Views.Map
                 RadioModel radioModel = AppRepository.Instance.RadioDictionary[radioKeyName];
                 if (!CommonHelper.IsAccessPoint(radioModel.CurrentOperatingMode) && String.IsNullOrEmpty(radioModel.NetworkId))
                 {
-                    singleRadio = CommonHelper.GetNetworkId(radioModel);
+                    singleRadio = CommonHelper.GetRadioToJoin(radioModel);
                     if (singleRadio != null)
                     {
                         if (CommonHelper.IsConnectionPossible(singleRadio))
