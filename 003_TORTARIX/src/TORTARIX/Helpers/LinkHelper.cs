@@ -251,7 +251,7 @@ namespace TORTARIX.Helpers
                     AppRepository.Instance.LinkDictionary.Add(linkToKeep.LinkKey1, linkToKeep);
                 }
 
-                networkLink3 = AppRepository.Instance.LinkDictionary.TryGetValue(CommonHelper.GetLinkKey(RepeaterPTPRadio, EndPointPTPRadio)); ;
+                networkLink3 = AppRepository.Instance.LinkDictionary.TryGetValue(CommonHelper.GetLinkKey(RepeaterPTPRadio, EndPointPTPRadio));
                 if (linkToKeep == networkLink2)
                 {
                     AppRepository.Instance.LinkDictionary.Remove(networkLink1.LinkKey1);

@@ -84,7 +84,7 @@ namespace TORTARIX.Helpers
 
             if (currentFileVersion < supportedFileVersion)
             {
-                message = fileMajorVersion.ToString() + "." + fileMinorVersion.ToString() + "." + characterRevisionNumber.ToString() + numberRevisionNumber.ToString(); ;
+                message = fileMajorVersion.ToString() + "." + fileMinorVersion.ToString() + "." + characterRevisionNumber.ToString() + numberRevisionNumber.ToString();
                 return OpenProjectHelper.MINIUM_VERSION_NOT_SUPPORTED;
             }
 

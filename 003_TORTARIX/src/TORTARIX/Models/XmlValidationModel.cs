@@ -176,7 +176,7 @@ namespace TORTARIX.Models
                         foreach (XElement sub in subRegions.Descendants("SubRegion"))
                         {
                             SubRegionModel subRegionData = new SubRegionModel();
-                            subRegionData.SubRegionName = CommonHelper.ReadAttribute(sub, "name_" + ResourceManager.Language, false);;
+                            subRegionData.SubRegionName = CommonHelper.ReadAttribute(sub, "name_" + ResourceManager.Language, false);
                             regionData.SubRegions.Add(subRegionData);
                         }
                     }

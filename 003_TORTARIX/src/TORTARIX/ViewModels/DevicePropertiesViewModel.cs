@@ -227,7 +227,7 @@ namespace TORTARIX.ViewModels
             }
             _availableRepeaterComboBoxItems = new List<AvailableRepeater>();
 
-            AvailableRepeater noneItem = new AvailableRepeater(); ;
+            AvailableRepeater noneItem = new AvailableRepeater();
             noneItem.DeviceName = "None";
             noneItem.RadioKey = "None";
             _availableRepeaterComboBoxItems.Add(noneItem);
@@ -236,7 +236,7 @@ namespace TORTARIX.ViewModels
             {
                 foreach (RadioModel radioModel in availableRadiosList)
                 {
-                    AvailableRepeater item = new AvailableRepeater(); ;
+                    AvailableRepeater item = new AvailableRepeater();
                     item.DeviceName = radioModel.Device.DeviceName;
                     item.RadioKey = radioModel.RadioKey;
                     _availableRepeaterComboBoxItems.Add(item);
